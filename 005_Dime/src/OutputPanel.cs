@@ -1,0 +1,60 @@
+using System;
+using System.Windows.Forms;
+
+namespace Dime
+{
+    public partial class OutputPanel : ToolWindow
+    {
+        private BindingSource bsDevices = new BindingSource();
+        private DeviceManager dm;
+
+        public OutputPanel(DeviceManager _dm)
+        {
+            dm = _dm;
+            // The grid exists only after InitializeComponent, so UpdateView has to come after it.
+            InitializeComponent();
+            UpdateView();
+        }
+
+        public void UpdateView()
+        {
+            // Without a current device, the previous binding stays.
+            if (dm.CurrentDevice != null)
+                bsDevices.DataSource = dm.CurrentDevice.AllLogs;
+
+            dataGridView.Columns.Clear();
+            // Only the icon and text columns are shown. Their DataPropertyName values must match
+            // UILogMsg property names.
+            dataGridView.AutoGenerateColumns = false;
+            dataGridView.AutoSize = true;
+            dataGridView.AutoSizeRowsMode = DataGridViewAutoSizeRowsMode.AllCellsExceptHeaders;
+            {
+                var c = new DataGridViewImageColumn();
+                this.dataGridView.Columns.Add(c);
+                c.Width = 32;
+                c.DataPropertyName = "IconLogType";
+                c.DefaultCellStyle.WrapMode = DataGridViewTriState.True;
+            }
+            int index = dataGridView.Columns.Add("MsgStr", "MsgStr");
+            dataGridView.Columns[index].DataPropertyName = "MsgStr";
+            dataGridView.Columns[index].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+            dataGridView.Columns[index].DefaultCellStyle.WrapMode = DataGridViewTriState.True;
+
+            dataGridView.AutoSizeRowsMode = DataGridViewAutoSizeRowsMode.AllCells;
+
+            dataGridView.DataSource = bsDevices;
+            if (dataGridView.Rows.Count > 0)
+            {
+                // The newest log is first, so this scrolls to it.
+                dataGridView.FirstDisplayedScrollingRowIndex = 0;
+            }
+        }
+
+        private void OnSelectionChanged(object sender, EventArgs e)
+        {
+            // Clears every selection so that no row ever shows as highlighted.
+            if (dataGridView.CurrentRow != null)
+                dataGridView.CurrentRow.Selected = false;
+        }
+    }
+}
