@@ -14,6 +14,15 @@ namespace DeviceManagement
         //ds client already sent a discover
         MacDiscoverd,
         //ds client already sent a discover but without yiadd field
-        IpDiscoverd
+        IpDiscoverd,
+
+        // the names the other parts use for these results
+        Success = NoError,
+        macAlreadyInUse = MacAlreadyInUse,
+        ipDiscoverAlreadyInUse = IpAlreadyInUse,
+        WarningMacAddressDiscovered = MacDiscoverd,
+        ipIsDiscoverd = IpDiscoverd,
+        //ds the entry names a config file that stays on the bootp server
+        WarningCfFileRemainedOnBootd
     }
 }

@@ -4,9 +4,7 @@ using System.Reflection;
 using System.Text.RegularExpressions;
 using System.ComponentModel;
 using System.Xml;
-using translationheadless;
 using Translations;
-using RALSABEX_Enums;
 
 namespace DeviceManagement
 {

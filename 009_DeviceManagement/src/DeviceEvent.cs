@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using RALSABEX.Network;
 using System;
 
 namespace DeviceManagement {

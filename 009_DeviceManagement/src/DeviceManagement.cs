@@ -1,7 +1,6 @@
 using System;
 
 using System.Xml.Serialization;
-using Ralsabex.Networks.Cscp;
 
 namespace DeviceManagement
 {

@@ -3,7 +3,6 @@ using System.Threading;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
 using Timer = System.Threading.Timer;
-using RALSABEX.Network;
 using System.Xml;
 
 using System;

@@ -1,4 +1,3 @@
-using RALSABEX.Network;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -19,6 +19,24 @@ namespace DeviceManagement
         LogInfo = 2,        //ds information print 
         LogWarn = 3,        //ds important information that has to be emphasized
         LogError = 4,       //ds error information in a communication process or device handling (very important)
+
+        // the names the other parts use for these levels
+        Trace = LogTrace,
+        Debug_2 = LogTrace,
+        Debug = LogDebug,
+        DEBUG = LogDebug,
+        DoLog = LogDebug,
+        Info = LogInfo,
+        INFO = LogInfo,
+        INF = LogInfo,
+        LOG_INFO = LogInfo,
+        Protocol = LogInfo,
+        LOG_WARNING = LogWarn,
+        Error = LogError,
+        ERROR = LogError,
+        LOG_ERROR = LogError,
+        LOG_DEVICE_INFO = 5,
+        LOG_DEVICE_STATUS = 6,
     }
 
     /// <summary>
@@ -36,6 +54,32 @@ namespace DeviceManagement
         Maint,
         Debug,
         Action,
+
+        // the names the other parts use for these sources
+        DISCOVERY = Discovery,
+        EaspCtrl = Easp,
+        DHCP = Bootp,
+        UtilBootp = Bootp,
+        GUI_TFTP_SERVER = Tftp,
+        DimeSyslog = SysLog,
+        LSRC_DIME = Debug,
+        BASE = Debug,
+        DEVICE = Debug,
+        IpSet = Debug,
+        TraceWindow = Debug,
+        Dime = Debug,
+        DIME = Debug,
+        FwrFile = Debug,
+        APPLICATION = Action,
+        APP = Action,
+    }
+
+    /// <summary>
+    /// Levels passed as the int level of ILog.Trace.
+    /// </summary>
+    public static class LogLevel
+    {
+        public const int TraceDetails = 3;
     }
 
 }

@@ -4,10 +4,9 @@ using System.IO;
 using RALSABEX.Net3;
 using System.Collections.Generic;
 
-using RALSABEX.Network;
 using NLog.Config;
 using NLog.Targets;
-using NLog.Targets.Compound;
+using NLog.Windows.Forms;
 using NLog.Targets.Wrappers;
 using System.Windows.Forms;
 
@@ -75,8 +74,8 @@ namespace DeviceManagement
         private RichTextBoxTarget targetBootp = new RichTextBoxTarget();
         private RichTextBoxTarget targetSysLog = new RichTextBoxTarget();
         private MethodCallTarget targetBuffer = new MethodCallTarget();
-        private SplitTarget splitTarget = new SplitTarget();
-        private SplitTarget splitTargetFormControl = new SplitTarget();
+        private SplitGroupTarget splitTarget = new SplitGroupTarget();
+        private SplitGroupTarget splitTargetFormControl = new SplitGroupTarget();
 
         private Dictionary<string, TraceLogData> logTrace = new Dictionary<string, TraceLogData>();
 
@@ -293,7 +292,7 @@ namespace DeviceManagement
             TraceLogData data = new TraceLogData();
             data.loggerTrace = LogManager.GetLogger("Trace" + id);  
             AddTarget(data.targetTrace, "rtbTraceLog" + id, "Trace" + id);
-            data.ruleTrace = new NLog.Config.LoggingRule("Trace" + id, LogLevel.Info, data.targetTrace);
+            data.ruleTrace = new NLog.Config.LoggingRule("Trace" + id, NLog.LogLevel.Info, data.targetTrace);
             data.targetTrace.Layout = "${message}";
             
             config.LoggingRules.Add(data.ruleTrace);
@@ -599,9 +598,9 @@ namespace DeviceManagement
             // FileEvents-log.txt.
             target.FileName = abc + "/logs/${logger}-log.txt";
             target.KeepFileOpen = false;
-            target.Encoding = "utf-8";
+            target.Encoding = System.Text.Encoding.UTF8;
 
-            target.ArchiveNumbering = NLog.Targets.FileTarget.ArchiveNumberingMode.Sequence;
+            target.ArchiveNumbering = NLog.Targets.ArchiveNumberingMode.Sequence;
             // Above 100 KB the file rolls into sequential archives; with MaxArchiveFiles at 3,
             // only the three newest archives of each logger are kept.
             target.MaxArchiveFiles = 3;
@@ -618,7 +617,7 @@ namespace DeviceManagement
             splitTarget.Targets.Add(wrapper);    
             splitTargetFormControl.Targets.Add(wrapperFormControl); 
             // Configures NLog once globally; the explicit config assigned below replaces it.
-            SimpleConfigurator.ConfigureForTargetLogging(splitTarget, LogLevel.Trace);
+            SimpleConfigurator.ConfigureForTargetLogging(splitTarget, NLog.LogLevel.Trace);
 
             loggerEvents = LogManager.GetLogger("FileEvents");
             loggerTftp = LogManager.GetLogger("FileTftp");
@@ -626,11 +625,11 @@ namespace DeviceManagement
             loggerSyslog = LogManager.GetLogger("FileSyslog");
             loggerDebug = LogManager.GetLogger("Debug");
 
-            var rule = new NLog.Config.LoggingRule("Debug", LogLevel.Trace, wrapper);
+            var rule = new NLog.Config.LoggingRule("Debug", NLog.LogLevel.Trace, wrapper);
             
-            var ruleBuff = new NLog.Config.LoggingRule("Debug", LogLevel.Trace, targetBuffer);
-            var ruleTrace = new NLog.Config.LoggingRule("File*", LogLevel.Trace, wrapper);
-            var ruleTraceForm = new NLog.Config.LoggingRule("Trace*", LogLevel.Trace, wrapperFormControl);
+            var ruleBuff = new NLog.Config.LoggingRule("Debug", NLog.LogLevel.Trace, targetBuffer);
+            var ruleTrace = new NLog.Config.LoggingRule("File*", NLog.LogLevel.Trace, wrapper);
+            var ruleTraceForm = new NLog.Config.LoggingRule("Trace*", NLog.LogLevel.Trace, wrapperFormControl);
 
             config.LoggingRules.Add(rule);
             config.LoggingRules.Add(ruleBuff);
@@ -641,13 +640,13 @@ namespace DeviceManagement
 
             // Held back and only added through AddLogTargetLogDimeM, so the panels stay empty
             // until requested.
-            ruleBuffer = new NLog.Config.LoggingRule("Debug", LogLevel.Trace, targetBuffer);
+            ruleBuffer = new NLog.Config.LoggingRule("Debug", NLog.LogLevel.Trace, targetBuffer);
             
-            ruleTftp = new NLog.Config.LoggingRule("FileTftp", LogLevel.Info, targetTftp);
+            ruleTftp = new NLog.Config.LoggingRule("FileTftp", NLog.LogLevel.Info, targetTftp);
             
-            ruleBootp = new NLog.Config.LoggingRule("FileBootp", LogLevel.Info, targetBootp);
+            ruleBootp = new NLog.Config.LoggingRule("FileBootp", NLog.LogLevel.Info, targetBootp);
 
-            ruleSyslog = new NLog.Config.LoggingRule("FileSyslog", LogLevel.Info, targetSysLog);
+            ruleSyslog = new NLog.Config.LoggingRule("FileSyslog", NLog.LogLevel.Info, targetSysLog);
 
         }
 

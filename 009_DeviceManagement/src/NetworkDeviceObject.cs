@@ -5,7 +5,7 @@ using System.Text;
 using System.Xml;
 using System.Net;
 using Translations; // for gettext
-using TalnoRex;
+using static DeviceManagement.TalnoRex;
 
 namespace DeviceManagement
 {
@@ -22,14 +22,23 @@ namespace DeviceManagement
 			IP_UNDEFINED = 0,
 			IP_STATIC = 1,
 			IP_DYNAMIC=2,
-			DO_NOTHING=3
+			DO_NOTHING=3,
+			// the names the other parts use for these modes
+			IP_UNKNOWN = IP_UNDEFINED,
+			STATIC = IP_STATIC,
+			Static = IP_STATIC,
+			DHCP = IP_DYNAMIC,
+			BOOTP = 4
 		}
 
 		public enum DiscoveryType
 		{
 			NotDiscoverd = 1,
 			ArtemDiscovery = 2,
-			SnmpDiscovery = 3
+			SnmpDiscovery = 3,
+			// the names the other parts use for these results
+			NOT_FOUND = NotDiscoverd,
+			DIFFERENT_DEVICE = ArtemDiscovery
 		}
 
 		public enum ENDDataSrc

@@ -10,6 +10,7 @@ namespace DeviceManagement
         /// </summary>
         UNDEFINED,
         STANDARD,
-        SAVE
+        SAVE,
+        VALID = SAVE
     };
 }

@@ -314,7 +314,12 @@ namespace EaspControl
 		EaspErrorFailed,
 		EaspErrorUnknown,
 		EaspErrorWrongSerialNr,
-		EaspPingOff
+		EaspPingOff,
+		// the names the other parts use for these errors
+		OK = EaspErrorNo,
+		NoEaspError = EaspErrorNo,
+		AUTH_FAILED = EaspErrorLoginFailed,
+		BadData = EaspErrorFileFormat
 	}
 
 	public delegate void eventEaspRequestComplete(object sender, EaspRequestEventArgs _event);
