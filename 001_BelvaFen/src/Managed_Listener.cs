@@ -52,8 +52,7 @@ namespace BelvaFen
         ******************************************************************/
         unsafe public void SetNdcEventHandler(NdcEventHandler ndcEvh)
         {
-            // Dereferences pInner without a null check, so the native listener must already exist.
-            this.pInner->ndcEventHandler += (ndcEvh);
+            this.ndcEventHandler += (ndcEvh);
         }
 
 

@@ -1,5 +1,4 @@
 using System;
-using Utilitys;
 
 
 namespace cli_tftp

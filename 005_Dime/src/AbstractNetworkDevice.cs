@@ -3,17 +3,11 @@ namespace Dime
     using System;
     using System.Collections.Generic;
 
-    using CliTftp;
 
-    using RALSABEX.Net3.Node;
     using global::DeviceManagement;
 
-    using Dime.DataServer;
-    using RALSABEX.Net3.Server;
     using RALSABEX.Net3;
-    using RALSABEX.Net3.Router;
     using System.Net;
-    using DeviceManagement.TalnoRex;
 
     public enum ActionState
     {

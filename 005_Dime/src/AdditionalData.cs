@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Xml;
 using cli_trace;
 using DeviceManagement;
-using Utilities.Network;
 
 namespace Dime
 {

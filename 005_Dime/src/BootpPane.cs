@@ -8,12 +8,9 @@ using System.Net.NetworkInformation;
 using System.Text;
 using System.Windows.Forms;
 
-using DockExtender;
 
-using BootpCfProxyNameSpace;
 
 using DeviceManagement;
-using NetworkUtilities;
 using Translations;
 
 namespace Dime
@@ -46,13 +43,9 @@ namespace Dime
             deleteEvent = _deleteEvent;
         }
 
-        /// <summary>
-        /// The provider's ObjectInstance must be a DeviceManager. Otherwise dm is null and the next
-        /// line throws.
-        /// </summary>
-        public BootpPane(System.Windows.Data.ObjectDataProvider managedDeviceCollection)
+        public BootpPane(DeviceManager managedDeviceCollection)
         {
-            dm = managedDeviceCollection.ObjectInstance as DeviceManager;
+            dm = managedDeviceCollection;
             // The binding source is filled before the grid exists. The grid is bound to it only
             // after every column is defined.
             bsDevices.DataSource = dm.DevicesFilteredListBootp;
@@ -62,13 +55,13 @@ namespace Dime
             // columns of their own.
             this.dataGridViewBootp.AutoGenerateColumns = false;
 
-            // This zero-width column holds the state text. Clicking the icon column's header sorts
+            // This narrowest column holds the state text. Clicking the icon column's header sorts
             // on it, because images cannot be sorted.
             int index = this.dataGridViewBootp.Columns.Add("", "");
             this.dataGridViewBootp.Columns[index].Visible = true;
             this.dataGridViewBootp.Columns[index].Resizable = DataGridViewTriState.False;
             this.dataGridViewBootp.Columns[index].DataPropertyName = "OverallState_str";
-            this.dataGridViewBootp.Columns[index].Width = 0;
+            this.dataGridViewBootp.Columns[index].Width = this.dataGridViewBootp.Columns[index].MinimumWidth;
             dataGridViewBootp.ColumnHeaderMouseClick += new DataGridViewCellMouseEventHandler(dgOrders_ColumnHeaderMouseClick);
 
             DataGridViewImageColumn colImage = new DataGridViewImageColumn();

@@ -53,7 +53,7 @@ namespace Dime
 			UINetworkDevice device = this.DataGridView.Rows[rowIndex].DataBoundItem as UINetworkDevice;
 
 			progress = device.Device.GetActionProgess();
-			string action = Dime.Translations.StringTable.GetStringOtherwiseId(device.Action);
+			string action = global::Translations.StringTable.GetStringOtherwiseId(device.Action);
 			System.Drawing.Color progressColor = getColorForAction(device);
 
 			float completePercent = progress / 100f;

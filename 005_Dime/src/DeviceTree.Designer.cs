@@ -50,6 +50,8 @@ namespace Dime
             // imageList1
             // 
             this.imageList1.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList1.ImageStream")));
+            // The image list pictures are not in the tree: blank placeholders stand in for them.
+            while (this.imageList1.Images.Count < 10) this.imageList1.Images.Add(new System.Drawing.Bitmap(16, 16));
             this.imageList1.TransparentColor = System.Drawing.Color.Transparent;
             this.imageList1.Images.SetKeyName(0, "open16.gif");
             this.imageList1.Images.SetKeyName(1, "");

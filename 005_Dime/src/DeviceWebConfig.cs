@@ -4,15 +4,10 @@ using System.Diagnostics;
 using System.Net;
 using System.Text;
 using System.Threading;
-using DeviceManagement.TalnoRex;
+using static DeviceManagement.TalnoRex;
 
 namespace Dime
 {
-    enum WebConfig
-    {
-        ConfigNonSecure, ConfigSecure, ConfigSetup
-    }
-
     class DeviceWebConfig
     {
         private UINetworkDevice[] devices;

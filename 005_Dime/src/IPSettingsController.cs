@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 using System.Xml;
 using System.Xml.XPath;
 using System.IO;
-using cli_tftp;
 using System.Windows.Forms;
 using RALSABEX.Net3;
 using DeviceManagement;

@@ -56,6 +56,7 @@ namespace Dime
             DISCOVERY_SET_REQ,
             SET,
             UPDATE_DATA,
+            Idle = IDLE,
         };
 
         /// <summary>

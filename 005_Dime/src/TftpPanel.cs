@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using DeviceManagement;
-using DeviceManagement.TalnoRex;
+using static DeviceManagement.TalnoRex;
 
 using WeifenLuo.WinFormsUI.Docking;
 

@@ -10,11 +10,9 @@ using System.Net;
 using DeviceManagement;
 using System.ServiceProcess;
 using EaspControl;
-using System.Windows.Controls;
 using System.Drawing;
 using Translations;
 using System.IO;
-using System.Windows.Media.Imaging;
 using System.Net.NetworkInformation;
 using cli_trace;
 
@@ -1555,11 +1553,11 @@ namespace Dime
 
 
 
-        System.Windows.Controls.Image currentPhoto = null;
+        Image currentPhoto = null;
 
         // this constructs the product photo.  It uses the product name to figure out which file to load.
         // if no product image can be found, it loads an "Unknown.jpg" image.
-        public BitmapSource Photo
+        public Image Photo
         {
             get
             {
@@ -1568,26 +1566,21 @@ namespace Dime
                 // used; if that also fails, the exception reaches the caller.
                 if (currentPhoto == null)
                 {
-                    currentPhoto = new System.Windows.Controls.Image();
                     try
                     {
                         var fi = new DirectoryInfo(AppPath.PathDeviceImages + Path.DirectorySeparatorChar + ProductName + ".jpg");
 
-                        BitmapSource imageSource = BitmapFrame.Create(new Uri(fi.FullName));
-
-                        currentPhoto.Source = imageSource;
+                        currentPhoto = Image.FromFile(fi.FullName);
                     }
                     catch (Exception)
                     {
                         var fi = new DirectoryInfo(AppPath.PathDeviceImages + Path.DirectorySeparatorChar + "Unknown.jpg");
 
-                        BitmapSource imageSource = BitmapFrame.Create(new Uri(fi.FullName));
-
-                        currentPhoto.Source = imageSource;
+                        currentPhoto = Image.FromFile(fi.FullName);
                     }
                 }
 
-                return currentPhoto.Source as BitmapSource;
+                return currentPhoto;
             }
         }
 

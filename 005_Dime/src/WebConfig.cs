@@ -8,7 +8,7 @@ namespace Dime
     /// </summary>
     internal enum WebConfig
     {
-        Config,
+        ConfigNonSecure,
         ConfigSecure,
         ConfigSetup
     }

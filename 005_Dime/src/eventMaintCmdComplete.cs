@@ -5,7 +5,6 @@ using DeviceManagement;
 
 using EaspControl;
 
-using RALSABEX.Net3.Router;
 
 #endregion
 

@@ -222,7 +222,7 @@ namespace EaspControl
             }
         }
 
-        private string HashString(string Value)
+        public static string HashString(string Value)
         {
             MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
             Byte[] Hashed = System.Text.Encoding.ASCII.GetBytes(Value);

@@ -157,19 +157,19 @@ namespace cli_trace
             LinkInterface wData = null;
 
 
-            // Walks a native table of 12-byte records: a string pointer at offset 0, a short
-            // channel type at offset 4, an int pcap type at offset 8. The walk stops at the first
-            // record whose channel type is -1, and that record is not added.
+            // Walks a native table of records: a string pointer, a short channel type and an int
+            // pcap type. The walk stops at the first record whose channel type is -1, and that
+            // record is not added.
             for (p = Module1.get_available_chan_types();
-                *(short*)((byte*)p + 4) != -1;
-                p = (chantype_descr_s*)((byte*)p + 12))
+                p->chantype != -1;
+                p++)
             {
                 wData = new LinkInterface();
                 // Copies the native name into a managed string, so the entry stays valid after the
                 // loop moves on.
-                wData.chantypename = new String(*(sbyte**)p);
-                wData.chantype = *(short*)((byte*)p + 4);
-                wData.pcaptype = *(int *)((byte *)p + 8);
+                wData.chantypename = new String(p->name);
+                wData.chantype = p->chantype;
+                wData.pcaptype = p->pcaptype;
 
                 ltData.Add(wData);
             }

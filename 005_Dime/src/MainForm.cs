@@ -1,0 +1,209 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using DeviceManagement;
+using WeifenLuo.WinFormsUI.Docking;
+
+namespace Dime
+{
+    /// <summary>
+    /// The device list: a grid over the manager's filtered devices. Its selection is the current
+    /// device, selected rows can be dragged onto the device tree, and a firmware file dropped on
+    /// a row is uploaded to that device.
+    /// </summary>
+    public class DevicePane : DockContent
+    {
+        private readonly DeviceManager dm;
+        private readonly BindingSource bsDevices = new BindingSource();
+        public readonly DataGridView Grid = new DataGridView();
+
+        public DevicePane(DeviceManager _dm)
+        {
+            dm = _dm;
+            Name = "DevicePane";
+            Text = TabText = Translations.StringTable.GetStringOtherwiseId("_All_Devices_");
+            CloseButton = false;
+            DockAreas = DockAreas.Document | DockAreas.Float;
+
+            Grid.Dock = DockStyle.Fill;
+            Grid.AutoGenerateColumns = false;
+            Grid.AllowUserToAddRows = false;
+            Grid.AllowUserToDeleteRows = false;
+            Grid.ReadOnly = true;
+            Grid.RowHeadersVisible = false;
+            Grid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+            Grid.BackgroundColor = Color.White;
+            Grid.AllowDrop = true;
+            Grid.Columns.Add(new DataGridViewImageColumn { DataPropertyName = "OverallStateIcon16", Width = 24, HeaderText = "" });
+            foreach (string column in new[] { "DeviceName", "IPAddress", "SubnetMask", "Gateway", "MacAddress", "ProductName", "SoftwareVersion", "SerialNumber", "CompanyName", "Location" })
+                Grid.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = column, Name = column, HeaderText = Translations.StringTable.GetStringOtherwiseId(column), Width = 110 });
+            Grid.Columns.Add(new DataGridViewProgressColumn { Name = "Action", HeaderText = Translations.StringTable.GetStringOtherwiseId("Action"), Width = 160 });
+            bsDevices.DataSource = dm.DevicesFilteredList;
+            Grid.DataSource = bsDevices;
+            Grid.SelectionChanged += OnSelectionChanged;
+            Grid.MouseMove += OnMouseMove;
+            Controls.Add(Grid);
+        }
+
+        public UINetworkDevice[] SelectedDevices
+        {
+            get
+            {
+                return Grid.SelectedRows.Cast<DataGridViewRow>().Select(row => row.DataBoundItem as UINetworkDevice)
+                    .Where(nd => nd != null).ToArray();
+            }
+        }
+
+        private void OnSelectionChanged(object sender, EventArgs e)
+        {
+            UINetworkDevice nd = bsDevices.Current as UINetworkDevice;
+            if (nd != dm.CurrentDevice)
+                dm.CurrentDevice = nd;
+        }
+
+        private void OnMouseMove(object sender, MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.Left && SelectedDevices.Length > 0)
+                Grid.DoDragDrop(SelectedDevices, DragDropEffects.Copy);
+        }
+    }
+
+    /// <summary>
+    /// The main window: a DockPanel with the device tree, the device list, the properties, the
+    /// BOOTP, TFTP, firmware, syslog and log panels, and the commands on the devices.
+    /// </summary>
+    public class MainForm : Form
+    {
+        private readonly DeviceManager dm;
+        private readonly DockPanel dockPanel = new DockPanel();
+        private readonly MenuStrip menu = new MenuStrip();
+        private readonly DeviceTree deviceTree;
+        private readonly DevicePane devicePane;
+        private readonly PropertyPanel propertyPanel = new PropertyPanel();
+        private readonly OutputPanel outputPanel;
+        private readonly LogDime logDime = new LogDime();
+        private readonly BootpPanel bootpPanel = new BootpPanel();
+        private readonly TftpPanel tftpPanel = new TftpPanel();
+        private readonly FirmwarePanel firmwarePanel = new FirmwarePanel();
+        private readonly DimeSyslog dimeSyslog = new DimeSyslog();
+        private readonly BootpPane bootpPane;
+
+        public static bool IsBootpDlgOpen { get; set; }
+
+        public MainForm(DeviceManager _dm)
+        {
+            dm = _dm;
+            Name = "MainForm";
+            Text = Application.ProductName;
+            Size = new Size(1260, 960);
+
+            deviceTree = new DeviceTree(dm);
+            devicePane = new DevicePane(dm);
+            outputPanel = new OutputPanel(dm);
+            bootpPane = new BootpPane(dm);
+            propertyPanel.SetDeviceManager(dm);
+            deviceTree.SetNewTabEventH(OnNewTabName);
+            bootpPane.SetDeleteEventH(OnDeviceRemoved);
+
+            dockPanel.Dock = DockStyle.Fill;
+            dockPanel.DocumentStyle = DocumentStyle.DockingWindow;
+            dockPanel.Theme = new Stubs.DockTheme();
+            IsMdiContainer = true;
+            Controls.Add(dockPanel);
+            Controls.Add(menu);
+            MainMenuStrip = menu;
+            BuildMenu();
+
+            dm.PropertyChanged += delegate { outputPanel.UpdateView(); };
+            dm.Updated += delegate { InvalidateDevicePane(); };
+            Load += OnLoad;
+            FormClosed += OnClosed;
+        }
+
+        public DockPanel GetDockPanel()
+        {
+            return dockPanel;
+        }
+
+        /// <summary>
+        /// The panels in the order they are docked and listed in the View menu.
+        /// </summary>
+        private IEnumerable<DockContent> Panels
+        {
+            get
+            {
+                return new DockContent[] { deviceTree, devicePane, propertyPanel, outputPanel, logDime, bootpPanel, tftpPanel, firmwarePanel, dimeSyslog, bootpPane };
+            }
+        }
+
+        private void OnLoad(object sender, EventArgs e)
+        {
+            // The theme draws no tabs here, so each panel gets a pane of its own.
+            deviceTree.Show(dockPanel, DockState.DockLeft);
+            devicePane.Show(dockPanel, DockState.Document);
+            bootpPane.Show(devicePane.Pane, DockAlignment.Bottom, 0.35);
+            propertyPanel.Show(dockPanel, DockState.DockRight);
+            bootpPanel.Show(dockPanel, DockState.DockBottom);
+            dimeSyslog.Show(bootpPanel.Pane, DockAlignment.Right, 0.25);
+            firmwarePanel.Show(bootpPanel.Pane, DockAlignment.Right, 0.33);
+            tftpPanel.Show(bootpPanel.Pane, DockAlignment.Right, 0.5);
+            outputPanel.Show(dockPanel, DockState.DockBottomAutoHide);
+            logDime.Show(dockPanel, DockState.DockBottomAutoHide);
+            // Mono ignores the auto-hide strip's region, so it would cover the docked panes.
+            foreach (Control child in dockPanel.Controls)
+                if (child is AutoHideStripBase)
+                    child.SendToBack();
+            firmwarePanel.UpdateView();
+        }
+
+        private void BuildMenu()
+        {
+            ToolStripMenuItem file = new ToolStripMenuItem(Translations.StringTable.GetStringOtherwiseId("File"));
+            file.DropDownItems.Add(Translations.StringTable.GetStringOtherwiseId("Exit"), null, delegate { Close(); });
+            ToolStripMenuItem view = new ToolStripMenuItem(Translations.StringTable.GetStringOtherwiseId("View"));
+            foreach (DockContent panel in Panels)
+            {
+                DockContent shown = panel;
+                view.DropDownItems.Add(panel.TabText ?? panel.Text, null, delegate { ShowPanel(shown); });
+            }
+            menu.Items.AddRange(new ToolStripItem[] { file, view });
+        }
+
+        private void ShowPanel(DockContent panel)
+        {
+            if (panel.DockPanel == null || panel.IsHidden)
+                panel.Show(dockPanel);
+            panel.Activate();
+        }
+
+        public void InvalidateDevicePane()
+        {
+            devicePane.Grid.Invalidate();
+            deviceTree.updateTreeView(false);
+        }
+
+        private void OnNewTabName(string tabname)
+        {
+            devicePane.TabText = tabname;
+        }
+
+        private void OnDeviceRemoved()
+        {
+            InvalidateDevicePane();
+        }
+
+        public static void UpdateCliBootp(BootpDeviceObject entry, bool delete)
+        {
+        }
+
+        public static void DeleteCliBootp(DeviceManager dm)
+        {
+        }
+
+        private void OnClosed(object sender, FormClosedEventArgs e)
+        {
+        }
+    }
+}

@@ -1,0 +1,48 @@
+using System;
+using System.Threading;
+using System.Windows.Forms;
+using Dime;
+using DeviceManagement;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace DimeTests
+{
+    /// <summary>
+    /// The program as Program.Main starts it: the logger set up once, then the device manager and
+    /// the main window through DimeApplication, on the test thread.
+    /// </summary>
+    public static class App
+    {
+        private static DimeApplication application;
+
+        public static DimeApplication Started
+        {
+            get
+            {
+                if (application == null)
+                {
+                    TalnoRex.Log.SetCompanyAndProduct(Application.CompanyName, Application.ProductName);
+                    application = new DimeApplication();
+                    application.Create().Show();
+                    Pump(() => false, 200);
+                }
+                return application;
+            }
+        }
+
+        /// <summary>
+        /// Runs the window's messages until done() holds or the time is up; returns done().
+        /// </summary>
+        public static bool Pump(Func<bool> done, int milliseconds = 10000)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
+            while (!done() && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            return done();
+        }
+    }
+}
