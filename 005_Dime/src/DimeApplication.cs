@@ -35,6 +35,8 @@ namespace Dime
         public void Run(string[] args)
         {
             Application.Run(Create());
+            // The HTTPS workers are foreground threads: they would keep the process alive.
+            EaspControl.EaspCtrl.StopThreads();
         }
     }
 }

@@ -74,8 +74,8 @@ namespace Dime
 
                 //As USTATIC cannot be changed in dime we need this special case.
                 if (cbIpAddressMode.SelectedValue != null &&
-                    (cbIpAddressMode.SelectedValue.ToString() == "IP_STATIC" || 
-                    cbIpAddressMode.SelectedValue.ToString() == "IP_DYNAMIC"))                    
+                    (cbIpAddressMode.SelectedValue.Equals(DeviceManagement.NetworkDeviceObject.IPAddressModeEnum.IP_STATIC) || 
+                    cbIpAddressMode.SelectedValue.Equals(DeviceManagement.NetworkDeviceObject.IPAddressModeEnum.IP_DYNAMIC)))                    
                 {
                     cbIpAddressMode.Enabled = true;
                 }
