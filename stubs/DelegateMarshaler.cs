@@ -1,6 +1,6 @@
 // Stand-in for the maker's RALSABEX.Net3 library (not to be had): marshals a call onto the thread
-// that created the marshaler (its SynchronizationContext, the UI thread), or onto a queue thread
-// of its own where that thread has none.
+// that created the marshaler when that is a Windows Forms thread (through a control of its own),
+// or onto a queue thread of its own otherwise.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -17,18 +17,25 @@ namespace RALSABEX.Net3
 
     public class DelegateMarshaler : IDelegateQueue
     {
-        private readonly SynchronizationContext context;
+        private readonly System.Windows.Forms.Control control;
         private readonly Queue<System.Action> queue = new Queue<System.Action>();
         private Thread queueThread;
 
-        private DelegateMarshaler(SynchronizationContext context)
+        private DelegateMarshaler(System.Windows.Forms.Control control)
         {
-            this.context = context;
+            this.control = control;
         }
 
         public static DelegateMarshaler Create()
         {
-            return new DelegateMarshaler(SynchronizationContext.Current);
+            System.Windows.Forms.Control control = null;
+            if (SynchronizationContext.Current is System.Windows.Forms.WindowsFormsSynchronizationContext)
+            {
+                control = new System.Windows.Forms.Control();
+                control.CreateControl();
+                IntPtr handle = control.Handle;
+            }
+            return new DelegateMarshaler(control);
         }
 
         // Runs the call on the marshaler's thread and waits for it.
@@ -50,12 +57,14 @@ namespace RALSABEX.Net3
 
         private void Run(System.Action call, bool wait)
         {
-            if (context != null)
+            if (control != null)
             {
-                if (wait)
-                    context.Send(delegate { call(); }, null);
+                if (wait && !control.InvokeRequired)
+                    call();
+                else if (wait)
+                    control.Invoke(call);
                 else
-                    context.Post(delegate { call(); }, null);
+                    control.BeginInvoke(call);
                 return;
             }
             if (Thread.CurrentThread == queueThread)

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Concurrent;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
 using Dime;
@@ -29,6 +31,39 @@ namespace DimeTests
                 }
                 return application;
             }
+        }
+
+        private static readonly BlockingCollection<Action> uiCalls = new BlockingCollection<Action>();
+        private static Thread uiThread;
+
+        /// <summary>
+        /// Runs a test's body on the one thread that owns the program's windows, as the program
+        /// runs everything on its UI thread; exceptions reach the test.
+        /// </summary>
+        public static void OnUi(Action body)
+        {
+            lock (uiCalls)
+            {
+                if (uiThread == null)
+                {
+                    uiThread = new Thread(() => { foreach (Action call in uiCalls.GetConsumingEnumerable()) call(); }) { IsBackground = true };
+                    uiThread.SetApartmentState(ApartmentState.STA);
+                    uiThread.Start();
+                }
+            }
+            ExceptionDispatchInfo failure = null;
+            using (ManualResetEventSlim done = new ManualResetEventSlim())
+            {
+                uiCalls.Add(() =>
+                {
+                    try { body(); }
+                    catch (Exception e) { failure = ExceptionDispatchInfo.Capture(e); }
+                    finally { done.Set(); }
+                });
+                done.Wait();
+            }
+            if (failure != null)
+                failure.Throw();
         }
 
         /// <summary>

@@ -9,12 +9,15 @@ namespace DimeTests
         [Fact]
         public void StartOpensMainWindowWithItsPanelsAndDeviceManager()
         {
-            DimeApplication app = App.Started;
-            Assert.NotNull(app.DeviceManager);
-            Assert.True(app.MainWindow.Visible);
-            string[] panels = app.MainWindow.GetDockPanel().Contents.Select(c => c.GetType().Name).ToArray();
-            foreach (string name in new[] { "DeviceTree", "DevicePane", "PropertyPanel", "OutputPanel", "LogDime", "BootpPanel", "TftpPanel", "FirmwarePanel", "DimeSyslog", "BootpPane" })
-                Assert.Contains(name, panels);
+            App.OnUi(() =>
+            {
+                DimeApplication app = App.Started;
+                Assert.NotNull(app.DeviceManager);
+                Assert.True(app.MainWindow.Visible);
+                string[] panels = app.MainWindow.GetDockPanel().Contents.Select(c => c.GetType().Name).ToArray();
+                foreach (string name in new[] { "DeviceTree", "DevicePane", "PropertyPanel", "OutputPanel", "LogDime", "BootpPanel", "TftpPanel", "FirmwarePanel", "DimeSyslog", "BootpPane" })
+                    Assert.Contains(name, panels);
+            });
         }
     }
 }

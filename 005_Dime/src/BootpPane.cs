@@ -68,6 +68,7 @@ namespace Dime
             this.dataGridViewBootp.Columns.Add(colImage);
             colImage.Width = 32;
             colImage.DataPropertyName = "OverallStateIcon16";
+            dataGridViewBootp.CellFormatting += DevicePane.IconsAsImages;
 
             // Each column is bound to its device property through DataPropertyName, not through
             // its column name.

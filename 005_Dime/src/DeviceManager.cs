@@ -270,16 +270,22 @@ namespace Dime
             SortAllDevices(sortCriteria);
         }
 
+        // The list is brought to the items one removal or insertion at a time: Mono's grids lose
+        // their rows on a reset of a bound list.
         private static void Fill(SortableBindingList<UINetworkDevice> list, List<UINetworkDevice> items)
         {
-            if (list.SequenceEqual(items))
-                return;
-            list.RaiseListChangedEvents = false;
-            list.Clear();
-            foreach (UINetworkDevice nd in items)
-                list.Add(nd);
-            list.RaiseListChangedEvents = true;
-            list.ResetBindings();
+            for (int i = list.Count - 1; i >= 0; i--)
+                if (!items.Contains(list[i]))
+                    list.RemoveAt(i);
+            for (int i = 0; i < items.Count; i++)
+            {
+                if (i < list.Count && list[i] == items[i])
+                    continue;
+                int at = list.IndexOf(items[i]);
+                if (at >= 0)
+                    list.RemoveAt(at);
+                list.Insert(i, items[i]);
+            }
         }
 
         #endregion

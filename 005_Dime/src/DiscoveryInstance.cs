@@ -23,6 +23,7 @@ namespace Dime
         private DeviceManager dm;
         private Managed_Listener listener;
         private readonly List<DiscoveryObserver> observers = new List<DiscoveryObserver>();
+        private readonly List<Timer> timers = new List<Timer>();
 
         public static DiscoveryInstance Discovery
         {
@@ -57,10 +58,33 @@ namespace Dime
             listener = null;
         }
 
+        /// <summary>
+        /// Sends a discovery request; when the discovery time is over, each device that did not
+        /// answer is marked as not discovered.
+        /// </summary>
         public void SendDiscoveryRequest()
         {
-            LastDiscoveryTime.LastDiscoveryReq = DateTime.Now;
+            DateTime request = DateTime.Now;
+            LastDiscoveryTime.LastDiscoveryReq = request;
             listener.SendDiscoveryRequest();
+            lock (timers)
+                timers.Add(new Timer(delegate (object timer)
+                {
+                    lock (timers)
+                        timers.Remove((Timer)timer);
+                    ((Timer)timer).Dispose();
+                    dm.DelegateQueue.BeginInvoke<DateTime, string>(DiscoveryOver, request, "");
+                }));
+            lock (timers)
+                timers[timers.Count - 1].Change(Properties.Settings.Default.DiscoverTimeout, Timeout.Infinite);
+        }
+
+        private void DiscoveryOver(DateTime request, string unused)
+        {
+            foreach (UINetworkDevice nd in dm.DevicesAll)
+                if (nd.Device.ManagedDeviceObjectExtention != null)
+                    nd.IsInDiscoveredState(request);
+            dm.UpdateObservers();
         }
 
         /// <summary>

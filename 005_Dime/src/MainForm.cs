@@ -42,6 +42,7 @@ namespace Dime
             Grid.Columns.Add(new DataGridViewProgressColumn { Name = "Action", HeaderText = Translations.StringTable.GetStringOtherwiseId("Action"), Width = 160 });
             bsDevices.DataSource = dm.DevicesFilteredList;
             Grid.DataSource = bsDevices;
+            Grid.CellFormatting += IconsAsImages;
             Grid.SelectionChanged += OnSelectionChanged;
             Grid.MouseMove += OnMouseMove;
             Controls.Add(Grid);
@@ -53,6 +54,19 @@ namespace Dime
             {
                 return Grid.SelectedRows.Cast<DataGridViewRow>().Select(row => row.DataBoundItem as UINetworkDevice)
                     .Where(nd => nd != null).ToArray();
+            }
+        }
+
+        /// <summary>
+        /// Mono's image cells show no Icon values: they get the icon's bitmap.
+        /// </summary>
+        public static void IconsAsImages(object sender, DataGridViewCellFormattingEventArgs e)
+        {
+            System.Drawing.Icon icon = e.Value as System.Drawing.Icon;
+            if (icon != null)
+            {
+                e.Value = icon.ToBitmap();
+                e.FormattingApplied = true;
             }
         }
 
@@ -156,6 +170,8 @@ namespace Dime
                 if (child is AutoHideStripBase)
                     child.SendToBack();
             firmwarePanel.UpdateView();
+            DiscoveryInstance.Discovery.Start(dm);
+            DiscoveryInstance.Discovery.SendDiscoveryRequest();
         }
 
         private void BuildMenu()
@@ -168,7 +184,29 @@ namespace Dime
                 DockContent shown = panel;
                 view.DropDownItems.Add(panel.TabText ?? panel.Text, null, delegate { ShowPanel(shown); });
             }
-            menu.Items.AddRange(new ToolStripItem[] { file, view });
+            ToolStripMenuItem devices = new ToolStripMenuItem(Translations.StringTable.GetStringOtherwiseId("Devices"));
+            devices.DropDownItems.Add(Translations.StringTable.GetStringOtherwiseId("Discover"), null, delegate { DiscoveryInstance.Discovery.SendDiscoveryRequest(); });
+            devices.DropDownItems.Add(Translations.StringTable.GetStringOtherwiseId("AddDevice"), null, delegate { AddNewDevice(); });
+            devices.DropDownItems.Add(Translations.StringTable.GetStringOtherwiseId("IPConfig"), null, delegate { OnCurrentDevice(nd => new IPSetupForm(nd, dm).ShowDialog(this)); });
+            menu.Items.AddRange(new ToolStripItem[] { file, view, devices });
+        }
+
+        /// <summary>
+        /// Runs a command on the selected device, if one is selected.
+        /// </summary>
+        private void OnCurrentDevice(Action<UINetworkDevice> command)
+        {
+            if (dm.CurrentDevice != null)
+                command(dm.CurrentDevice);
+        }
+
+        private void AddNewDevice()
+        {
+            NetworkDeviceObject ndo = new NetworkDeviceObject();
+            ndo.ManagedDeviceObjectExtention = new ManagedDeviceObject();
+            UINetworkDevice nd = new UINetworkDevice(dm, ndo);
+            if (new AddDevice(nd, dm).ShowDialog(this) == DialogResult.OK)
+                dm.AddDevice(nd);
         }
 
         private void ShowPanel(DockContent panel)
@@ -204,6 +242,7 @@ namespace Dime
 
         private void OnClosed(object sender, FormClosedEventArgs e)
         {
+            DiscoveryInstance.Discovery.Stop();
         }
     }
 }

@@ -84,6 +84,8 @@ namespace Dime
             manager = _manager;
             bsNetwork.DataSource = manager;
             DeviceProperties.DataBindings.Add("SelectedObject", bsNetwork, "CurrentProperty");
+            // Mono's BindingSource does not pass on the manager's PropertyChanged by itself.
+            manager.PropertyChanged += delegate { DeviceProperties.DataBindings[0].ReadValue(); };
 
         }
         private void OnFormLoad(object sender, EventArgs e)

@@ -1,0 +1,157 @@
+// Stand-in for the network devices the program manages (none is here). One process plays one
+// device for each state file it is given; a state file holds "key=value" lines (name, ip, mask,
+// gw, mac, product, version, serial, password, location, ipstatus) and the stand-in writes every
+// change back to it.
+//
+//   mono DeviceStandIn.exe [--discovery PORT] STATEFILE...
+//
+// It answers the discovery request on the UDP port (default 7171, on 127.0.0.1) with one answer for
+// each device, and applies a multicast IP set addressed to a device's MAC when the password hash
+// matches.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+
+namespace DeviceStandIn
+{
+    public class Device
+    {
+        private readonly string file;
+        private readonly Dictionary<string, string> state = new Dictionary<string, string>();
+
+        private DateTime read;
+
+        public Device(string file)
+        {
+            this.file = file;
+            Load();
+        }
+
+        // The state file is read again when it was changed from outside.
+        private void Load()
+        {
+            if (File.GetLastWriteTimeUtc(file) == read)
+                return;
+            read = File.GetLastWriteTimeUtc(file);
+            state.Clear();
+            foreach (string line in File.ReadAllLines(file))
+            {
+                int eq = line.IndexOf('=');
+                if (eq > 0)
+                    state[line.Substring(0, eq).Trim()] = line.Substring(eq + 1).Trim();
+            }
+        }
+
+        public string this[string key]
+        {
+            get
+            {
+                lock (state)
+                {
+                    Load();
+                    return state.ContainsKey(key) ? state[key] : "";
+                }
+            }
+            set
+            {
+                lock (state)
+                {
+                    Load();
+                    state[key] = value;
+                    File.WriteAllLines(file, state.Select(kv => kv.Key + "=" + kv.Value));
+                    read = File.GetLastWriteTimeUtc(file);
+                }
+            }
+        }
+
+        public int Port(string key, int fallback)
+        {
+            int port;
+            return int.TryParse(this[key], out port) ? port : fallback;
+        }
+
+        public static string Md5(string text)
+        {
+            return BitConverter.ToString(MD5.Create().ComputeHash(Encoding.ASCII.GetBytes(text))).Replace("-", "").ToLower();
+        }
+    }
+
+    public static class Program
+    {
+        public static readonly List<Device> Devices = new List<Device>();
+
+        public static void Main(string[] args)
+        {
+            int discoveryPort = 7171;
+            for (int i = 0; i < args.Length; i++)
+            {
+                if (args[i] == "--discovery")
+                    discoveryPort = int.Parse(args[++i]);
+                else
+                    Devices.Add(new Device(args[i]));
+            }
+            UdpClient discovery = new UdpClient(new IPEndPoint(IPAddress.Loopback, discoveryPort));
+            new Thread(() => Discovery(discovery)) { IsBackground = true }.Start();
+            Console.WriteLine("device stand-in: " + Devices.Count + " devices, discovery on udp " + discoveryPort);
+            Thread.Sleep(Timeout.Infinite);
+        }
+
+        private static Dictionary<string, string> Parse(string text, out string kind)
+        {
+            string[] lines = text.Split('\n');
+            kind = lines[0].Trim();
+            Dictionary<string, string> values = new Dictionary<string, string>();
+            foreach (string line in lines.Skip(1))
+            {
+                int eq = line.IndexOf('=');
+                if (eq > 0)
+                    values[line.Substring(0, eq)] = line.Substring(eq + 1).Trim();
+            }
+            return values;
+        }
+
+        private static void Discovery(UdpClient socket)
+        {
+            while (true)
+            {
+                IPEndPoint from = new IPEndPoint(IPAddress.Any, 0);
+                string kind;
+                Dictionary<string, string> request = Parse(Encoding.UTF8.GetString(socket.Receive(ref from)), out kind);
+                List<string> answers = new List<string>();
+                if (kind == "DISCOVER")
+                {
+                    foreach (Device d in Devices)
+                        answers.Add(string.Format("DEVICE\nip={0}\nmask={1}\ngw={2}\nmac={3}\nname={4}\nproduct={5}\nversion={6}\nserial={7}\nipstatus={8}\n",
+                            d["ip"], d["mask"], d["gw"], d["mac"], d["name"], d["product"], d["version"], d["serial"], d["ipstatus"] == "" ? "1" : d["ipstatus"]));
+                }
+                else if (kind == "SETIP")
+                {
+                    Device d = Devices.FirstOrDefault(x => x["mac"] == request["mac"]);
+                    if (d == null)
+                        continue;
+                    if (Device.Md5(d["password"]) != request["password"])
+                        answers.Add("SETIP-ERROR\nmac=" + d["mac"] + "\ncode=3\n");
+                    else
+                    {
+                        d["ip"] = request["ip"];
+                        d["mask"] = request["mask"];
+                        d["gw"] = request["gw"];
+                        d["ipstatus"] = request["ipstatus"];
+                        answers.Add("SETIP-OK\nmac=" + d["mac"] + "\n");
+                    }
+                }
+                foreach (string answer in answers)
+                {
+                    byte[] bytes = Encoding.UTF8.GetBytes(answer);
+                    socket.Send(bytes, bytes.Length, from);
+                }
+            }
+        }
+    }
+}
