@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.IO;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
@@ -24,6 +25,12 @@ namespace DimeTests
             {
                 if (application == null)
                 {
+                    // The program reads its xml folder beside the folder of the running program,
+                    // which is the test host here.
+                    string xml = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "..", "xml");
+                    Directory.CreateDirectory(xml);
+                    foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "xml")))
+                        File.Copy(file, Path.Combine(xml, Path.GetFileName(file)), true);
                     TalnoRex.Log.SetCompanyAndProduct(Application.CompanyName, Application.ProductName);
                     application = new DimeApplication();
                     application.Create().Show();

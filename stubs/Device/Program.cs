@@ -1,13 +1,14 @@
 // Stand-in for the network devices the program manages (none is here). One process plays one
 // device for each state file it is given; a state file holds "key=value" lines (name, ip, mask,
-// gw, mac, product, version, serial, password, location, ipstatus) and the stand-in writes every
-// change back to it.
+// gw, mac, product, version, serial, password, location, ipstatus 1 static or 2 DHCP, httpsport,
+// files as name:version:size:date,..., traceifs as index:type:description,...) and the stand-in
+// writes every change back to it.
 //
 //   mono DeviceStandIn.exe [--discovery PORT] STATEFILE...
 //
 // It answers the discovery request on the UDP port (default 7171, on 127.0.0.1) with one answer for
 // each device, and applies a multicast IP set addressed to a device's MAC when the password hash
-// matches.
+// matches. Each device serves HTTPS at its IP (Https.cs).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -98,6 +99,8 @@ namespace DeviceStandIn
             }
             UdpClient discovery = new UdpClient(new IPEndPoint(IPAddress.Loopback, discoveryPort));
             new Thread(() => Discovery(discovery)) { IsBackground = true }.Start();
+            foreach (Device d in Devices)
+                new Https(d).Start();
             Console.WriteLine("device stand-in: " + Devices.Count + " devices, discovery on udp " + discoveryPort);
             Thread.Sleep(Timeout.Infinite);
         }
