@@ -213,6 +213,9 @@ namespace Dime
         {
             if (panel.DockPanel == null || panel.IsHidden)
                 panel.Show(dockPanel);
+            // Mono never slides an auto-hide panel in: it is docked instead.
+            if (DockHelper.IsDockStateAutoHide(panel.DockState))
+                panel.DockState = DockHelper.ToggleAutoHideState(panel.DockState);
             panel.Activate();
         }
 
