@@ -1,0 +1,79 @@
+using System.Linq;
+using Dime;
+using DeviceManagement;
+using Xunit;
+
+namespace DimeTests
+{
+    public class CompanyTests
+    {
+        private static UINetworkDevice Device(DeviceManager dm, string ip, string company, string location)
+        {
+            NetworkDeviceObject ndo = new NetworkDeviceObject();
+            ndo.ManagedDeviceObjectExtention = new ManagedDeviceObject();
+            ndo.IPAddress = ip;
+            ndo.CompanyName = company;
+            ndo.Location = location;
+            UINetworkDevice nd = new UINetworkDevice(dm, ndo);
+            dm.AddDevice(nd);
+            return nd;
+        }
+
+        [Fact]
+        public void CompaniesAreAddedRenamedAndDeletedWithTheirDevices()
+        {
+            App.OnUi(() =>
+            {
+                DeviceManager dm = App.Started.DeviceManager;
+                UINetworkDevice a1 = Device(dm, "10.1.0.1", "Acme", "Hall 1, Line 2");
+                UINetworkDevice a2 = Device(dm, "10.1.0.2", "Acme", "");
+                UINetworkDevice b1 = Device(dm, "10.1.0.3", "Bolt", "Hall 1");
+                Assert.Equal(2, dm.GetCompanyInfoWithName("Acme").GetCountNDev());
+
+                // New, as the tree's New command adds it.
+                dm.AddCompany("Crane", null, false, true);
+                Assert.Equal(0, dm.GetCompanyInfoWithName("Crane").GetCountNDev());
+
+                // Edit: the flags, then the name, and the devices follow.
+                dm.SetEaspCmpDev("Acme", false);
+                dm.SetPingCmpDev("Acme", false);
+                dm.chgCompanyName("Acme", "Acme Ltd");
+                Assert.Null(dm.GetCompanyInfoWithName("Acme"));
+                Assert.Equal(2, dm.GetCompanyInfoWithName("Acme Ltd").GetCountNDev());
+                Assert.Equal(new[] { "Acme Ltd", "Acme Ltd" }, new[] { a1.CompanyName, a2.CompanyName });
+                Assert.False(a1.EaspRequest || a1.PingDevice);
+
+                // Moving a device to another company takes it out of its renamed one.
+                b1.CompanyName = "Acme Ltd";
+                a2.CompanyName = "Crane";
+                Assert.Equal(2, dm.GetCompanyInfoWithName("Acme Ltd").GetCountNDev());
+                Assert.Equal(1, dm.GetCompanyInfoWithName("Crane").GetCountNDev());
+                Assert.Equal(0, dm.GetCompanyInfoWithName("Bolt").GetCountNDev());
+
+                // Delete, as the tree does it: the node's devices go to "_Company_Unknown", then the company.
+                dm.filter.set_all_filter("_All_Devices_", "Acme Ltd", "", "");
+                dm.SortAllDevices("company");
+                Assert.Equal(new[] { a1, b1 }, dm.DevicesFilteredList.OrderBy(nd => nd.IPAddress).ToArray());
+                foreach (UINetworkDevice nd in dm.DevicesFilteredList.ToArray())
+                    nd.CompanyName = "_Company_Unknown";
+                dm.RemoveCmpByName("Acme Ltd");
+                Assert.Null(dm.GetCompanyInfoWithName("Acme Ltd"));
+                Assert.Equal(2, dm.GetCompanyInfoWithName("_Company_Unknown").GetNDeviceList().Count(n => n == a1.Device || n == b1.Device));
+
+                // The location filter groups by the part before the first comma.
+                dm.filter.set_all_filter("_All_Devices_", "Hall 1", "", "");
+                dm.SortAllDevices("location");
+                Assert.Equal(new[] { a1, b1 }, dm.DevicesFilteredList.OrderBy(nd => nd.IPAddress).ToArray());
+                dm.filter.set_all_filter("_All_Devices_", "_Location_Unknown", "", "");
+                dm.SortAllDevices("location");
+                Assert.Contains(a2, dm.DevicesFilteredList);
+                Assert.DoesNotContain(a1, dm.DevicesFilteredList);
+
+                dm.filter.set_all_filter("_All_Devices_", "", "", "");
+                dm.SortAllDevices("company");
+                foreach (UINetworkDevice nd in new[] { a1, a2, b1 })
+                    dm.DeleteNoNotify(nd);
+            });
+        }
+    }
+}
