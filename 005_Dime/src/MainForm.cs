@@ -188,6 +188,7 @@ namespace Dime
             devices.DropDownItems.Add(Translations.StringTable.GetStringOtherwiseId("Discover"), null, delegate { DiscoveryInstance.Discovery.SendDiscoveryRequest(); });
             devices.DropDownItems.Add(Translations.StringTable.GetStringOtherwiseId("AddDevice"), null, delegate { AddNewDevice(); });
             devices.DropDownItems.Add(Translations.StringTable.GetStringOtherwiseId("IPConfig"), null, delegate { OnCurrentDevice(nd => new IPSetupForm(nd, dm).ShowDialog(this)); });
+            devices.DropDownItems.Add(Translations.StringTable.GetStringOtherwiseId("FlashMaint"), null, delegate { OnCurrentDevice(nd => new formFlashMaint(nd.UserName, nd.Password, DeviceAddress(nd)).ShowDialog(this)); });
             menu.Items.AddRange(new ToolStripItem[] { file, view, devices });
         }
 
@@ -198,6 +199,14 @@ namespace Dime
         {
             if (dm.CurrentDevice != null)
                 command(dm.CurrentDevice);
+        }
+
+        /// <summary>
+        /// The device's IP address, with its HTTPS port when that is not 443.
+        /// </summary>
+        public static string DeviceAddress(UINetworkDevice nd)
+        {
+            return nd.HttpsPort == 443 ? nd.IPAddress : nd.IPAddress + ":" + nd.HttpsPort;
         }
 
         private void AddNewDevice()

@@ -194,8 +194,98 @@ namespace DeviceStandIn
             }
             if (request.Path == "/easp")
                 return Easp(request.Body, ref moved);
+            if (request.Path == "/maint")
+                return Maint(request);
             status = 403;
             return "";
+        }
+
+        /// <summary>
+        /// The fields of a multipart form, the file part's name and bytes among them.
+        /// </summary>
+        private static Dictionary<string, byte[]> Parts(Request request, out string fileName)
+        {
+            Dictionary<string, byte[]> parts = new Dictionary<string, byte[]>();
+            fileName = null;
+            string type;
+            if (!request.Headers.TryGetValue("Content-Type", out type) || !type.Contains("boundary="))
+                return parts;
+            byte[] boundary = Encoding.ASCII.GetBytes("--" + type.Substring(type.IndexOf("boundary=") + 9));
+            byte[] body = request.RawBody;
+            List<int> marks = new List<int>();
+            for (int i = 0; i + boundary.Length <= body.Length; i++)
+            {
+                int k = 0;
+                while (k < boundary.Length && body[i + k] == boundary[k])
+                    k++;
+                if (k == boundary.Length)
+                    marks.Add(i);
+            }
+            for (int m = 0; m + 1 < marks.Count; m++)
+            {
+                int start = marks[m] + boundary.Length + 2, end = marks[m + 1];
+                if (end >= 2 && body[end - 2] == '\r' && body[end - 1] == '\n')
+                    end -= 2;
+                string text = Encoding.UTF8.GetString(body, start, Math.Max(0, end - start));
+                int split = text.IndexOf("\r\n\r\n");
+                if (split < 0)
+                    continue;
+                string head = text.Substring(0, split);
+                Match name = Regex.Match(head, "name=\"(.*?)\"");
+                int headBytes = Encoding.UTF8.GetByteCount(text.Substring(0, split + 4));
+                byte[] value = new byte[Math.Max(0, end - start - headBytes)];
+                Array.Copy(body, start + headBytes, value, 0, value.Length);
+                Match file = Regex.Match(head, "filename=\"(.*?)\"");
+                if (file.Success)
+                    fileName = file.Groups[1].Value;
+                parts[name.Groups[1].Value] = value;
+            }
+            return parts;
+        }
+
+        private static string MaintAnswer(bool ok, string text)
+        {
+            return "<maint><state>" + (ok ? "OK" : "ERROR") + "</state><diagOutput><![CDATA[" + text + "]]></diagOutput></maint>";
+        }
+
+        /// <summary>
+        /// The maintenance page: a firmware upload, or a command on the flash files (list, delete,
+        /// check, reorg, flashinfo), answered with a state and the command's text output.
+        /// </summary>
+        private string Maint(Request request)
+        {
+            string fileName;
+            Dictionary<string, byte[]> parts = Parts(request, out fileName);
+            List<string> files = device["files"].Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList();
+            Func<string, string[]> fields = f => (f + ":::").Split(':');
+            if (fileName != null)
+            {
+                byte[] data = parts["file"];
+                File.WriteAllBytes(Path.Combine(Path.GetDirectoryName(device.File), device["serial"] + "-" + fileName), data);
+                files.RemoveAll(f => fields(f)[0] == fileName);
+                files.Add(fileName + ":" + device["version"] + ":" + data.Length + ":" + DateTime.Now.ToString("yyyy-MM-dd"));
+                device["files"] = string.Join(",", files);
+                return MaintAnswer(true, "Upload of " + fileName + " (" + data.Length + " bytes) complete");
+            }
+            string cmd = parts.ContainsKey("cmd") ? Encoding.UTF8.GetString(parts["cmd"]) : "";
+            switch (cmd)
+            {
+                case "list":
+                    return MaintAnswer(true, "NR VERSION SIZE DATE NAME\n" + string.Join("\n", files.Select((f, i) => string.Format("{0} {1} {2} {3} {4}", i, fields(f)[1], fields(f)[2], fields(f)[3], fields(f)[0]))));
+                case "delete":
+                    string name = Encoding.UTF8.GetString(parts["file"]);
+                    bool found = files.RemoveAll(f => fields(f)[0] == name) > 0;
+                    device["files"] = string.Join(",", files);
+                    return MaintAnswer(found, found ? name + " deleted" : name + " not found");
+                case "check":
+                    return MaintAnswer(true, string.Join("\n", files.Select(f => fields(f)[0] + " - " + (fields(f)[2] == "0" ? "bad  CRC" : "ok"))));
+                case "reorg":
+                    return MaintAnswer(true, "flash reorganised, " + files.Count + " files");
+                case "flashinfo":
+                    long used = files.Sum(f => { long n; return long.TryParse(fields(f)[2], out n) ? n : 0; });
+                    return MaintAnswer(true, "used " + used + " bytes, free " + (8388608 - used) + " bytes");
+            }
+            return MaintAnswer(false, "unknown command " + cmd);
         }
 
         private static string Attr(string xml, string name, string attr)

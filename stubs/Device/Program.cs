@@ -24,6 +24,11 @@ namespace DeviceStandIn
     public class Device
     {
         private readonly string file;
+
+        public string File
+        {
+            get { return file; }
+        }
         private readonly Dictionary<string, string> state = new Dictionary<string, string>();
 
         private DateTime read;
@@ -37,11 +42,11 @@ namespace DeviceStandIn
         // The state file is read again when it was changed from outside.
         private void Load()
         {
-            if (File.GetLastWriteTimeUtc(file) == read)
+            if (System.IO.File.GetLastWriteTimeUtc(file) == read)
                 return;
-            read = File.GetLastWriteTimeUtc(file);
+            read = System.IO.File.GetLastWriteTimeUtc(file);
             state.Clear();
-            foreach (string line in File.ReadAllLines(file))
+            foreach (string line in System.IO.File.ReadAllLines(file))
             {
                 int eq = line.IndexOf('=');
                 if (eq > 0)
@@ -65,8 +70,8 @@ namespace DeviceStandIn
                 {
                     Load();
                     state[key] = value;
-                    File.WriteAllLines(file, state.Select(kv => kv.Key + "=" + kv.Value));
-                    read = File.GetLastWriteTimeUtc(file);
+                    System.IO.File.WriteAllLines(file, state.Select(kv => kv.Key + "=" + kv.Value));
+                    read = System.IO.File.GetLastWriteTimeUtc(file);
                 }
             }
         }

@@ -1,0 +1,41 @@
+using System.Linq;
+using System.Windows.Forms;
+using Dime;
+using Xunit;
+
+namespace DimeTests
+{
+    public class FlashMaintTests
+    {
+        private static string Device(int port)
+        {
+            return "name=Flash;ip=127.0.0.71;mask=255.0.0.0;mac=00:a0:f9:00:01:71;serial=S71;password=secret;httpsport=" + port
+                + ";files=boot.bin:10.3.1:1000:2026-01-01,cfg:1.0:200:2026-01-02,acctstor:1.0:0:2026-01-03";
+        }
+
+        [Fact]
+        public void DialogListsTheDeviceFilesOrReportsTheFailedLogin()
+        {
+            App.OnUi(() =>
+            {
+                int port = StandIn.FreePort();
+                using (StandIn standIn = new StandIn(Device(port)))
+                {
+                    formFlashMaint dialog = new formFlashMaint("admin", "secret", "127.0.0.71:" + port);
+                    dialog.Show();
+                    ListView files = (ListView)dialog.Controls.Find("lvFlashFiles", true).Single();
+                    Assert.True(App.Pump(() => files.Items.Count == 3, 20000));
+                    Assert.Equal(new[] { "boot.bin", "cfg", "acctstor" }, files.Items.Cast<ListViewItem>().Select(i => i.Text));
+                    Assert.Equal(new[] { "10.3.1", "1000", "2026-01-01" }, files.Items[0].SubItems.Cast<ListViewItem.ListViewSubItem>().Skip(1).Select(s => s.Text));
+                    dialog.Close();
+
+                    dialog = new formFlashMaint("admin", "wrong", "127.0.0.71:" + port);
+                    dialog.Show();
+                    Label state = (Label)dialog.Controls.Find("lblState", true).Single();
+                    Assert.True(App.Pump(() => state.Text == "Device Login Failed!", 20000), state.Text);
+                    dialog.Close();
+                }
+            });
+        }
+    }
+}
