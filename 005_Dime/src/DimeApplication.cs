@@ -2,6 +2,8 @@ using System.Threading;
 using System.Windows.Forms;
 using DeviceManagement;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("DimeTests")]
+
 namespace Dime
 {
     /// <summary>

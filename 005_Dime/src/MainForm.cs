@@ -37,7 +37,7 @@ namespace Dime
             Grid.BackgroundColor = Color.White;
             Grid.AllowDrop = true;
             Grid.Columns.Add(new DataGridViewImageColumn { DataPropertyName = "OverallStateIcon16", Width = 24, HeaderText = "" });
-            foreach (string column in new[] { "DeviceName", "IPAddress", "SubnetMask", "Gateway", "MacAddress", "ProductName", "SoftwareVersion", "SerialNumber", "CompanyName", "Location" })
+            foreach (string column in new[] { "DeviceName", "IPAddress", "SubnetMask", "Gateway", "MacAddress", "ProductName", "SoftwareVersion", "SerialNumber", "CompanyString", "Location" })
                 Grid.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = column, Name = column, HeaderText = Translations.StringTable.GetStringOtherwiseId(column), Width = 110 });
             Grid.Columns.Add(new DataGridViewProgressColumn { Name = "Action", HeaderText = Translations.StringTable.GetStringOtherwiseId("Action"), Width = 160 });
             bsDevices.DataSource = dm.DevicesFilteredList;
@@ -45,6 +45,8 @@ namespace Dime
             Grid.CellFormatting += IconsAsImages;
             Grid.SelectionChanged += OnSelectionChanged;
             Grid.MouseMove += OnMouseMove;
+            Grid.DragOver += OnDragOver;
+            Grid.DragDrop += OnDragDrop;
             Controls.Add(Grid);
         }
 
@@ -75,6 +77,38 @@ namespace Dime
             UINetworkDevice nd = bsDevices.Current as UINetworkDevice;
             if (nd != dm.CurrentDevice)
                 dm.CurrentDevice = nd;
+        }
+
+        /// <summary>
+        /// The firmware file of a drop from the firmware panel ("FWR|path") and the device it is
+        /// over, if that device logs in and the file is for its product.
+        /// </summary>
+        private UINetworkDevice FirmwareTarget(DragEventArgs e, out string file)
+        {
+            file = e.Data.GetData(typeof(string)) as string;
+            if (file == null || !file.StartsWith("FWR|"))
+                return null;
+            file = file.Substring(4);
+            Point point = Grid.PointToClient(new Point(e.X, e.Y));
+            int row = Grid.HitTest(point.X, point.Y).RowIndex;
+            UINetworkDevice nd = row < 0 ? null : Grid.Rows[row].DataBoundItem as UINetworkDevice;
+            if (nd == null || !nd.LoginState || !DimeApplication.fwrFile.IsMatchingDevice(nd.ProductName, file))
+                return null;
+            return nd;
+        }
+
+        private void OnDragOver(object sender, DragEventArgs e)
+        {
+            string file;
+            e.Effect = FirmwareTarget(e, out file) != null ? DragDropEffects.Copy : DragDropEffects.None;
+        }
+
+        private void OnDragDrop(object sender, DragEventArgs e)
+        {
+            string file;
+            UINetworkDevice nd = FirmwareTarget(e, out file);
+            if (nd != null)
+                nd.Easp.UploadFirmware(file);
         }
 
         private void OnMouseMove(object sender, MouseEventArgs e)

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.IO;
 using System.Xml;
 using cli_trace;
 using DeviceManagement;
@@ -74,6 +76,42 @@ namespace Dime
         {
             callBack.Expected = 1;
             EaspCtrl.EaspRequest(new List<EaspRequest> { new EaspRequest(device.Device.Id, xml, this, callBack) }, callBack);
+        }
+
+        /// <summary>
+        /// Uploads a firmware file to the device's maintenance page; the progress comes back
+        /// through EnqueueEvent, the end state from the device's answer.
+        /// </summary>
+        public void UploadFirmware(string fileName)
+        {
+            EaspCallBackObjectEvent callBack = new EaspCallBackObjectEvent(1);
+            callBack.reqCompleteDelegate += delegate (object sender, EaspRequestEventArgs e)
+            {
+                queue.BeginInvoke<EaspRequestEventArgs, string>(UploadComplete, e, Path.GetFileName(fileName));
+            };
+            device.UpdateCurrentCommand("UpdateFwrFile", ActionState.RequestActive.ToString());
+            NameValueCollection command = new NameValueCollection { { "cmd", "update" } };
+            EaspCtrl.EaspMaintRequest(new List<MaintRequest> { new MaintRequest(device.Device.Id, this, callBack, command, fileName) }, callBack);
+        }
+
+        private void UploadComplete(EaspRequestEventArgs e, string fileName)
+        {
+            foreach (EaspResponseData response in e.Result)
+            {
+                ActionState state = ActionState.RequestFailed;
+                string info = response.Error.ToString();
+                if (response.Error == EaspErrors.EaspErrorNo)
+                {
+                    MaintResult result = new MaintResult(response);
+                    info = result.Info;
+                    if (result.State == MaintResult.MaintState.Ok || result.State == MaintResult.MaintState.Ok_Cfgdelete)
+                        state = ActionState.RequestSuccess;
+                    else if (result.State == MaintResult.MaintState.Progress)
+                        state = ActionState.RequestActive;
+                }
+                TalnoRex.Log.DoLog(LogSource.Maint, state == ActionState.RequestFailed ? LogType.LogError : LogType.LogInfo, "UpdateFwrFile", fileName + ": " + info, LogKey.KeyID(device.Device.Id));
+                device.UpdateCurrentCommand("UpdateFwrFile", state.ToString());
+            }
         }
 
         private void ReadComplete(EaspRequestEventArgs e, string unused)

@@ -245,7 +245,7 @@ namespace DeviceStandIn
 
         private static string MaintAnswer(bool ok, string text)
         {
-            return "<maint><state>" + (ok ? "OK" : "ERROR") + "</state><diagOutput><![CDATA[" + text + "]]></diagOutput></maint>";
+            return "<?xml version=\"1.0\" encoding=\"utf-8\"?><MaintResponse><state>" + (ok ? "OK" : "ERROR") + "</state><diagOutput><![CDATA[" + text + "]]></diagOutput></MaintResponse>";
         }
 
         /// <summary>
