@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Xml;
 using DeviceManagement;
 using RALSABEX.Net3;
 
@@ -247,6 +248,47 @@ namespace Dime
 
         public void NotifyDelete()
         {
+            RefreshLists();
+        }
+
+        #endregion
+
+        #region files
+
+        /// <summary>
+        /// The device list as it is written to a file.
+        /// </summary>
+        public string DeviceListXml
+        {
+            get { return collection.CreateXmlDoc().OuterXml; }
+        }
+
+        /// <summary>
+        /// Writes the devices, companies and BOOTP entries to the file, encrypted when a password
+        /// is given.
+        /// </summary>
+        public void Save(string fileName, string password)
+        {
+            XmlDocument doc = collection.CreateXmlDoc();
+            if (!string.IsNullOrEmpty(password))
+                doc = collection.DoSaveEnc(password, doc.OuterXml);
+            doc.Save(fileName);
+        }
+
+        /// <summary>
+        /// Replaces the devices by those of a device list (the plain XML of a file).
+        /// </summary>
+        public void Load(string xml)
+        {
+            foreach (UINetworkDevice nd in devices.ToArray())
+                DeleteNoNotify(nd);
+            collection.ReadDataFromXML(xml, false);
+            foreach (NetworkDeviceObject ndo in collection.DeviceList)
+            {
+                UINetworkDevice nd = new UINetworkDevice(this, ndo);
+                devices.Add(nd);
+                collection.AddCmpToCmpInf(nd.CompanyName, ndo, ndo.EaspRequest, ndo.PingDevice);
+            }
             RefreshLists();
         }
 

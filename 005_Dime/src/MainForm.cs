@@ -140,6 +140,10 @@ namespace Dime
 
         public static bool IsBootpDlgOpen { get; set; }
 
+        // the password and contents of the device list file last saved or loaded
+        private string filePassword = "";
+        private string savedXml;
+
         public MainForm(DeviceManager _dm)
         {
             dm = _dm;
@@ -167,7 +171,78 @@ namespace Dime
             dm.PropertyChanged += delegate { outputPanel.UpdateView(); };
             dm.Updated += delegate { InvalidateDevicePane(); };
             Load += OnLoad;
+            FormClosing += OnClosing;
             FormClosed += OnClosed;
+            savedXml = dm.DeviceListXml;
+        }
+
+        /// <summary>
+        /// Asks for the file and password and saves the device list; false when the user did not
+        /// save. With changedOnExit the dialog asks whether to save before leaving (Yes, No, Cancel).
+        /// </summary>
+        private DialogResult SaveDeviceList(bool changedOnExit)
+        {
+            FileHdlWithPwd dialog = new FileHdlWithPwd(changedOnExit, filePassword);
+            DialogResult result = dialog.ShowDialog(this);
+            if (result == DialogResult.OK)
+            {
+                filePassword = dialog.Password;
+                dm.Save(Properties.Settings.Default.LastSaveFileName, filePassword);
+                Properties.Settings.Default.Save();
+                savedXml = dm.DeviceListXml;
+            }
+            return result;
+        }
+
+        private void LoadDeviceList()
+        {
+            OpenFileDialog open = new OpenFileDialog { Filter = "xml files (*.xml)|*.xml|All files (*.*)|*.*", FileName = Properties.Settings.Default.LastLoadFileName };
+            if (open.ShowDialog(this) != DialogResult.OK)
+                return;
+            string password = "";
+            string xml = LoadDeviceListXml(open.FileName, delegate { return password = AskPassword(); });
+            if (xml == null)
+            {
+                MessageBox.Show(this, Translations.StringTable.GetString("PwdWrong"), Translations.StringTable.GetString("Information"));
+                return;
+            }
+            dm.Load(xml);
+            filePassword = password;
+            savedXml = dm.DeviceListXml;
+            Properties.Settings.Default.LastLoadFileName = open.FileName;
+            Properties.Settings.Default.LastFileAction = "Load";
+            Properties.Settings.Default.Save();
+            deviceTree.Clear_TreeView();
+        }
+
+        /// <summary>
+        /// The device list XML of a file; an encrypted file asks for its password, and a wrong
+        /// one gives null.
+        /// </summary>
+        public static string LoadDeviceListXml(string fileName, Func<string> askPassword)
+        {
+            System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+            doc.Load(fileName);
+            if (!ManagedDeviceCollection.CheckIsFileEncrypted(doc))
+                return doc.OuterXml;
+            string xml;
+            return ManagedDeviceCollection.CheckPassword(doc, askPassword(), out xml) ? xml : null;
+        }
+
+        private string AskPassword()
+        {
+            Form ask = new Form { Text = Translations.StringTable.GetStringOtherwiseId("Password"), ClientSize = new Size(300, 80), FormBorderStyle = FormBorderStyle.FixedDialog, StartPosition = FormStartPosition.CenterParent, MinimizeBox = false, MaximizeBox = false };
+            TextBox box = new TextBox { Location = new Point(12, 12), Width = 276, UseSystemPasswordChar = true };
+            Button ok = new Button { Text = "OK", Location = new Point(213, 45), DialogResult = DialogResult.OK };
+            ask.Controls.AddRange(new Control[] { box, ok });
+            ask.AcceptButton = ok;
+            return ask.ShowDialog(this) == DialogResult.OK ? box.Text : "";
+        }
+
+        private void OnClosing(object sender, FormClosingEventArgs e)
+        {
+            if (dm.DeviceListXml != savedXml && SaveDeviceList(true) == DialogResult.Cancel)
+                e.Cancel = true;
         }
 
         public DockPanel GetDockPanel()
@@ -211,6 +286,8 @@ namespace Dime
         private void BuildMenu()
         {
             ToolStripMenuItem file = new ToolStripMenuItem(Translations.StringTable.GetStringOtherwiseId("File"));
+            file.DropDownItems.Add(Translations.StringTable.GetStringOtherwiseId("Load"), null, delegate { LoadDeviceList(); });
+            file.DropDownItems.Add(Translations.StringTable.GetStringOtherwiseId("Save"), null, delegate { SaveDeviceList(false); });
             file.DropDownItems.Add(Translations.StringTable.GetStringOtherwiseId("Exit"), null, delegate { Close(); });
             ToolStripMenuItem view = new ToolStripMenuItem(Translations.StringTable.GetStringOtherwiseId("View"));
             foreach (DockContent panel in Panels)

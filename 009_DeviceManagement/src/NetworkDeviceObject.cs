@@ -424,6 +424,8 @@ namespace DeviceManagement
             AddXmlNode(parent, xmlDoc, "TargetIP", TargetIP);
             AddXmlNode(parent, xmlDoc, "TargetPassword", TargetPassword);
             AddXmlNode(parent, xmlDoc, "Gateway", Gateway);
+            AddXmlNode(parent, xmlDoc, "PingDevice", PingDevice.ToString());
+            AddXmlNode(parent, xmlDoc, "EaspRequest", EaspRequest.ToString());
         }
 		
 		public override void WriteDataToXML(XmlElement parent, XmlDocument xmlDoc)

@@ -1,0 +1,63 @@
+using System.IO;
+using System.Linq;
+using Dime;
+using DeviceManagement;
+using Xunit;
+
+namespace DimeTests
+{
+    public class FileTests
+    {
+        private static void Add(DeviceManager dm, string ip, string serial, string company)
+        {
+            NetworkDeviceObject ndo = new NetworkDeviceObject();
+            ndo.ManagedDeviceObjectExtention = new ManagedDeviceObject();
+            ndo.IPAddress = ip;
+            ndo.SerialNumber = serial;
+            ndo.CompanyName = company;
+            ndo.DeviceName = "Device " + serial;
+            ndo.Password = "pw" + serial;
+            dm.AddDevice(new UINetworkDevice(dm, ndo));
+        }
+
+        [Fact]
+        public void DeviceListRoundTripsPlainAndEncryptedAndRefusesAWrongPassword()
+        {
+            App.OnUi(() =>
+            {
+                DeviceManager saved = new DeviceManager();
+                Add(saved, "10.2.0.1", "F1", "Acme");
+                Add(saved, "10.2.0.2", "F2", "Acme");
+                Add(saved, "10.2.0.3", "F3", "Bolt");
+                UINetworkDevice withBootp = saved.DevicesAll.Single(nd => nd.SerialNumber == "F3");
+                saved.SetPingCmpDev("Acme", false);
+                withBootp.Device.BootpDeviceObjectExtention = new BootpDeviceObject { Mac = "00:a0:f9:00:02:03", IpAddress = "10.2.0.3", BootFile = "f3.cf" };
+                string folder = Path.Combine(Path.GetTempPath(), "dimefiles");
+                Directory.CreateDirectory(folder);
+
+                foreach (string password in new[] { "", "file secret" })
+                {
+                    string file = Path.Combine(folder, "devices" + password.Length + ".xml");
+                    saved.Save(file, password);
+                    bool asked = false;
+                    string xml = MainForm.LoadDeviceListXml(file, () => { asked = true; return password; });
+                    Assert.Equal(password != "", asked);
+
+                    DeviceManager loaded = new DeviceManager();
+                    loaded.Load(xml);
+                    Assert.Equal(new[] { "F1", "F2", "F3" }, loaded.DevicesAll.Select(nd => nd.SerialNumber).OrderBy(s => s));
+                    UINetworkDevice f2 = loaded.DevicesAll.Single(nd => nd.SerialNumber == "F2");
+                    Assert.Equal(new[] { "10.2.0.2", "Device F2", "pwF2", "Acme" }, new[] { f2.IPAddress, f2.DeviceName, f2.Password, f2.CompanyName });
+                    Assert.False(f2.PingDevice || loaded.GetCompanyInfoWithName("Acme").pingCmp);
+                    Assert.True(loaded.DevicesAll.Single(nd => nd.SerialNumber == "F3").PingDevice);
+                    Assert.Equal(2, loaded.GetCompanyInfoWithName("Acme").GetCountNDev());
+                    Assert.Equal(1, loaded.GetCompanyInfoWithName("Bolt").GetCountNDev());
+                    UINetworkDevice f3 = Assert.Single(loaded.DevicesFilteredListBootp);
+                    Assert.Equal("f3.cf", f3.Device.BootpDeviceObjectExtention.BootFile);
+                }
+
+                Assert.Null(MainForm.LoadDeviceListXml(Path.Combine(folder, "devices11.xml"), () => "wrong"));
+            });
+        }
+    }
+}
