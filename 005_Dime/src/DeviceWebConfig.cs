@@ -13,11 +13,13 @@ namespace Dime
         private UINetworkDevice[] devices;
         private static readonly string HttpStringNonSecure = "http://";
         private static readonly string HttpStringSecure = "https://";
+        [ThreadStatic]
         private static string HttpString;
         /// <summary>
-        /// These are static because the static thread entry points read them. They hold the values
-        /// of the most recently constructed instance and the last StartConfig call.
+        /// These are static because the static thread entry points read them. Each thread has its
+        /// own: StartConfig hands them to the thread it starts.
         /// </summary>
+        [ThreadStatic]
         private static WebConfig type;
 
         //constructor
@@ -51,7 +53,9 @@ namespace Dime
                     HttpString = HttpStringNonSecure;
                 }
 
-                Thread t = new Thread(new ParameterizedThreadStart(ExecuteWebConfig));
+                WebConfig threadType = type;
+                string threadHttpString = HttpString;
+                Thread t = new Thread(delegate (object obj) { type = threadType; HttpString = threadHttpString; ExecuteWebConfig(obj); });
                 t.Start(devices);
             }
         }
@@ -154,6 +158,8 @@ namespace Dime
         public static void ExecuteWebConfig(object obj)
         {
             UINetworkDevice[] devices = obj as UINetworkDevice[];
+            // The devices' certificates are accepted as EaspControl accepts them.
+            ServicePointManager.ServerCertificateValidationCallback = delegate { return true; };
 
             if (devices != null && devices.Length > 0)
             {

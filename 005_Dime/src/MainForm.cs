@@ -300,6 +300,9 @@ namespace Dime
             devices.DropDownItems.Add(Translations.StringTable.GetStringOtherwiseId("AddDevice"), null, delegate { AddNewDevice(); });
             devices.DropDownItems.Add(Translations.StringTable.GetStringOtherwiseId("IPConfig"), null, delegate { OnCurrentDevice(nd => new IPSetupForm(nd, dm).ShowDialog(this)); });
             devices.DropDownItems.Add(Translations.StringTable.GetStringOtherwiseId("FlashMaint"), null, delegate { OnCurrentDevice(nd => new formFlashMaint(nd.UserName, nd.Password, DeviceAddress(nd)).ShowDialog(this)); });
+            devices.DropDownItems.Add(Translations.StringTable.GetStringOtherwiseId("WebConfigHttp"), null, delegate { new DeviceWebConfig(devicePane.SelectedDevices, WebConfig.ConfigNonSecure).StartConfig(); });
+            devices.DropDownItems.Add(Translations.StringTable.GetStringOtherwiseId("WebConfigHttps"), null, delegate { new DeviceWebConfig(devicePane.SelectedDevices, WebConfig.ConfigSecure).StartConfig(); });
+            devices.DropDownItems.Add(Translations.StringTable.GetStringOtherwiseId("Terminal"), null, delegate { new DeviceWebConfig(devicePane.SelectedDevices, WebConfig.ConfigSetup).StartConfig(); });
             menu.Items.AddRange(new ToolStripItem[] { file, view, devices });
         }
 

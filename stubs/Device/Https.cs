@@ -34,20 +34,37 @@ namespace DeviceStandIn
     }
 
     /// <summary>
-    /// The device's web server on HTTPS (state key "httpsport", default 443) at the device's IP:
-    /// the login page, the EASP page that reads and writes the device's state, and the
-    /// maintenance page. The certificate is made with openssl on first use.
+    /// The device's web server on HTTPS (state key "httpsport", default 443) or HTTP ("httpport",
+    /// default 80) at the device's IP: the start page, the login page, the EASP page that reads
+    /// and writes the device's state, and the maintenance page. The certificate is made with
+    /// openssl on first use.
     /// </summary>
     public class Https
     {
         private readonly Device device;
-        private readonly string session = Guid.NewGuid().ToString("N").Substring(0, 10);
+        private readonly bool secure;
+        private static readonly Dictionary<Device, string> sessions = new Dictionary<Device, string>();
         private TcpListener listener;
         private static X509Certificate2 certificate;
 
-        public Https(Device device)
+        public Https(Device device, bool secure)
         {
             this.device = device;
+            this.secure = secure;
+        }
+
+        // One login session for each device, on HTTPS and HTTP alike.
+        private string session
+        {
+            get
+            {
+                lock (sessions)
+                {
+                    if (!sessions.ContainsKey(device))
+                        sessions[device] = Guid.NewGuid().ToString("N").Substring(0, 10);
+                    return sessions[device];
+                }
+            }
         }
 
         public static X509Certificate2 Certificate
@@ -83,7 +100,7 @@ namespace DeviceStandIn
         {
             if (listener != null)
                 listener.Stop();
-            listener = new TcpListener(IPAddress.Parse(device["ip"]), device.Port("httpsport", 443));
+            listener = secure ? new TcpListener(IPAddress.Parse(device["ip"]), device.Port("httpsport", 443)) : new TcpListener(IPAddress.Parse(device["ip"]), device.Port("httpport", 80));
             listener.Start();
             TcpListener current = listener;
             new Thread(() =>
@@ -107,11 +124,12 @@ namespace DeviceStandIn
         private void Serve(TcpClient client)
         {
             using (client)
-            using (SslStream ssl = new SslStream(client.GetStream()))
+            using (Stream ssl = secure ? new SslStream(client.GetStream()) : (Stream)client.GetStream())
             {
                 try
                 {
-                    ssl.AuthenticateAsServer(Certificate);
+                    if (secure)
+                        ((SslStream)ssl).AuthenticateAsServer(Certificate);
                     Request request;
                     while ((request = Read(ssl)) != null)
                     {
@@ -120,8 +138,8 @@ namespace DeviceStandIn
                         string answer = Handle(request, ref status, ref moved);
                         byte[] body = Encoding.UTF8.GetBytes(answer);
                         byte[] head = Encoding.ASCII.GetBytes(string.Format("HTTP/1.1 {0} {1}\r\nContent-Type: text/html\r\nContent-Length: {2}\r\n\r\n", status, status == 200 ? "OK" : "Forbidden", body.Length));
-                        ssl.Write(head);
-                        ssl.Write(body);
+                        ssl.Write(head, 0, head.Length);
+                        ssl.Write(body, 0, body.Length);
                         ssl.Flush();
                         if (moved)
                         {
@@ -178,6 +196,8 @@ namespace DeviceStandIn
 
         private string Handle(Request request, ref int status, ref bool moved)
         {
+            if (request.Path == "/" && request.Method == "GET")
+                return "<html><head><script>location.href='/start.htm?page=status';</script></head><body></body></html>";
             if (request.Path == "/proclog.htm" && request.Method == "POST")
             {
                 Dictionary<string, string> form = request.Form;

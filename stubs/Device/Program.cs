@@ -1,6 +1,6 @@
 // Stand-in for the network devices the program manages (none is here). One process plays one
 // device for each state file it is given; a state file holds "key=value" lines (name, ip, mask,
-// gw, mac, product, version, serial, password, location, ipstatus 1 static or 2 DHCP, httpsport,
+// gw, mac, product, version, serial, password, location, ipstatus 1 static or 2 DHCP, httpsport, httpport,
 // files as name:version:size:date,..., traceifs as index:type:description,...) and the stand-in
 // writes every change back to it.
 //
@@ -105,7 +105,11 @@ namespace DeviceStandIn
             UdpClient discovery = new UdpClient(new IPEndPoint(IPAddress.Loopback, discoveryPort));
             new Thread(() => Discovery(discovery)) { IsBackground = true }.Start();
             foreach (Device d in Devices)
-                new Https(d).Start();
+            {
+                new Https(d, true).Start();
+                if (d["httpport"] != "")
+                    new Https(d, false).Start();
+            }
             Console.WriteLine("device stand-in: " + Devices.Count + " devices, discovery on udp " + discoveryPort);
             Thread.Sleep(Timeout.Infinite);
         }
