@@ -140,6 +140,8 @@ namespace Dime
 
         public static bool IsBootpDlgOpen { get; set; }
 
+        private cli_tftp.Tftp tftp;
+
         // the password and contents of the device list file last saved or loaded
         private string filePassword = "";
         private string savedXml;
@@ -245,6 +247,38 @@ namespace Dime
                 e.Cancel = true;
         }
 
+        /// <summary>
+        /// Starts the TFTP server on its port, serving the TFTP folder; its transfers go to the TFTP
+        /// panel's log.
+        /// </summary>
+        private void StartTftp()
+        {
+            try
+            {
+                System.IO.Directory.CreateDirectory(Properties.Settings.Default.TftpDirectory);
+                tftp = new cli_tftp.Tftp(Properties.Settings.Default.TftpDirectory, Properties.Settings.Default.TftpPort);
+                tftp.TftpEvent += delegate (object sender, cli_tftp.TFTPEventArgs e)
+                {
+                    LogType level = e.tftpType == cli_tftp.TftpMsgType.Read || e.tftpType == cli_tftp.TftpMsgType.SendSuccess ? LogType.LogInfo : LogType.LogError;
+                    TalnoRex.Log.DoLog(LogSource.Tftp, level, e.tftpType.ToString(), e.errorMsg ?? (e.file + " (" + e.mode + ") " + e.ip), LogKey.KeyIP(e.ip ?? ""));
+                };
+            }
+            catch (System.Net.Sockets.SocketException ex)
+            {
+                TalnoRex.Log.DoLog(LogSource.Tftp, LogType.LogError, "TFTP server not started", ex.Message, new LogKey());
+            }
+        }
+
+        private void OpenTftpSetup()
+        {
+            if (new TftpSetup(dm).ShowDialog(this) == DialogResult.OK)
+            {
+                Properties.Settings.Default.Save();
+                if (tftp != null)
+                    tftp.Directory = Properties.Settings.Default.TftpDirectory;
+            }
+        }
+
         public DockPanel GetDockPanel()
         {
             return dockPanel;
@@ -279,6 +313,7 @@ namespace Dime
                 if (child is AutoHideStripBase)
                     child.SendToBack();
             firmwarePanel.UpdateView();
+            StartTftp();
             DiscoveryInstance.Discovery.Start(dm);
             DiscoveryInstance.Discovery.SendDiscoveryRequest();
         }
@@ -303,7 +338,9 @@ namespace Dime
             devices.DropDownItems.Add(Translations.StringTable.GetStringOtherwiseId("WebConfigHttp"), null, delegate { new DeviceWebConfig(devicePane.SelectedDevices, WebConfig.ConfigNonSecure).StartConfig(); });
             devices.DropDownItems.Add(Translations.StringTable.GetStringOtherwiseId("WebConfigHttps"), null, delegate { new DeviceWebConfig(devicePane.SelectedDevices, WebConfig.ConfigSecure).StartConfig(); });
             devices.DropDownItems.Add(Translations.StringTable.GetStringOtherwiseId("Terminal"), null, delegate { new DeviceWebConfig(devicePane.SelectedDevices, WebConfig.ConfigSetup).StartConfig(); });
-            menu.Items.AddRange(new ToolStripItem[] { file, view, devices });
+            ToolStripMenuItem tools = new ToolStripMenuItem(Translations.StringTable.GetStringOtherwiseId("Tools"));
+            tools.DropDownItems.Add(Translations.StringTable.GetStringOtherwiseId("TftpDir"), null, delegate { OpenTftpSetup(); });
+            menu.Items.AddRange(new ToolStripItem[] { file, view, devices, tools });
         }
 
         /// <summary>
@@ -369,6 +406,8 @@ namespace Dime
         private void OnClosed(object sender, FormClosedEventArgs e)
         {
             DiscoveryInstance.Discovery.Stop();
+            if (tftp != null)
+                tftp.Dispose();
         }
     }
 }

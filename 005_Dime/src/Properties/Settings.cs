@@ -118,5 +118,16 @@ namespace Dime.Properties
             get { return (int)this["DiscoveryPort"]; }
             set { this["DiscoveryPort"] = value; }
         }
+    
+        /// <summary>
+        /// The UDP port of the TFTP server.
+        /// </summary>
+        [global::System.Configuration.UserScopedSetting]
+        [global::System.Configuration.DefaultSettingValue("69")]
+        public int TftpPort
+        {
+            get { return (int)this["TftpPort"]; }
+            set { this["TftpPort"] = value; }
+        }
     }
 }
