@@ -334,6 +334,39 @@ namespace Dime
 
         #region bootp
 
+        /// <summary>
+        /// A device known only by the MAC it asked for an address with: it gets an empty BOOTP
+        /// entry, once.
+        /// </summary>
+        public void AddBootpDevice(string mac)
+        {
+            if (devices.Any(nd => cli_bootp.bootp.NormalizeMac(nd.MacAddress) == mac
+                || nd.Device.BootpDeviceObjectExtention != null && cli_bootp.bootp.NormalizeMac(nd.Device.BootpDeviceObjectExtention.Mac) == mac))
+                return;
+            NetworkDeviceObject ndo = new NetworkDeviceObject();
+            ndo.BootpDeviceObjectExtention = new BootpDeviceObject { Mac = mac };
+            collection.AddBootp(ndo);
+            devices.Add(new UINetworkDevice(this, ndo));
+            RefreshLists();
+            UpdateObservers();
+        }
+
+        /// <summary>
+        /// The BOOTP entries in the form the BOOTP server keeps them.
+        /// </summary>
+        public IEnumerable<cli_bootp.deviceData> BootpEntries
+        {
+            get
+            {
+                return devices.Where(nd => nd.Device.BootpDeviceObjectExtention != null).Select(nd => ToBootpEntry(nd.Device.BootpDeviceObjectExtention)).ToList();
+            }
+        }
+
+        public static cli_bootp.deviceData ToBootpEntry(BootpDeviceObject b)
+        {
+            return new cli_bootp.deviceData(b.DeviceName, b.Mac, b.IpAddress, b.NetMask, b.DomainName, b.Dns1, b.Dns2, b.TimeServer, b.SysLogHost, b.BootFile, b.Ignored, (int)b.TimeOffset);
+        }
+
         public bool HasBootpWithFileConfig()
         {
             return devices.Any(nd => nd.BootpCfFile != "");

@@ -141,6 +141,7 @@ namespace Dime
         public static bool IsBootpDlgOpen { get; set; }
 
         private cli_tftp.Tftp tftp;
+        private static cli_bootp.bootp bootpServer;
 
         // the password and contents of the device list file last saved or loaded
         private string filePassword = "";
@@ -314,6 +315,7 @@ namespace Dime
                     child.SendToBack();
             firmwarePanel.UpdateView();
             StartTftp();
+            StartBootp();
             DiscoveryInstance.Discovery.Start(dm);
             DiscoveryInstance.Discovery.SendDiscoveryRequest();
         }
@@ -338,6 +340,7 @@ namespace Dime
             devices.DropDownItems.Add(Translations.StringTable.GetStringOtherwiseId("WebConfigHttp"), null, delegate { new DeviceWebConfig(devicePane.SelectedDevices, WebConfig.ConfigNonSecure).StartConfig(); });
             devices.DropDownItems.Add(Translations.StringTable.GetStringOtherwiseId("WebConfigHttps"), null, delegate { new DeviceWebConfig(devicePane.SelectedDevices, WebConfig.ConfigSecure).StartConfig(); });
             devices.DropDownItems.Add(Translations.StringTable.GetStringOtherwiseId("Terminal"), null, delegate { new DeviceWebConfig(devicePane.SelectedDevices, WebConfig.ConfigSetup).StartConfig(); });
+            devices.DropDownItems.Add(Translations.StringTable.GetStringOtherwiseId("BootpEntry"), null, delegate { OnCurrentDevice(OpenBootpEntry); });
             ToolStripMenuItem tools = new ToolStripMenuItem(Translations.StringTable.GetStringOtherwiseId("Tools"));
             tools.DropDownItems.Add(Translations.StringTable.GetStringOtherwiseId("TftpDir"), null, delegate { OpenTftpSetup(); });
             menu.Items.AddRange(new ToolStripItem[] { file, view, devices, tools });
@@ -395,12 +398,67 @@ namespace Dime
             InvalidateDevicePane();
         }
 
+        /// <summary>
+        /// The BOOTP server takes an added or changed entry, or removes it.
+        /// </summary>
         public static void UpdateCliBootp(BootpDeviceObject entry, bool delete)
         {
+            cli_bootp.deviceData data = DeviceManager.ToBootpEntry(entry);
+            data.type = delete ? cli_bootp.bootpDeviceType.DeviceDelete : cli_bootp.bootpDeviceType.DeviceEdit;
+            if (bootpServer != null)
+                bootpServer.UpdateDevice(data);
         }
 
+        /// <summary>
+        /// After entries were deleted the BOOTP server keeps exactly the manager's entries.
+        /// </summary>
         public static void DeleteCliBootp(DeviceManager dm)
         {
+            if (bootpServer != null)
+                bootpServer.SetDevices(dm.BootpEntries);
+        }
+
+        /// <summary>
+        /// Starts the BOOTP server on its port with the manager's entries; a request from an
+        /// unknown MAC adds a device with an empty entry to the BOOTP pane.
+        /// </summary>
+        private void StartBootp()
+        {
+            try
+            {
+                bootpServer = new cli_bootp.bootp(Properties.Settings.Default.BootpPort);
+                bootpServer.SetDevices(dm.BootpEntries);
+                bootpServer.bootpEvent += delegate (object sender, cli_bootp.bootpEventArgs e)
+                {
+                    TalnoRex.Log.DoLog(LogSource.Bootp, LogType.LogInfo, e.bootpType.ToString(), e.devData.scEthAdr + " " + e.devData.scIpAdr, new LogKey());
+                    if (e.bootpType == cli_bootp.bootpMsgType.EthAddr)
+                        dm.DelegateQueue.BeginInvoke<string, string>(delegate (string mac, string unused) { dm.AddBootpDevice(mac); }, e.devData.scEthAdr, "");
+                };
+            }
+            catch (System.Net.Sockets.SocketException ex)
+            {
+                TalnoRex.Log.DoLog(LogSource.Bootp, LogType.LogError, "BOOTP server not started", ex.Message, new LogKey());
+            }
+        }
+
+        /// <summary>
+        /// Opens the BOOTP entry of the selected device; a device without one gets one with its
+        /// MAC and address, kept only if the dialog ends with OK.
+        /// </summary>
+        private void OpenBootpEntry(UINetworkDevice nd)
+        {
+            bool added = nd.Device.BootpDeviceObjectExtention == null;
+            if (added)
+                nd.Device.BootpDeviceObjectExtention = new BootpDeviceObject { Mac = nd.MacAddress, IpAddress = nd.IPAddress, NetMask = nd.SubnetMask, DeviceName = nd.DeviceName };
+            IsBootpDlgOpen = true;
+            if (new cBootpCf(nd, dm, nd.Device.ManagedDeviceObjectExtention == null).ShowDialog(this) == DialogResult.OK)
+            {
+                UpdateCliBootp(nd.Device.BootpDeviceObjectExtention, false);
+                dm.NotifyDelete();
+            }
+            else if (added)
+                nd.Device.BootpDeviceObjectExtention = null;
+            IsBootpDlgOpen = false;
         }
 
         private void OnClosed(object sender, FormClosedEventArgs e)
@@ -408,6 +466,9 @@ namespace Dime
             DiscoveryInstance.Discovery.Stop();
             if (tftp != null)
                 tftp.Dispose();
+            if (bootpServer != null)
+                bootpServer.Dispose();
+            bootpServer = null;
         }
     }
 }

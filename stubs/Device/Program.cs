@@ -5,6 +5,7 @@
 // writes every change back to it.
 //
 //   mono DeviceStandIn.exe [--discovery PORT] STATEFILE...
+//   mono DeviceStandIn.exe --bootp-request MAC PORT   (a device asking a BOOTP server on PORT)
 //
 // It answers the discovery request on the UDP port (default 7171, on 127.0.0.1) with one answer for
 // each device, and applies a multicast IP set addressed to a device's MAC when the password hash
@@ -95,6 +96,11 @@ namespace DeviceStandIn
         public static void Main(string[] args)
         {
             int discoveryPort = 7171;
+            if (args.Length == 3 && args[0] == "--bootp-request")
+            {
+                BootpRequest(args[1], int.Parse(args[2]));
+                return;
+            }
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--discovery")
@@ -112,6 +118,49 @@ namespace DeviceStandIn
             }
             Console.WriteLine("device stand-in: " + Devices.Count + " devices, discovery on udp " + discoveryPort);
             Thread.Sleep(Timeout.Infinite);
+        }
+
+        /// <summary>
+        /// A device asking for its address: sends a BOOTP request for the MAC to the server's port
+        /// on 127.0.0.1 and prints the reply's fields.
+        /// </summary>
+        private static void BootpRequest(string mac, int port)
+        {
+            byte[] request = new byte[300];
+            request[0] = 1;
+            request[1] = 1;
+            request[2] = 6;
+            request[4] = 42;
+            string[] hex = mac.Split(':', '-');
+            for (int i = 0; i < 6; i++)
+                request[28 + i] = Convert.ToByte(hex[i], 16);
+            using (UdpClient client = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
+            {
+                client.Client.ReceiveTimeout = 3000;
+                client.Send(request, request.Length, new IPEndPoint(IPAddress.Loopback, port));
+                IPEndPoint from = new IPEndPoint(IPAddress.Any, 0);
+                byte[] reply;
+                try
+                {
+                    reply = client.Receive(ref from);
+                }
+                catch (SocketException)
+                {
+                    Console.WriteLine("no reply");
+                    return;
+                }
+                Console.WriteLine("ip=" + new IPAddress(reply.Skip(16).Take(4).ToArray()));
+                Console.WriteLine("host=" + Encoding.ASCII.GetString(reply, 44, 64).TrimEnd('\0'));
+                Console.WriteLine("file=" + Encoding.ASCII.GetString(reply, 108, 128).TrimEnd('\0'));
+                for (int i = 240; i < reply.Length && reply[i] != 255; i += 2 + reply[i + 1])
+                {
+                    byte[] value = reply.Skip(i + 2).Take(reply[i + 1]).ToArray();
+                    string text = reply[i] == 12 || reply[i] == 15 ? Encoding.ASCII.GetString(value)
+                        : reply[i] == 2 ? IPAddress.NetworkToHostOrder(BitConverter.ToInt32(value, 0)).ToString()
+                        : string.Join(",", Enumerable.Range(0, value.Length / 4).Select(k => new IPAddress(value.Skip(k * 4).Take(4).ToArray()).ToString()));
+                    Console.WriteLine("option" + reply[i] + "=" + text);
+                }
+            }
         }
 
         private static Dictionary<string, string> Parse(string text, out string kind)

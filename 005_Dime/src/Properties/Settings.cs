@@ -129,5 +129,16 @@ namespace Dime.Properties
             get { return (int)this["TftpPort"]; }
             set { this["TftpPort"] = value; }
         }
+    
+        /// <summary>
+        /// The UDP port of the BOOTP server.
+        /// </summary>
+        [global::System.Configuration.UserScopedSetting]
+        [global::System.Configuration.DefaultSettingValue("67")]
+        public int BootpPort
+        {
+            get { return (int)this["BootpPort"]; }
+            set { this["BootpPort"] = value; }
+        }
     }
 }
