@@ -299,7 +299,7 @@ namespace Dime
         public void SortAllDevices(string criteria)
         {
             sortCriteria = criteria;
-            List<UINetworkDevice> matching = devices.Where(nd => filter.Matches(nd, criteria))
+            List<UINetworkDevice> matching = devices.Where(nd => nd.Device.ManagedDeviceObjectExtention != null && filter.Matches(nd, criteria))
                 .OrderBy(nd => criteria == "location" ? nd.LocationSplit : nd.level1)
                 .ThenBy(nd => nd.level2).ThenBy(nd => nd.level3).ThenBy(nd => nd.IPAddress).ToList();
             Fill(devicesFilteredList, matching);
