@@ -1,8 +1,8 @@
 // Stand-in for the native trace engine of clitrace (not in the tree: TraceData, CapiData,
 // TraceSocketWin, TraceObserverCli, chantype_descr_s and the Module1 functions trace.cs calls).
 // It keeps the trace request, connects over TCP to the device's trace port, sends the request
-// and hands each received frame on as one text line (a hex rendering, no protocol decoder),
-// writing the trace file and the pcap file or pipe when asked.
+// and hands each received frame on as one text line (hex and printable characters, no protocol
+// decoder), writing the trace file and the pcap file or pipe when asked.
 //
 // Wire form: the client sends one line, "TRACE <md5 of password> <slot> <unit> <channel>
 // <length> <flags> <tei> <callref> <filters>" or "CAPI <md5 of password> <length>"; the device
@@ -11,6 +11,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Pipes;
+using System.Linq;
 using System.Net.Sockets;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
@@ -96,7 +97,7 @@ public class TraceSession
                 traceFile = new StreamWriter(TraceFile, false);
             if (!string.IsNullOrEmpty(PcapFile))
                 pcap = OpenPcap();
-            long written = 0;
+            long written = 0, pcapWritten = 24;
             byte[] head = new byte[2];
             while (!stopped && ReadAll(net, head))
             {
@@ -104,16 +105,20 @@ public class TraceSession
                 if (!ReadAll(net, frame))
                     break;
                 DateTime now = DateTime.Now;
-                string line = string.Format("{0:HH:mm:ss.fff} {1,5}: {2}", now, frame.Length, BitConverter.ToString(frame).Replace('-', ' '));
+                string text = new string(frame.Select(b => b >= 32 && b < 127 ? (char)b : '.').ToArray());
+                string line = string.Format("{0:HH:mm:ss.fff} {1,5}: {2} | {3}", now, frame.Length, BitConverter.ToString(frame).Replace('-', ' '), text);
                 onLine(line);
-                if (traceFile != null && (TraceFileLimit <= 0 || written < TraceFileLimit * 1024L))
+                if (traceFile != null && (TraceFileLimit <= 0 || written < TraceFileLimit))
                 {
                     traceFile.WriteLine(line);
                     traceFile.Flush();
                     written += line.Length + 2;
                 }
-                if (pcap != null)
+                if (pcap != null && (PcapLength <= 0 || pcapWritten < PcapLength))
+                {
                     WritePcapPacket(pcap, frame, now);
+                    pcapWritten += 16 + frame.Length;
+                }
             }
         }
         catch (Exception e)
@@ -151,7 +156,7 @@ public class TraceSession
         w.Write((ushort)4);
         w.Write(0);
         w.Write(0u);
-        w.Write((uint)(PcapLength > 0 ? PcapLength : 65535));
+        w.Write(65535u);
         w.Write((uint)LinkType);
         w.Flush();
         return s;
@@ -160,7 +165,7 @@ public class TraceSession
     private void WritePcapPacket(Stream s, byte[] frame, DateTime time)
     {
         TimeSpan t = time.ToUniversalTime() - new DateTime(1970, 1, 1);
-        int caplen = PcapLength > 0 ? Math.Min(PcapLength, frame.Length) : frame.Length;
+        int caplen = frame.Length;
         BinaryWriter w = new BinaryWriter(s);
         w.Write((uint)t.TotalSeconds);
         w.Write((uint)(t.Ticks % TimeSpan.TicksPerSecond / 10));

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using DeviceManagement;
+using cli_trace;
 using WeifenLuo.WinFormsUI.Docking;
 
 namespace Dime
@@ -280,6 +281,115 @@ namespace Dime
             }
         }
 
+        /// <summary>
+        /// Opens a trace panel for the device and registers it; "" when ten traces are open.
+        /// </summary>
+        private string OpenTracePanel(UINetworkDevice nd, string description, traceIf request)
+        {
+            TracePanel panel = new TracePanel(nd);
+            string id = TraceWindowHdl.AddTraceWindow(panel, nd);
+            if (id == "")
+                return id;
+            panel.ID = id;
+            TalnoRex.Log.AddLogTargetTrace(id);
+            TraceWindowHdl.SetTraceForId(id, request);
+            panel.SetWindowDescription(nd.DeviceName + " " + description);
+            panel.Show(dockPanel);
+            return id;
+        }
+
+        private static void TraceLine(string id, string line)
+        {
+            TalnoRex.Log.DoLog(LogSource.Trace, LogType.LogInfo, line, LogKey.KeyID(id));
+        }
+
+        /// <summary>
+        /// Asks for the trace settings of one of the device's trace interfaces, then traces it in
+        /// a panel of its own.
+        /// </summary>
+        public string StartTrace(UINetworkDevice nd)
+        {
+            trace request = new trace();
+            List<cli_trace.LinkInterface> links = new List<cli_trace.LinkInterface>();
+            request.getLinkTypeList(links);
+            if (nd.getTraceIfs().Count == 0)
+            {
+                MessageBox.Show(this, Translations.StringTable.GetString("NoTraceIfs"), Translations.StringTable.GetString("Information"));
+                return "";
+            }
+            dlgTraceDetails dialog = new dlgTraceDetails(nd.getTraceIfs(), links);
+            if (dialog.ShowDialog(this) != DialogResult.OK)
+                return "";
+            return StartTrace(nd, dialog.IF, (uint)dialog.flags, dialog.channelType, dialog.SetFilter, dialog.TraceLen_trace, dialog.TraceFile,
+                dialog.TracePcapMode, dialog.PcapFile, dialog.PacpLen, dialog.LinkType, dialog.LaunchWireShark, request);
+        }
+
+        public string StartTrace(UINetworkDevice nd, cli_trace.traceInterface traceIf, uint flags, int channel, bool filter, int traceLength, string traceFile,
+            dlgTraceDetails.PCapMode pcapMode, string pcapFile, int pcapLength, int linkType, bool wireshark, trace request)
+        {
+            string id = OpenTracePanel(nd, traceIf.ifDesciption, request);
+            if (id == "")
+            {
+                request.Dispose();
+                return id;
+            }
+            int port = nd.Device.TraceDeviceObjectExtention.Count > 0 ? (int)nd.Device.TraceDeviceObjectExtention[0].Port : 7000;
+            request.SetBasicData(nd.IPAddress, nd.Password, port);
+            request.SetIfData(traceIf.ifIndex, flags);
+            request.SetChannelInfo(channel);
+            if (filter)
+                request.SetFilter("notport" + port);
+            request.SetTraceLength(traceLength);
+            request.SetPcapLength(pcapLength);
+            if (traceFile != "")
+                request.SetTraceFile(traceFile, traceLength);
+            if (pcapMode == dlgTraceDetails.PCapMode.PCapToFile || pcapMode == dlgTraceDetails.PCapMode.PCapToPipe)
+                request.SetPcapFile(pcapFile, linkType);
+            request.traceEvent += delegate (object sender, string line) { TraceLine(id, line); };
+            request.Trace();
+            if (wireshark && pcapFile != "")
+            {
+                request.SetWireSharkOn();
+                try
+                {
+                    System.Diagnostics.Process.Start(Properties.Settings.Default.WiresharkProgram, "-k -i \"" + pcapFile + "\"");
+                }
+                catch (System.ComponentModel.Win32Exception ex)
+                {
+                    TalnoRex.Log.DoLog(LogSource.Trace, LogType.LogError, "Wireshark not started", ex.Message, LogKey.KeyID(id));
+                }
+            }
+            return id;
+        }
+
+        /// <summary>
+        /// Asks for the CAPI trace settings, then traces the device's CAPI port in a panel.
+        /// </summary>
+        private void StartCapiTrace(UINetworkDevice nd)
+        {
+            Dialogs.CapiLogCf dialog = new Dialogs.CapiLogCf(nd);
+            if (dialog.ShowDialog(this) == DialogResult.OK)
+                StartCapiTrace(nd, dialog.CapiTracePort, dialog.CapiTraceFile, dialog.CapiTraceSize);
+        }
+
+        public string StartCapiTrace(UINetworkDevice nd, int port, string file, int sizeKB)
+        {
+            CapiTrace request = new CapiTrace();
+            string id = OpenTracePanel(nd, "CAPI", request);
+            if (id == "")
+            {
+                request.Dispose();
+                return id;
+            }
+            request.SetBasicData(nd.IPAddress, nd.Password, port);
+            request.SetTraceLength(sizeKB * 1024);
+            if (!string.IsNullOrEmpty(file))
+                request.SetTraceFile(file, sizeKB * 1024);
+            request.traceEventCapi += delegate (object sender, string line) { TraceLine(id, line); };
+            request.Trace();
+            return id;
+        }
+
         public DockPanel GetDockPanel()
         {
             return dockPanel;
@@ -341,6 +451,8 @@ namespace Dime
             devices.DropDownItems.Add(Translations.StringTable.GetStringOtherwiseId("WebConfigHttps"), null, delegate { new DeviceWebConfig(devicePane.SelectedDevices, WebConfig.ConfigSecure).StartConfig(); });
             devices.DropDownItems.Add(Translations.StringTable.GetStringOtherwiseId("Terminal"), null, delegate { new DeviceWebConfig(devicePane.SelectedDevices, WebConfig.ConfigSetup).StartConfig(); });
             devices.DropDownItems.Add(Translations.StringTable.GetStringOtherwiseId("BootpEntry"), null, delegate { OnCurrentDevice(OpenBootpEntry); });
+            devices.DropDownItems.Add(Translations.StringTable.GetStringOtherwiseId("Trace"), null, delegate { OnCurrentDevice(nd => StartTrace(nd)); });
+            devices.DropDownItems.Add(Translations.StringTable.GetStringOtherwiseId("CapiTrace"), null, delegate { OnCurrentDevice(nd => StartCapiTrace(nd)); });
             ToolStripMenuItem tools = new ToolStripMenuItem(Translations.StringTable.GetStringOtherwiseId("Tools"));
             tools.DropDownItems.Add(Translations.StringTable.GetStringOtherwiseId("TftpDir"), null, delegate { OpenTftpSetup(); });
             menu.Items.AddRange(new ToolStripItem[] { file, view, devices, tools });
@@ -463,6 +575,7 @@ namespace Dime
 
         private void OnClosed(object sender, FormClosedEventArgs e)
         {
+            TraceWindowHdl.CloseAllServices();
             DiscoveryInstance.Discovery.Stop();
             if (tftp != null)
                 tftp.Dispose();

@@ -9,7 +9,8 @@
 //
 // It answers the discovery request on the UDP port (default 7171, on 127.0.0.1) with one answer for
 // each device, and applies a multicast IP set addressed to a device's MAC when the password hash
-// matches. Each device serves HTTPS at its IP (Https.cs).
+// matches. Each device serves HTTPS at its IP (Https.cs), and its trace and CAPI trace ports
+// (TracePort.cs).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -112,6 +113,8 @@ namespace DeviceStandIn
             new Thread(() => Discovery(discovery)) { IsBackground = true }.Start();
             foreach (Device d in Devices)
             {
+                new TracePort(d, "traceport", 7000, false).Start();
+                new TracePort(d, "capiport", 2662, true).Start();
                 new Https(d, true).Start();
                 if (d["httpport"] != "")
                     new Https(d, false).Start();

@@ -140,5 +140,17 @@ namespace Dime.Properties
             get { return (int)this["BootpPort"]; }
             set { this["BootpPort"] = value; }
         }
+    
+        /// <summary>
+        /// The program a trace's pcap file or pipe is opened with when the trace dialog asks for
+        /// Wireshark.
+        /// </summary>
+        [global::System.Configuration.UserScopedSetting]
+        [global::System.Configuration.DefaultSettingValue("wireshark")]
+        public string WiresharkProgram
+        {
+            get { return (string)this["WiresharkProgram"]; }
+            set { this["WiresharkProgram"] = value; }
+        }
     }
 }

@@ -20,12 +20,12 @@ namespace cli_trace
         }
 
         /// <summary>
-        /// Lines go to the file up to limitKB kilobytes (0: no limit).
+        /// Lines go to the file up to limitBytes (0 or less: no limit).
         /// </summary>
-        public void SetTraceFile(string file, int limitKB)
+        public void SetTraceFile(string file, int limitBytes)
         {
             Module1.Session(pData).TraceFile = file;
-            Module1.Session(pData).TraceFileLimit = limitKB;
+            Module1.Session(pData).TraceFileLimit = limitBytes;
         }
 
         /// <summary>
@@ -58,10 +58,10 @@ namespace cli_trace
             s.Port = port;
         }
 
-        public void SetTraceFile(string file, int limitKB)
+        public void SetTraceFile(string file, int limitBytes)
         {
             Module1.Session(pCData).TraceFile = file;
-            Module1.Session(pCData).TraceFileLimit = limitKB;
+            Module1.Session(pCData).TraceFileLimit = limitBytes;
         }
 
         public override void Trace()

@@ -1,0 +1,63 @@
+using System.IO;
+using System.Linq;
+using Dime;
+using DeviceManagement;
+using cli_trace;
+using Xunit;
+
+namespace DimeTests
+{
+    public class TraceTests
+    {
+        [Fact]
+        public void TraceShowsTheDeviceFramesAndStopEndsTheConnection()
+        {
+            App.OnUi(() =>
+            {
+                using (StandIn standIn = new StandIn("name=Tracer;ip=127.0.0.91;mac=00:a0:f9:00:01:91;serial=S91;password=secret"))
+                {
+                    DeviceManager dm = App.Started.DeviceManager;
+                    NetworkDeviceObject ndo = new NetworkDeviceObject();
+                    ndo.ManagedDeviceObjectExtention = new ManagedDeviceObject();
+                    ndo.IPAddress = "127.0.0.91";
+                    ndo.Password = "secret";
+                    UINetworkDevice nd = new UINetworkDevice(dm, ndo);
+                    string traceFile = Path.Combine(standIn.Folder, "trace.txt"), pcapFile = Path.Combine(standIn.Folder, "trace.pcap");
+                    string id = App.Started.MainWindow.StartTrace(nd, new traceInterface { ifIndex = 1000, ifDesciption = "ISDN S0" }, 0, 0, false, -1, traceFile,
+                        dlgTraceDetails.PCapMode.PCapToFile, pcapFile, -1, 177, false, new trace());
+                    Assert.NotEqual("", id);
+                    Assert.True(App.Pump(() => File.Exists(traceFile) && File.ReadAllLines(traceFile).Length >= 3), "no frames");
+                    Assert.Contains("D-channel frame 1 from Tracer", File.ReadAllLines(traceFile)[0]);
+                    Assert.Equal("1", standIn.State(0, "traces"));
+                    Assert.True(App.Pump(() => TraceWindowHdl.GetPanelForId(id).Controls.Find("rtbTraceLog" + id, true).Cast<System.Windows.Forms.ListBox>().Single().Items.Count > 2));
+
+                    TraceWindowHdl.StopTraceService(id);
+                    Assert.True(App.Pump(() => standIn.State(0, "traces") == "0"), "connection not ended");
+                    byte[] pcap = File.ReadAllBytes(pcapFile);
+                    Assert.Equal(new byte[] { 0xd4, 0xc3, 0xb2, 0xa1 }, pcap.Take(4));
+                    Assert.Equal(177, System.BitConverter.ToInt32(pcap, 20));
+                    Assert.True(pcap.Length > 24 + 16);
+                }
+            });
+        }
+
+        [Fact]
+        public void AtMostTenTracesAreOpen()
+        {
+            App.OnUi(() =>
+            {
+                UINetworkDevice nd = new UINetworkDevice(App.Started.DeviceManager, new NetworkDeviceObject());
+                string[] ids = Enumerable.Range(0, 11).Select(i => TraceWindowHdl.AddTraceWindow(new TracePanel(nd), nd)).ToArray();
+                int opened = ids.Count(id => id != "");
+                Assert.Equal("", ids[10]);
+                foreach (string id in ids.Where(id => id != ""))
+                {
+                    TraceWindowHdl.SetTraceForId(id, new trace());
+                    TraceWindowHdl.StopTraceService(id);
+                }
+                Assert.NotEqual("", TraceWindowHdl.AddTraceWindow(new TracePanel(nd), nd));
+                Assert.True(opened <= 10);
+            });
+        }
+    }
+}
