@@ -164,6 +164,15 @@ public class TraceSession
 
     private void WritePcapPacket(Stream s, byte[] frame, DateTime time)
     {
+        // LINUX_LAPD frames start with the 16-byte Linux cooked header naming ETH_P_LAPD.
+        if (LinkType == 177)
+        {
+            byte[] header = new byte[16 + frame.Length];
+            header[14] = 0x00;
+            header[15] = 0x30;
+            frame.CopyTo(header, 16);
+            frame = header;
+        }
         TimeSpan t = time.ToUniversalTime() - new DateTime(1970, 1, 1);
         int caplen = frame.Length;
         BinaryWriter w = new BinaryWriter(s);
