@@ -255,6 +255,12 @@ namespace Dime
                                                             jumpTo + "&sessionID=" + sessionID;
 
                             // With shell execute, a URL as FileName opens in the default browser.
+                            // Mono opens no URL given as the program: it goes to xdg-open.
+                            if (Environment.OSVersion.Platform == PlatformID.Unix)
+                            {
+                                config.StartInfo.Arguments = config.StartInfo.FileName;
+                                config.StartInfo.FileName = "xdg-open";
+                            }
                             config.StartInfo.Verb = "open";
                             config.StartInfo.UseShellExecute = true;
                             config.StartInfo.CreateNoWindow = false;
