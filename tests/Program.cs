@@ -25,6 +25,8 @@ namespace DimeTests
             {
                 if (application == null)
                 {
+                    // The event log the syslog viewer reads is Mono's file-based one.
+                    Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + Path.Combine(Path.GetTempPath(), "dime-eventlog-" + Guid.NewGuid().ToString("N")));
                     // The program reads its xml folder beside the folder of the running program,
                     // which is the test host here.
                     string xml = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "..", "xml");

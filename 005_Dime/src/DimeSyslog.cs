@@ -677,11 +677,14 @@ namespace Dime
                             } // end switch
 
                             // Add log item depending on filter
+                            // The severity filter names the canonical LogType members; Mono may print
+                            // an enum value under another of its names, so the value is compared.
+                            bool isFilterType = filterString != "All" && Enum.Parse(typeof(LogType), filterString).Equals(logType);
                             if ((filterString == "All") && (ipFilter == "All"))
                             {
                                 rtbSyslog.Items.Add(logType + "   " + rg.Replace(myLogEntryCollection[j].Message, ""));
                             }
-                            else if ((filterString == logType.ToString()) && (ipFilter == myLogEntryCollection[j].Source))
+                            else if (isFilterType && (ipFilter == myLogEntryCollection[j].Source))
                             {
                                 rtbSyslog.Items.Add(logType + "   " + rg.Replace(myLogEntryCollection[j].Message, ""));
                             }
@@ -689,7 +692,7 @@ namespace Dime
                             {
                                 rtbSyslog.Items.Add(logType + "   " + rg.Replace(myLogEntryCollection[j].Message, ""));
                             }
-                            else if ((filterString == logType.ToString()) && (ipFilter == "All"))
+                            else if (isFilterType && (ipFilter == "All"))
                             {
                                 rtbSyslog.Items.Add(logType + "   " + rg.Replace(myLogEntryCollection[j].Message, ""));
                             }

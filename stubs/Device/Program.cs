@@ -6,6 +6,7 @@
 //
 //   mono DeviceStandIn.exe [--discovery PORT] STATEFILE...
 //   mono DeviceStandIn.exe --bootp-request MAC PORT   (a device asking a BOOTP server on PORT)
+//   mono DeviceStandIn.exe --syslog PORT              (the syslog service filling the event log)
 //
 // It answers the discovery request on the UDP port (default 7171, on 127.0.0.1) with one answer for
 // each device, and applies a multicast IP set addressed to a device's MAC when the password hash
@@ -102,6 +103,11 @@ namespace DeviceStandIn
                 BootpRequest(args[1], int.Parse(args[2]));
                 return;
             }
+            if (args.Length == 2 && args[0] == "--syslog")
+            {
+                Syslog(int.Parse(args[1]));
+                return;
+            }
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--discovery")
@@ -163,6 +169,35 @@ namespace DeviceStandIn
                         : string.Join(",", Enumerable.Range(0, value.Length / 4).Select(k => new IPAddress(value.Skip(k * 4).Take(4).ToArray()).ToString()));
                     Console.WriteLine("option" + reply[i] + "=" + text);
                 }
+            }
+        }
+
+        /// <summary>
+        /// The syslog service: each syslog message that arrives on the UDP port (127.0.0.1) becomes
+        /// an entry of the event log "DimeSyslog" with the sender's address as its source and the
+        /// message's severity as its type (MONO_EVENTLOG_TYPE picks the event log's folder).
+        /// </summary>
+        private static void Syslog(int port)
+        {
+            UdpClient socket = new UdpClient(new IPEndPoint(IPAddress.Loopback, port));
+            Console.WriteLine("syslog stand-in on udp " + port);
+            while (true)
+            {
+                IPEndPoint from = new IPEndPoint(IPAddress.Any, 0);
+                string message = Encoding.UTF8.GetString(socket.Receive(ref from)).TrimEnd('\n', '\0');
+                int severity = 6;
+                if (message.StartsWith("<") && message.IndexOf('>') > 0)
+                {
+                    int pri;
+                    if (int.TryParse(message.Substring(1, message.IndexOf('>') - 1), out pri))
+                        severity = pri % 8;
+                    message = message.Substring(message.IndexOf('>') + 1);
+                }
+                string source = from.Address.ToString();
+                if (!System.Diagnostics.EventLog.SourceExists(source))
+                    System.Diagnostics.EventLog.CreateEventSource(source, "DimeSyslog");
+                System.Diagnostics.EventLog.WriteEntry(source, message, severity <= 3 ? System.Diagnostics.EventLogEntryType.Error
+                    : severity == 4 ? System.Diagnostics.EventLogEntryType.Warning : System.Diagnostics.EventLogEntryType.Information);
             }
         }
 
