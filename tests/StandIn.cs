@@ -57,6 +57,14 @@ namespace DimeTests
         {
             if (!process.HasExited)
                 process.Kill();
+            process.WaitForExit();
+            try
+            {
+                Directory.Delete(Folder, true);
+            }
+            catch (IOException)
+            {
+            }
         }
     }
 }
