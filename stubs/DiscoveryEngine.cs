@@ -13,9 +13,9 @@ using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.InteropServices;
-using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
+using RALSABEX.Networks;
 
 /// <summary>
 /// One answering device, as the engine hands it to the listeners.
@@ -186,21 +186,9 @@ internal static class Message
         return values;
     }
 
-    /// <summary>
-    /// An address as a host-order uint (a.b.c.d gives a&lt;&lt;24 | b&lt;&lt;16 | c&lt;&lt;8 | d).
-    /// </summary>
     public static uint Ip(Dictionary<string, string> values, string key)
     {
-        IPAddress address;
-        if (!values.ContainsKey(key) || !IPAddress.TryParse(values[key], out address))
-            return 0;
-        byte[] b = address.GetAddressBytes();
-        return (uint)(b[0] << 24 | b[1] << 16 | b[2] << 8 | b[3]);
-    }
-
-    public static string Ip(uint ip)
-    {
-        return string.Format("{0}.{1}.{2}.{3}", ip >> 24, (ip >> 16) & 255, (ip >> 8) & 255, ip & 255);
+        return values.ContainsKey(key) ? (uint)IPConversion.IPToLong(values[key]) : 0;
     }
 }
 
@@ -227,7 +215,7 @@ public unsafe struct AmDevice
 
     public static int SetPassword(AmDevice* p, sbyte* pwd)
     {
-        string hash = BitConverter.ToString(MD5.Create().ComputeHash(Encoding.ASCII.GetBytes(new string(pwd)))).Replace("-", "").ToLower();
+        string hash = Hash.Md5Hex(new string(pwd));
         for (int i = 0; i < hash.Length; i++)
             p->password[i] = (sbyte)hash[i];
         p->password[hash.Length] = 0;
@@ -271,7 +259,7 @@ public unsafe struct AmAdmin
     {
         string mac = new string(device->mac);
         string request = string.Format("SETIP\nmac={0}\npassword={1}\nip={2}\nmask={3}\ngw={4}\nipstatus={5}\n",
-            mac, new string(device->password), Message.Ip(device->ip), Message.Ip(device->mask), Message.Ip(device->gw), device->ipStatus);
+            mac, new string(device->password), IPConversion.LongToIP(device->ip), IPConversion.LongToIP(device->mask), IPConversion.LongToIP(device->gw), device->ipStatus);
         using (UdpClient client = new UdpClient(new IPEndPoint(IPAddress.Any, 0)))
         {
             client.EnableBroadcast = true;

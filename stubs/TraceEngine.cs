@@ -14,7 +14,6 @@ using System.IO.Pipes;
 using System.Linq;
 using System.Net.Sockets;
 using System.Runtime.InteropServices;
-using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 
@@ -81,7 +80,7 @@ public class TraceSession
         {
             client = new TcpClient(Host, Port);
             NetworkStream net = client.GetStream();
-            string hash = BitConverter.ToString(MD5.Create().ComputeHash(Encoding.ASCII.GetBytes(Password ?? ""))).Replace("-", "").ToLower();
+            string hash = Hash.Md5Hex(Password ?? "");
             string request = Capi
                 ? string.Format("CAPI {0} {1}\n", hash, TraceLength)
                 : string.Format("TRACE {0} {1} {2} {3} {4} {5} {6} {7} {8}\n", hash, Slot, Unit, Channel, TraceLength, Flags, Tei, CallRef, string.Join(";", Filters));

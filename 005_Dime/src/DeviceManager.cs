@@ -199,9 +199,7 @@ namespace Dime
             if (nd == null || !devices.Contains(nd))
                 return;
             CheckAddNewSerialNr(nd.SerialNumber, nd);
-            collection.Remove(nd.Device);
-            foreach (KeyValuePair<string, CompanyInfo> company in collection.GetAllCmpDev())
-                company.Value.DeleteDevice(company.Value, nd.Device);
+            RemoveFromCollection(nd);
             collection.Add(nd.Device);
             collection.AddCmpToCmpInf(nd.CompanyName, nd.Device, nd.EaspRequest, nd.PingDevice);
             RefreshLists();
@@ -229,11 +227,17 @@ namespace Dime
             UpdateObservers();
         }
 
-        public void DeleteNoNotify(UINetworkDevice nd)
+        // Takes the device out of the collection and out of its company.
+        private void RemoveFromCollection(UINetworkDevice nd)
         {
             collection.Remove(nd.Device);
             foreach (KeyValuePair<string, CompanyInfo> company in collection.GetAllCmpDev())
                 company.Value.DeleteDevice(company.Value, nd.Device);
+        }
+
+        public void DeleteNoNotify(UINetworkDevice nd)
+        {
+            RemoveFromCollection(nd);
             devices.Remove(nd);
             if (currentDevice == nd)
                 CurrentDevice = null;

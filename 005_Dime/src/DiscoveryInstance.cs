@@ -4,6 +4,7 @@ using System.Net;
 using System.Threading;
 using BelvaFen;
 using DeviceManagement;
+using RALSABEX.Networks;
 
 namespace Dime
 {
@@ -67,16 +68,17 @@ namespace Dime
             DateTime request = DateTime.Now;
             LastDiscoveryTime.LastDiscoveryReq = request;
             listener.SendDiscoveryRequest();
+            // The timer is kept in the list until it fired, so that it is not collected before.
+            Timer timer = new Timer(delegate (object self)
+            {
+                lock (timers)
+                    timers.Remove((Timer)self);
+                ((Timer)self).Dispose();
+                dm.DelegateQueue.BeginInvoke<DateTime, string>(DiscoveryOver, request, "");
+            });
             lock (timers)
-                timers.Add(new Timer(delegate (object timer)
-                {
-                    lock (timers)
-                        timers.Remove((Timer)timer);
-                    ((Timer)timer).Dispose();
-                    dm.DelegateQueue.BeginInvoke<DateTime, string>(DiscoveryOver, request, "");
-                }));
-            lock (timers)
-                timers[timers.Count - 1].Change(Properties.Settings.Default.DiscoverTimeout, Timeout.Infinite);
+                timers.Add(timer);
+            timer.Change(Properties.Settings.Default.DiscoverTimeout, Timeout.Infinite);
         }
 
         private void DiscoveryOver(DateTime request, string unused)
@@ -118,7 +120,7 @@ namespace Dime
             string mac = device.MacAddress;
             string password = device.Password;
             ushort status = (ushort)(device.IPAddressMode == NetworkDeviceObject.IPAddressModeEnum.DHCP ? IpStatusDhcp : IpStatusStatic);
-            uint ipAddr = ToUInt(ip), gwAddr = ToUInt(device.Gateway), mask = ToUInt(device.SubnetMask);
+            uint ipAddr = (uint)IPConversion.IPToLong(ip), gwAddr = (uint)IPConversion.IPToLong(device.Gateway), mask = (uint)IPConversion.IPToLong(device.SubnetMask);
             SetThread = new Thread(delegate ()
             {
                 bool ok;
@@ -141,20 +143,6 @@ namespace Dime
             return true;
         }
 
-        private static uint ToUInt(string ip)
-        {
-            IPAddress address;
-            if (ip == null || !IPAddress.TryParse(ip, out address))
-                return 0;
-            byte[] b = address.GetAddressBytes();
-            return (uint)(b[0] << 24 | b[1] << 16 | b[2] << 8 | b[3]);
-        }
-
-        private static string ToIp(uint ip)
-        {
-            return string.Format("{0}.{1}.{2}.{3}", ip >> 24, (ip >> 16) & 255, (ip >> 8) & 255, ip & 255);
-        }
-
         /// <summary>
         /// The device as the answer describes it, marked as discovered now.
         /// </summary>
@@ -162,9 +150,9 @@ namespace Dime
         {
             NetworkDeviceObject ndo = new NetworkDeviceObject();
             ndo.ManagedDeviceObjectExtention = new ManagedDeviceObject();
-            ndo.IPAddress = ToIp(e._ip);
-            ndo.SubnetMask = ToIp(e._mask);
-            ndo.Gateway = ToIp(e._gw);
+            ndo.IPAddress = IPConversion.LongToIP(e._ip);
+            ndo.SubnetMask = IPConversion.LongToIP(e._mask);
+            ndo.Gateway = IPConversion.LongToIP(e._gw);
             ndo.MacAddress = e._mac;
             ndo.DeviceName = e._name;
             ndo.ManagedDeviceObjectExtention.ProductName = e._productName;
@@ -183,7 +171,7 @@ namespace Dime
 
         private void DeviceAnswered(NdcEventArgs e, string unused)
         {
-            TalnoRex.Log.DoLog(LogSource.Discovery, LogType.Debug, "DiscoveryResponse", LogKey.KeyIP(ToIp(e._ip)));
+            TalnoRex.Log.DoLog(LogSource.Discovery, LogType.Debug, "DiscoveryResponse", LogKey.KeyIP(IPConversion.LongToIP(e._ip)));
             UINetworkDevice nd = dm.DeviceDiscovered(ToDevice(e));
             nd.IsInDiscoveredState(LastDiscoveryTime.LastDiscoveryReq);
             DiscoveryObserver[] current;

@@ -114,8 +114,11 @@ namespace Dime
 
         private void OnMouseMove(object sender, MouseEventArgs e)
         {
-            if (e.Button == MouseButtons.Left && SelectedDevices.Length > 0)
-                Grid.DoDragDrop(SelectedDevices, DragDropEffects.Copy);
+            if (e.Button != MouseButtons.Left)
+                return;
+            UINetworkDevice[] selected = SelectedDevices;
+            if (selected.Length > 0)
+                Grid.DoDragDrop(selected, DragDropEffects.Copy);
         }
     }
 
