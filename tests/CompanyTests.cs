@@ -9,14 +9,12 @@ namespace DimeTests
     {
         private static UINetworkDevice Device(DeviceManager dm, string ip, string company, string location)
         {
-            NetworkDeviceObject ndo = new NetworkDeviceObject();
-            ndo.ManagedDeviceObjectExtention = new ManagedDeviceObject();
-            ndo.IPAddress = ip;
-            ndo.CompanyName = company;
-            ndo.Location = location;
-            UINetworkDevice nd = new UINetworkDevice(dm, ndo);
-            dm.AddDevice(nd);
-            return nd;
+            return App.AddDevice(dm, ndo =>
+            {
+                ndo.IPAddress = ip;
+                ndo.CompanyName = company;
+                ndo.Location = location;
+            });
         }
 
         [Fact]

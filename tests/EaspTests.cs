@@ -18,7 +18,7 @@ namespace DimeTests
         /// A device added as the Add device dialog adds it: its address, port and password, then
         /// a read of its data.
         /// </summary>
-        private static UINetworkDevice Add(string ip, int port, string password)
+        internal static UINetworkDevice Add(string ip, int port, string password)
         {
             DeviceManager dm = App.Started.DeviceManager;
             NetworkDeviceObject ndo = new NetworkDeviceObject();

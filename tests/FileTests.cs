@@ -10,14 +10,14 @@ namespace DimeTests
     {
         private static void Add(DeviceManager dm, string ip, string serial, string company)
         {
-            NetworkDeviceObject ndo = new NetworkDeviceObject();
-            ndo.ManagedDeviceObjectExtention = new ManagedDeviceObject();
-            ndo.IPAddress = ip;
-            ndo.SerialNumber = serial;
-            ndo.CompanyName = company;
-            ndo.DeviceName = "Device " + serial;
-            ndo.Password = "pw" + serial;
-            dm.AddDevice(new UINetworkDevice(dm, ndo));
+            App.AddDevice(dm, ndo =>
+            {
+                ndo.IPAddress = ip;
+                ndo.SerialNumber = serial;
+                ndo.CompanyName = company;
+                ndo.DeviceName = "Device " + serial;
+                ndo.Password = "pw" + serial;
+            });
         }
 
         [Fact]

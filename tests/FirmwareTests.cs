@@ -16,14 +16,7 @@ namespace DimeTests
                 using (StandIn standIn = new StandIn("name=Fw;ip=127.0.0.81;mask=255.0.0.0;mac=00:a0:f9:00:01:81;product=R1200;serial=S81;password=secret;httpsport=" + port))
                 {
                     DeviceManager dm = App.Started.DeviceManager;
-                    NetworkDeviceObject ndo = new NetworkDeviceObject();
-                    ndo.ManagedDeviceObjectExtention = new ManagedDeviceObject();
-                    UINetworkDevice nd = new UINetworkDevice(dm, ndo);
-                    nd.HttpsPort = port;
-                    nd.Password = "secret";
-                    nd.IPAddress = "127.0.0.81";
-                    nd.Easp.UpdateEaspData();
-                    dm.AddDevice(nd);
+                    UINetworkDevice nd = EaspTests.Add("127.0.0.81", port, "secret");
                     Assert.True(App.Pump(() => nd.LoginState && nd.ProductName == "R1200", 20000));
 
                     string file = Path.Combine(standIn.Folder, "image.r1c");

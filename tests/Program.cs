@@ -76,6 +76,19 @@ namespace DimeTests
         }
 
         /// <summary>
+        /// A managed device with the given data, added to the manager as the program adds one.
+        /// </summary>
+        public static UINetworkDevice AddDevice(DeviceManager dm, Action<NetworkDeviceObject> data)
+        {
+            NetworkDeviceObject ndo = new NetworkDeviceObject();
+            ndo.ManagedDeviceObjectExtention = new ManagedDeviceObject();
+            data(ndo);
+            UINetworkDevice nd = new UINetworkDevice(dm, ndo);
+            dm.AddDevice(nd);
+            return nd;
+        }
+
+        /// <summary>
         /// Runs the window's messages until done() holds or the time is up; returns done().
         /// </summary>
         public static bool Pump(Func<bool> done, int milliseconds = 10000)
