@@ -68,5 +68,16 @@ namespace DimeTests
                 Assert.Equal(new byte[] { 7 }, Fetch(port, "boot.cf", out error));
             }
         }
+
+        [Fact]
+        public void SavingTheTftpFolderKeepsTheSettingsNotReadInThatRun()
+        {
+            Dime.Properties.Settings run = new Dime.Properties.Settings();
+            run.TftpDirectory = Path.Combine(Path.GetTempPath(), "tftp-test");
+            run.Save();
+            Dime.Properties.Settings next = new Dime.Properties.Settings();
+            Assert.Equal("wireshark", next.WiresharkProgram);
+            Assert.Equal(Path.Combine(Path.GetTempPath(), "tftp-test"), next.TftpDirectory);
+        }
     }
 }

@@ -351,6 +351,7 @@ namespace Dime
             // wake-up instead of doing another read.
             m_running = false;                      // End Worker Fkt., let it return
             m_EventLog.EnableRaisingEvents = false;
+            m_EventLog.Dispose();
             signal.Set();
         }
         private void Worker()
@@ -429,6 +430,7 @@ namespace Dime
                 // the live list is not redrawn over search results.
                 signal.WaitOne();
             }
+            myLog.Dispose();
         }
 
         delegate void UpdateIpAdressCallBack(List<string> ipList);

@@ -411,7 +411,6 @@ namespace Dime
 
         private void OnLoad(object sender, EventArgs e)
         {
-            // The theme draws no tabs here, so each panel gets a pane of its own.
             deviceTree.Show(dockPanel, DockState.DockLeft);
             devicePane.Show(dockPanel, DockState.Document);
             bootpPane.Show(devicePane.Pane, DockAlignment.Bottom, 0.35);
@@ -579,6 +578,8 @@ namespace Dime
         private void OnClosed(object sender, FormClosedEventArgs e)
         {
             TraceWindowHdl.CloseAllServices();
+            // Closing the syslog panel lets go of its event logs.
+            dimeSyslog.Close();
             DiscoveryInstance.Discovery.Stop();
             if (tftp != null)
                 tftp.Dispose();

@@ -18,6 +18,8 @@ namespace Dime
 
         public void UpdateView()
         {
+            // The grid lets go of the old list before it changes, and binds the new columns at the end.
+            dataGridView.DataSource = null;
             // Without a current device, the previous binding stays.
             if (dm.CurrentDevice != null)
                 bsDevices.DataSource = dm.CurrentDevice.AllLogs;
@@ -26,7 +28,6 @@ namespace Dime
             // Only the icon and text columns are shown. Their DataPropertyName values must match
             // UILogMsg property names.
             dataGridView.AutoGenerateColumns = false;
-            dataGridView.AutoSize = true;
             dataGridView.AutoSizeRowsMode = DataGridViewAutoSizeRowsMode.AllCellsExceptHeaders;
             {
                 var c = new DataGridViewImageColumn();

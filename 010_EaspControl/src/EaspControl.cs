@@ -267,6 +267,9 @@ namespace EaspControl
 				}
 			}
 
+			// A wake-up that StopThreads lost while a worker was busy: each leaving worker wakes
+			// the next.
+			autoEvent.Set();
 			return null;
 		}
 

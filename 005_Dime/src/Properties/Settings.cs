@@ -25,6 +25,17 @@ namespace Dime.Properties
                 TftpDirectory = global::System.IO.Path.Combine(documents, "Tftp");
         }
 
+        /// <summary>
+        /// Every setting is set to its value before saving: Mono writes an empty value for one not
+        /// set in this run.
+        /// </summary>
+        public override void Save()
+        {
+            foreach (global::System.Configuration.SettingsProperty property in Properties)
+                this[property.Name] = this[property.Name];
+            base.Save();
+        }
+
         [global::System.Configuration.UserScopedSetting]
         [global::System.Configuration.DefaultSettingValue("")]
         public string TftpDirectory

@@ -1,0 +1,50 @@
+using System.Linq;
+using System.Windows.Forms;
+using Dime;
+using DeviceManagement;
+using WeifenLuo.WinFormsUI.Docking;
+using Xunit;
+
+namespace DimeTests
+{
+    public class OutputPanelTests
+    {
+        private static string[] Lines(DataGridView grid)
+        {
+            return grid.Rows.Cast<DataGridViewRow>().Select(row => row.Cells[1].FormattedValue as string).ToArray();
+        }
+
+        [Fact]
+        public void OutputPanelShowsTheSelectedDevicesLinesAfterEachSelection()
+        {
+            App.OnUi(() =>
+            {
+                DeviceManager dm = App.Started.DeviceManager;
+                OutputPanel panel = App.Started.MainWindow.GetDockPanel().Contents.OfType<OutputPanel>().Single();
+                panel.DockState = DockState.DockBottom;
+                DataGridView grid = panel.Controls.OfType<DataGridView>().Single();
+                UINetworkDevice a = App.AddDevice(dm, ndo => ndo.IPAddress = "10.9.8.1");
+                UINetworkDevice b = App.AddDevice(dm, ndo => ndo.IPAddress = "10.9.8.2");
+
+                dm.CurrentDevice = a;
+                for (int i = 0; i < 40; i++)
+                    TalnoRex.Log.DoLog(LogSource.APPLICATION, LogType.INFO, "LineOfA" + i, LogKey.KeyID(a.Device.Id));
+                Assert.True(App.Pump(() => a.Logs.Contains("LineOfA39")));
+                dm.CurrentDevice = b;
+                App.Pump(() => false, 300);
+                Assert.Empty(Lines(grid));
+                TalnoRex.Log.DoLog(LogSource.APPLICATION, LogType.INFO, "LineOfB", LogKey.KeyID(b.Device.Id));
+                Assert.True(App.Pump(() => Lines(grid).Length == 1));
+                Assert.Contains("LineOfB", Lines(grid)[0]);
+                dm.CurrentDevice = a;
+                App.Pump(() => false, 300);
+                string[] lines = Lines(grid);
+                Assert.Equal(30, lines.Length);
+                Assert.Contains("LineOfA39", lines[0]);
+                Assert.IsType<System.Drawing.Bitmap>(grid.Rows[0].Cells[0].FormattedValue);
+                dm.DeleteNoNotify(a);
+                dm.DeleteNoNotify(b);
+            });
+        }
+    }
+}
