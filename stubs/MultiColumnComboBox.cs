@@ -1,14 +1,26 @@
 // Stand-in for the MultiColumnComboBox control (not to be had): a ComboBox that draws each item's
-// public properties side by side in columns.
+// public properties side by side in columns, each as wide as its widest text, and drops down as
+// wide as its columns.
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace MultiColumnComboBox
 {
     public class MultiColumnComboBox : ComboBox
     {
-        private const int ColumnWidth = 120;
+        private int ColumnWidth(PropertyDescriptor column, Font font)
+        {
+            return Items.Cast<object>().Max(item => TextRenderer.MeasureText(System.Convert.ToString(column.GetValue(item)), font).Width) + 8;
+        }
+
+        protected override void OnDropDown(System.EventArgs e)
+        {
+            if (Items.Count > 0)
+                DropDownWidth = System.Math.Max(Width, TypeDescriptor.GetProperties(Items[0]).Cast<PropertyDescriptor>().Sum(column => ColumnWidth(column, Font)));
+            base.OnDropDown(e);
+        }
 
         protected override void OnDrawItem(DrawItemEventArgs e)
         {
@@ -24,9 +36,10 @@ namespace MultiColumnComboBox
                         e.Graphics.DrawString(GetItemText(item), e.Font, brush, x, e.Bounds.Y);
                     foreach (PropertyDescriptor column in columns)
                     {
+                        int width = ColumnWidth(column, e.Font);
                         e.Graphics.DrawString(System.Convert.ToString(column.GetValue(item)), e.Font, brush,
-                            new RectangleF(x, e.Bounds.Y, ColumnWidth, e.Bounds.Height));
-                        x += ColumnWidth;
+                            new RectangleF(x, e.Bounds.Y, width, e.Bounds.Height));
+                        x += width;
                     }
                 }
             }

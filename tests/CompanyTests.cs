@@ -1,6 +1,7 @@
 using System.Linq;
 using Dime;
 using DeviceManagement;
+using System.Windows.Forms;
 using Xunit;
 
 namespace DimeTests
@@ -71,6 +72,38 @@ namespace DimeTests
                 dm.SortAllDevices("company");
                 foreach (UINetworkDevice nd in new[] { a1, a2, b1 })
                     dm.DeleteNoNotify(nd);
+            });
+        }
+
+        [Fact]
+        public void TreeGroupsEachCompanysDevicesByProductGroupAndProduct()
+        {
+            App.OnUi(() =>
+            {
+                DeviceManager dm = App.Started.DeviceManager;
+                UINetworkDevice small = App.AddDevice(dm, ndo => { ndo.IPAddress = "10.1.2.1"; ndo.ManagedDeviceObjectExtention.ProductName = "R230a"; });
+                UINetworkDevice large = App.AddDevice(dm, ndo => { ndo.IPAddress = "10.1.2.2"; ndo.ManagedDeviceObjectExtention.ProductName = "R1200"; });
+                DeviceTree tree = App.Started.MainWindow.GetDockPanel().Contents.OfType<DeviceTree>().Single();
+                TreeView view = (TreeView)tree.Controls.Find("treeView1", true).Single();
+                tree.Clear_TreeView();
+                TreeNode company = view.Nodes[0].Nodes["_Company_Unknown"];
+                TreeNode group = company.Nodes["Office routers"];
+                Assert.NotNull(group.Nodes["REY"]);
+                Assert.NotNull(company.Nodes["Business routers"].Nodes["RNY"]);
+
+                // Selecting a group, then a product, filters the device list to its devices.
+                view.SelectedNode = group;
+                Assert.Contains(small, dm.DevicesFilteredList);
+                Assert.DoesNotContain(large, dm.DevicesFilteredList);
+                view.SelectedNode = company.Nodes["Business routers"].Nodes["RNY"];
+                Assert.Contains(large, dm.DevicesFilteredList);
+                Assert.DoesNotContain(small, dm.DevicesFilteredList);
+                Assert.True(DimeApplication.fwrFile.IsMatchingDevice("R230a", "image.sx7"));
+                Assert.False(DimeApplication.fwrFile.IsMatchingDevice("R1200", "image.sx7"));
+
+                view.SelectedNode = view.Nodes[0];
+                dm.DeleteNoNotify(small);
+                dm.DeleteNoNotify(large);
             });
         }
     }

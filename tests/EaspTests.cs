@@ -81,6 +81,13 @@ namespace DimeTests
                     Assert.False(nd.LoginState);
                     Assert.Equal("", nd.SerialNumber);
                     Assert.False(nd.VerifyConnection());
+                    // Verify keeps the login's error on the device, as the IP setup form shows it.
+                    nd.Password = "secret";
+                    Assert.True(nd.VerifyConnection());
+                    Assert.Equal(EaspErrors.EaspErrorNo, nd.EaspError);
+                    nd.Password = "wrong";
+                    Assert.False(nd.VerifyConnection());
+                    Assert.Equal("Login failed", nd.EaspErrorString);
 
                     UINetworkDevice none = Add("127.0.0.54", StandIn.FreePort(), "secret");
                     Assert.True(App.Pump(() => none.EaspError == EaspErrors.EaspErrorDeviceNotResponding, 20000), "no device: " + none.EaspError);

@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Dime;
 using Xunit;
@@ -27,6 +29,17 @@ namespace DimeTests
                     Assert.True(App.Pump(() => files.Items.Count == 3, 20000));
                     Assert.Equal(new[] { "boot.bin", "cfg", "acctstor" }, files.Items.Cast<ListViewItem>().Select(i => i.Text));
                     Assert.Equal(new[] { "10.3.1", "1000", "2026-01-01" }, files.Items[0].SubItems.Cast<ListViewItem.ListViewSubItem>().Skip(1).Select(s => s.Text));
+
+                    // Check CRC, then Delete: the dialog's handler runs on its own thread and the
+                    // list reloads.
+                    RALSABEX.Maint.MaintRequest request = (RALSABEX.Maint.MaintRequest)typeof(formFlashMaint).GetField("mr", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+                    int handlerThread = -1;
+                    request.RaiseMaintEvent += delegate { handlerThread = Thread.CurrentThread.ManagedThreadId; };
+                    ((Button)dialog.Controls.Find("btnCheck", true).Single()).PerformClick();
+                    files.Items[2].Selected = true;
+                    ((Button)dialog.Controls.Find("btnDelete", true).Single()).PerformClick();
+                    Assert.True(App.Pump(() => files.Items.Count == 2, 20000));
+                    Assert.Equal(Thread.CurrentThread.ManagedThreadId, handlerThread);
                     dialog.Close();
 
                     dialog = new formFlashMaint("admin", "wrong", "127.0.0.71:" + port);

@@ -14,6 +14,17 @@ namespace DimeTests
             return grid.Rows.Cast<DataGridViewRow>().Select(row => row.Cells[1].FormattedValue as string).ToArray();
         }
 
+        /// <summary>
+        /// Selects the device's row in the device list, as a click does.
+        /// </summary>
+        private static void Select(UINetworkDevice nd)
+        {
+            DataGridView list = App.Started.MainWindow.GetDockPanel().Contents.OfType<DevicePane>().Single().Grid;
+            Assert.True(App.Pump(() => list.Rows.Cast<DataGridViewRow>().Any(row => row.DataBoundItem == nd)));
+            list.CurrentCell = list.Rows.Cast<DataGridViewRow>().Single(row => row.DataBoundItem == nd).Cells[1];
+            Assert.Same(nd, App.Started.DeviceManager.CurrentDevice);
+        }
+
         [Fact]
         public void OutputPanelShowsTheSelectedDevicesLinesAfterEachSelection()
         {
@@ -26,17 +37,17 @@ namespace DimeTests
                 UINetworkDevice a = App.AddDevice(dm, ndo => ndo.IPAddress = "10.9.8.1");
                 UINetworkDevice b = App.AddDevice(dm, ndo => ndo.IPAddress = "10.9.8.2");
 
-                dm.CurrentDevice = a;
+                Select(a);
                 for (int i = 0; i < 40; i++)
                     TalnoRex.Log.DoLog(LogSource.APPLICATION, LogType.INFO, "LineOfA" + i, LogKey.KeyID(a.Device.Id));
                 Assert.True(App.Pump(() => a.Logs.Contains("LineOfA39")));
-                dm.CurrentDevice = b;
+                Select(b);
                 App.Pump(() => false, 300);
                 Assert.Empty(Lines(grid));
                 TalnoRex.Log.DoLog(LogSource.APPLICATION, LogType.INFO, "LineOfB", LogKey.KeyID(b.Device.Id));
                 Assert.True(App.Pump(() => Lines(grid).Length == 1));
                 Assert.Contains("LineOfB", Lines(grid)[0]);
-                dm.CurrentDevice = a;
+                Select(a);
                 App.Pump(() => false, 300);
                 string[] lines = Lines(grid);
                 Assert.Equal(30, lines.Length);

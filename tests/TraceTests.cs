@@ -1,4 +1,5 @@
 using System.IO;
+using System.IO.Pipes;
 using System.Linq;
 using Dime;
 using DeviceManagement;
@@ -37,6 +38,38 @@ namespace DimeTests
                     Assert.Equal(new byte[] { 0xd4, 0xc3, 0xb2, 0xa1 }, pcap.Take(4));
                     Assert.Equal(177, System.BitConverter.ToInt32(pcap, 20));
                     Assert.True(pcap.Length > 24 + 16);
+                }
+            });
+        }
+
+        [Fact]
+        public void WiresharkReadsTheFramesOfTheTracePipe()
+        {
+            App.OnUi(() =>
+            {
+                using (StandIn standIn = new StandIn("name=Piper;ip=127.0.0.92;mac=00:a0:f9:00:01:92;serial=S92;password=secret"))
+                {
+                    string started = Path.Combine(standIn.Folder, "started.txt"), program = Path.Combine(standIn.Folder, "wireshark");
+                    File.WriteAllText(program, "#!/bin/sh\necho \"$@\" > " + started + "\n");
+                    System.Diagnostics.Process.Start("chmod", "+x " + program).WaitForExit();
+                    Dime.Properties.Settings.Default.WiresharkProgram = program;
+                    NetworkDeviceObject ndo = new NetworkDeviceObject { IPAddress = "127.0.0.92", Password = "secret" };
+                    UINetworkDevice nd = new UINetworkDevice(App.Started.DeviceManager, ndo);
+                    string id = App.Started.MainWindow.StartTrace(nd, new traceInterface { ifIndex = 1000, ifDesciption = "ISDN S0" }, 0, 0, false, -1, "",
+                        dlgTraceDetails.PCapMode.PCapToPipe, "", -1, 177, true, new trace());
+                    Dime.Properties.Settings.Default.WiresharkProgram = "wireshark";
+                    Assert.True(App.Pump(() => File.Exists(started) && File.ReadAllText(started).Contains("pipe")), "Wireshark not started");
+                    string pipe = File.ReadAllText(started).Trim().Split('\\').Last();
+                    using (NamedPipeClientStream reader = new NamedPipeClientStream(".", pipe, PipeDirection.In))
+                    {
+                        reader.Connect(10000);
+                        byte[] head = new byte[24 + 16];
+                        for (int got = 0; got < head.Length; )
+                            got += reader.Read(head, got, head.Length - got);
+                        Assert.Equal(new byte[] { 0xd4, 0xc3, 0xb2, 0xa1 }, head.Take(4));
+                        Assert.True(System.BitConverter.ToInt32(head, 24 + 8) > 16);
+                    }
+                    TraceWindowHdl.StopTraceService(id);
                 }
             });
         }

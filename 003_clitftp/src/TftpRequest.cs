@@ -270,7 +270,9 @@ namespace cli_tftp
             if (m_pRequestSocket != null)
             {
                 GCHandle socket = GCHandle.FromIntPtr(m_pRequestSocket->socket);
-                ((UdpClient)socket.Target).Close();
+                // Closing the socket under the client ends a blocked receive with
+                // ObjectDisposedException; Mono's closed UdpClient throws NullReferenceException.
+                ((UdpClient)socket.Target).Client.Close();
                 socket.Free();
                 Marshal.FreeHGlobal((IntPtr)m_pRequestSocket);
                 m_pRequestSocket = null;

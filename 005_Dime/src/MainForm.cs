@@ -346,6 +346,9 @@ namespace Dime
             request.SetPcapLength(pcapLength);
             if (traceFile != "")
                 request.SetTraceFile(traceFile, traceLength);
+            // Wireshark reads the frames of a pipe named after the trace.
+            if (pcapMode == dlgTraceDetails.PCapMode.PCapToPipe && wireshark)
+                pcapFile = @"\\.\pipe\DimeTrace" + id;
             if (pcapMode == dlgTraceDetails.PCapMode.PCapToFile || pcapMode == dlgTraceDetails.PCapMode.PCapToPipe)
                 request.SetPcapFile(pcapFile, linkType);
             request.traceEvent += delegate (object sender, string line) { TraceLine(id, line); };

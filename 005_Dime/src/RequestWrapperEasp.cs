@@ -53,6 +53,7 @@ namespace Dime
             string response;
             EaspErrors error;
             EaspCtrl.EaspRequest(device.Device.Id, "Login", out response, out error, this);
+            device.EaspError = error;
             return error == EaspErrors.EaspErrorNo;
         }
 

@@ -143,7 +143,7 @@ namespace DeviceStandIn
                         ssl.Flush();
                         if (moved)
                         {
-                            Start();
+                            device.Listen();
                             return;
                         }
                     }

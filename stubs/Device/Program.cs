@@ -85,6 +85,17 @@ namespace DeviceStandIn
             return int.TryParse(this[key], out port) ? port : fallback;
         }
 
+        /// <summary>
+        /// The device's servers, each started again at the device's IP when it changed.
+        /// </summary>
+        public readonly List<Action> Servers = new List<Action>();
+
+        public void Listen()
+        {
+            foreach (Action start in Servers)
+                start();
+        }
+
         public static string Md5(string text)
         {
             return BitConverter.ToString(MD5.Create().ComputeHash(Encoding.ASCII.GetBytes(text))).Replace("-", "").ToLower();
@@ -119,11 +130,12 @@ namespace DeviceStandIn
             new Thread(() => Discovery(discovery)) { IsBackground = true }.Start();
             foreach (Device d in Devices)
             {
-                new TracePort(d, "traceport", 7000, false).Start();
-                new TracePort(d, "capiport", 2662, true).Start();
-                new Https(d, true).Start();
+                d.Servers.Add(new TracePort(d, "traceport", 7000, false).Start);
+                d.Servers.Add(new TracePort(d, "capiport", 2662, true).Start);
+                d.Servers.Add(new Https(d, true).Start);
                 if (d["httpport"] != "")
-                    new Https(d, false).Start();
+                    d.Servers.Add(new Https(d, false).Start);
+                d.Listen();
             }
             Console.WriteLine("device stand-in: " + Devices.Count + " devices, discovery on udp " + discoveryPort);
             Thread.Sleep(Timeout.Infinite);
@@ -242,6 +254,7 @@ namespace DeviceStandIn
                         d["mask"] = request["mask"];
                         d["gw"] = request["gw"];
                         d["ipstatus"] = request["ipstatus"];
+                        d.Listen();
                         answers.Add("SETIP-OK\nmac=" + d["mac"] + "\n");
                     }
                 }

@@ -29,15 +29,30 @@ namespace DeviceStandIn
             this.capi = capi;
         }
 
+        private TcpListener listener;
+
+        /// <summary>
+        /// Listens at the device's current IP; called again when the IP changed.
+        /// </summary>
         public void Start()
         {
-            TcpListener listener = new TcpListener(IPAddress.Parse(device["ip"]), device.Port(key, fallback));
-            listener.Start();
+            if (listener != null)
+                listener.Stop();
+            TcpListener current = listener = new TcpListener(IPAddress.Parse(device["ip"]), device.Port(key, fallback));
+            current.Start();
             new Thread(() =>
             {
                 while (true)
                 {
-                    TcpClient client = listener.AcceptTcpClient();
+                    TcpClient client;
+                    try
+                    {
+                        client = current.AcceptTcpClient();
+                    }
+                    catch (SocketException)
+                    {
+                        return;
+                    }
                     new Thread(() => Serve(client)) { IsBackground = true }.Start();
                 }
             }) { IsBackground = true }.Start();

@@ -1,6 +1,6 @@
 // Stand-in for the maker's RALSABEX.Maint library (not to be had): flash file maintenance of a
 // device. Each command logs in and goes to the device's /maint page over HTTPS through 010's
-// EaspCtrl and HttpsDevice, on a worker thread; RaiseMaintEvent reports the end, WaitRequest
+// EaspCtrl and HttpsDevice, on a worker thread; RaiseMaintEvent reports the end on the requesting thread, WaitRequest
 // waits for it, and RequestResult holds the text of the device's answer (its <diagOutput>).
 using System;
 using System.Collections.Specialized;
@@ -115,6 +115,7 @@ namespace RALSABEX.Maint
             if (file != null)
                 command.Add("file", file);
             success = false;
+            SynchronizationContext caller = SynchronizationContext.Current;
             worker = new Thread(delegate ()
             {
                 EaspResponseData response;
@@ -131,9 +132,13 @@ namespace RALSABEX.Maint
                     success = error == EaspErrors.EaspErrorNo && Regex.IsMatch(answer, @"<state>\s*OK\s*</state>");
                     state = success ? ok : failed;
                 }
+                // The event reaches the handler on the thread that made the request.
                 EventHandler<MaintRequestEventArgs> handler = RaiseMaintEvent;
-                if (handler != null)
-                    handler(this, new MaintRequestEventArgs(state));
+                MaintRequestEventArgs args = new MaintRequestEventArgs(state);
+                if (handler != null && caller != null)
+                    caller.Post(delegate { handler(this, args); }, null);
+                else if (handler != null)
+                    handler(this, args);
             });
             worker.IsBackground = true;
             worker.Start();

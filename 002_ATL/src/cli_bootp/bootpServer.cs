@@ -130,8 +130,10 @@ namespace cli_bootp
                 byte[] reply = Reply(request, entry);
                 IPEndPoint to = from.Address.Equals(IPAddress.Any) ? new IPEndPoint(IPAddress.Broadcast, 68) : from;
                 socket.Send(reply, reply.Length, to);
-                Raise(new bootpEventArgs(bootpMsgType.ResponseData, entry.scHostName, entry.scIpAdr, entry.scNetMask, entry.scDomainName,
-                    entry.scDns1, entry.scDns2, entry.scTimeServer, entry.lTimeOffset, entry.scSysLogHost));
+                bootpEventArgs answered = new bootpEventArgs(bootpMsgType.ResponseData, entry.scHostName, entry.scIpAdr, entry.scNetMask, entry.scDomainName,
+                    entry.scDns1, entry.scDns2, entry.scTimeServer, entry.lTimeOffset, entry.scSysLogHost);
+                answered.devData.scEthAdr = entry.scEthAdr;
+                Raise(answered);
             }
         }
 
@@ -190,7 +192,9 @@ namespace cli_bootp
             if (m_pSocket != null)
             {
                 GCHandle socket = GCHandle.FromIntPtr(m_pSocket->socket);
-                ((UdpClient)socket.Target).Close();
+                // Closing the socket under the client ends a blocked receive with
+                // ObjectDisposedException; Mono's closed UdpClient throws NullReferenceException.
+                ((UdpClient)socket.Target).Client.Close();
                 socket.Free();
                 Marshal.FreeHGlobal((IntPtr)m_pSocket);
                 m_pSocket = null;
