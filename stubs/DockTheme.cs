@@ -4,6 +4,7 @@
 // and one tab for each panel of a pane, in plain system colours.
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Linq;
 using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
 
@@ -125,12 +126,17 @@ namespace Stubs
             {
             }
 
+            // Each tab is as wide as its text; tabs that would not fit share the strip's width.
             protected override Rectangle GetTabBounds(Tab tab)
             {
+                int[] widths = new int[Tabs.Count];
+                for (int i = 0; i < Tabs.Count; i++)
+                    widths[i] = TextRenderer.MeasureText(Tabs[i].Content.DockHandler.TabText ?? "", Font).Width + 12;
+                bool shared = widths.Sum() > Width;
                 int x = 0;
                 for (int i = 0; i < Tabs.Count; i++)
                 {
-                    int width = TextRenderer.MeasureText(Tabs[i].Content.DockHandler.TabText ?? "", Font).Width + 12;
+                    int width = shared ? Width / Tabs.Count : widths[i];
                     if (Tabs[i] == tab)
                         return new Rectangle(x, 0, width, Height);
                     x += width;
@@ -162,7 +168,7 @@ namespace Stubs
                     bool active = Tabs[i].Content == DockPane.ActiveContent;
                     e.Graphics.FillRectangle(active ? SystemBrushes.Window : SystemBrushes.Control, bounds);
                     e.Graphics.DrawRectangle(SystemPens.ControlDark, bounds.X, bounds.Y, bounds.Width - 1, bounds.Height - 1);
-                    TextRenderer.DrawText(e.Graphics, Tabs[i].Content.DockHandler.TabText, Font, bounds, SystemColors.ControlText);
+                    TextRenderer.DrawText(e.Graphics, Tabs[i].Content.DockHandler.TabText, Font, bounds, SystemColors.ControlText, TextFormatFlags.EndEllipsis | TextFormatFlags.VerticalCenter);
                 }
             }
 
