@@ -2,7 +2,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Dime;
 using DeviceManagement;
-using WeifenLuo.WinFormsUI.Docking;
 using Xunit;
 
 namespace DimeTests
@@ -32,7 +31,6 @@ namespace DimeTests
             {
                 DeviceManager dm = App.Started.DeviceManager;
                 OutputPanel panel = App.Started.MainWindow.GetDockPanel().Contents.OfType<OutputPanel>().Single();
-                panel.DockState = DockState.DockBottom;
                 DataGridView grid = panel.Controls.OfType<DataGridView>().Single();
                 UINetworkDevice a = App.AddDevice(dm, ndo => ndo.IPAddress = "10.9.8.1");
                 UINetworkDevice b = App.AddDevice(dm, ndo => ndo.IPAddress = "10.9.8.2");
@@ -40,18 +38,20 @@ namespace DimeTests
                 Select(a);
                 for (int i = 0; i < 40; i++)
                     TalnoRex.Log.DoLog(LogSource.APPLICATION, LogType.INFO, "LineOfA" + i, LogKey.KeyID(a.Device.Id));
-                Assert.True(App.Pump(() => a.Logs.Contains("LineOfA39")));
+                Assert.True(App.Pump(() => Lines(grid).Length == 30 && Lines(grid)[0].Contains("LineOfA39")));
+                // New lines go in at the top, which moves the grid's position down B's list.
                 Select(b);
-                App.Pump(() => false, 300);
-                Assert.Empty(Lines(grid));
-                TalnoRex.Log.DoLog(LogSource.APPLICATION, LogType.INFO, "LineOfB", LogKey.KeyID(b.Device.Id));
-                Assert.True(App.Pump(() => Lines(grid).Length == 1));
-                Assert.Contains("LineOfB", Lines(grid)[0]);
+                TalnoRex.Log.DoLog(LogSource.APPLICATION, LogType.INFO, "FirstOfB", LogKey.KeyID(b.Device.Id));
+                TalnoRex.Log.DoLog(LogSource.APPLICATION, LogType.INFO, "SecondOfB", LogKey.KeyID(b.Device.Id));
+                Assert.True(App.Pump(() => Lines(grid).Length == 2));
                 Select(a);
                 App.Pump(() => false, 300);
-                string[] lines = Lines(grid);
-                Assert.Equal(30, lines.Length);
-                Assert.Contains("LineOfA39", lines[0]);
+                Assert.Equal(30, Lines(grid).Length);
+                Assert.Contains("LineOfA39", Lines(grid)[0]);
+                Select(b);
+                App.Pump(() => false, 300);
+                Assert.Contains("SecondOfB", Lines(grid)[0]);
+                Assert.Contains("FirstOfB", Lines(grid)[1]);
                 Assert.IsType<System.Drawing.Bitmap>(grid.Rows[0].Cells[0].FormattedValue);
                 dm.DeleteNoNotify(a);
                 dm.DeleteNoNotify(b);

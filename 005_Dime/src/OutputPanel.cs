@@ -18,11 +18,13 @@ namespace Dime
 
         public void UpdateView()
         {
-            // The grid lets go of the old list before it changes, and binds the new columns at the end.
+            // The grid lets go of the old list before it changes, and binds the new columns at the end
+            // at the first (newest) line, not at the old list's position.
             dataGridView.DataSource = null;
             // Without a current device, the previous binding stays.
             if (dm.CurrentDevice != null)
                 bsDevices.DataSource = dm.CurrentDevice.AllLogs;
+            bsDevices.Position = 0;
 
             dataGridView.Columns.Clear();
             // Only the icon and text columns are shown. Their DataPropertyName values must match
