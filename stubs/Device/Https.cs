@@ -98,27 +98,7 @@ namespace DeviceStandIn
         /// </summary>
         public void Start()
         {
-            if (listener != null)
-                listener.Stop();
-            listener = secure ? new TcpListener(IPAddress.Parse(device["ip"]), device.Port("httpsport", 443)) : new TcpListener(IPAddress.Parse(device["ip"]), device.Port("httpport", 80));
-            listener.Start();
-            TcpListener current = listener;
-            new Thread(() =>
-            {
-                while (true)
-                {
-                    TcpClient client;
-                    try
-                    {
-                        client = current.AcceptTcpClient();
-                    }
-                    catch (SocketException)
-                    {
-                        return;
-                    }
-                    new Thread(() => Serve(client)) { IsBackground = true }.Start();
-                }
-            }) { IsBackground = true }.Start();
+            listener = device.Listen(listener, secure ? device.Port("httpsport", 443) : device.Port("httpport", 80), Serve);
         }
 
         private void Serve(TcpClient client)

@@ -96,6 +96,35 @@ namespace DeviceStandIn
                 start();
         }
 
+        /// <summary>
+        /// Listens at the device's current IP on the port in place of the old listener; each
+        /// connection is served on a thread of its own.
+        /// </summary>
+        public TcpListener Listen(TcpListener old, int port, Action<TcpClient> serve)
+        {
+            if (old != null)
+                old.Stop();
+            TcpListener listener = new TcpListener(IPAddress.Parse(this["ip"]), port);
+            listener.Start();
+            new Thread(() =>
+            {
+                while (true)
+                {
+                    TcpClient client;
+                    try
+                    {
+                        client = listener.AcceptTcpClient();
+                    }
+                    catch (SocketException)
+                    {
+                        return;
+                    }
+                    new Thread(() => serve(client)) { IsBackground = true }.Start();
+                }
+            }) { IsBackground = true }.Start();
+            return listener;
+        }
+
         public static string Md5(string text)
         {
             return BitConverter.ToString(MD5.Create().ComputeHash(Encoding.ASCII.GetBytes(text))).Replace("-", "").ToLower();

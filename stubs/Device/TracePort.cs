@@ -36,26 +36,7 @@ namespace DeviceStandIn
         /// </summary>
         public void Start()
         {
-            if (listener != null)
-                listener.Stop();
-            TcpListener current = listener = new TcpListener(IPAddress.Parse(device["ip"]), device.Port(key, fallback));
-            current.Start();
-            new Thread(() =>
-            {
-                while (true)
-                {
-                    TcpClient client;
-                    try
-                    {
-                        client = current.AcceptTcpClient();
-                    }
-                    catch (SocketException)
-                    {
-                        return;
-                    }
-                    new Thread(() => Serve(client)) { IsBackground = true }.Start();
-                }
-            }) { IsBackground = true }.Start();
+            listener = device.Listen(listener, device.Port(key, fallback), Serve);
         }
 
         private void Count(int change)
