@@ -24,14 +24,21 @@ namespace DimeTests
             Assert.Same(nd, App.Started.DeviceManager.CurrentDevice);
         }
 
+        private static OutputPanel Panel
+        {
+            get { return App.Started.MainWindow.GetDockPanel().Contents.OfType<OutputPanel>().Single(); }
+        }
+
         [Fact]
         public void OutputPanelShowsTheSelectedDevicesLinesAfterEachSelection()
         {
             App.OnUi(() =>
             {
                 DeviceManager dm = App.Started.DeviceManager;
-                OutputPanel panel = App.Started.MainWindow.GetDockPanel().Contents.OfType<OutputPanel>().Single();
+                OutputPanel panel = Panel;
                 DataGridView grid = panel.Controls.OfType<DataGridView>().Single();
+                ToolStripMenuItem view = (ToolStripMenuItem)App.Started.MainWindow.MainMenuStrip.Items[1];
+                view.DropDownItems.Cast<ToolStripItem>().Single(item => item.Text == panel.TabText).PerformClick();
                 UINetworkDevice a = App.AddDevice(dm, ndo => ndo.IPAddress = "10.9.8.1");
                 UINetworkDevice b = App.AddDevice(dm, ndo => ndo.IPAddress = "10.9.8.2");
 
@@ -55,6 +62,30 @@ namespace DimeTests
                 Assert.IsType<System.Drawing.Bitmap>(grid.Rows[0].Cells[0].FormattedValue);
                 dm.DeleteNoNotify(a);
                 dm.DeleteNoNotify(b);
+            });
+        }
+
+        /// <summary>
+        /// The selected device takes its ping and login results while the output panel is hidden,
+        /// as it is at the start.
+        /// </summary>
+        [Fact]
+        public void SelectedDeviceTakesItsPingAndLoginWithThePanelHidden()
+        {
+            App.OnUi(() =>
+            {
+                DeviceManager dm = App.Started.DeviceManager;
+                Panel.DockState = WeifenLuo.WinFormsUI.Docking.DockState.DockBottomAutoHide;
+                UINetworkDevice nd = App.AddDevice(dm, ndo => ndo.IPAddress = "10.9.8.3");
+                TalnoRex.Log.DoLog(LogSource.Discovery, LogType.DoLog, "DiscoveryResponse", LogKey.KeyIP("10.9.8.3"));
+                TalnoRex.Log.DoLog(LogSource.Easp, LogType.DoLog, "LoginReq", LogKey.KeyIP("10.9.8.3"));
+                Assert.True(App.Pump(() => nd.AllLogs.Count == 2));
+                Select(nd);
+                // As the HTTPS layer logs a ping answer and a login.
+                TalnoRex.Log.DoLog(LogSource.Easp, LogType.DoLog, "PingRespOk", LogKey.KeyIP("10.9.8.3"));
+                TalnoRex.Log.DoLog(LogSource.Easp, LogType.DoLog, "LoginOk", LogKey.KeyIP("10.9.8.3"));
+                Assert.True(App.Pump(() => nd.PingState && nd.LoginState), "ping " + nd.PingState + ", login " + nd.LoginState);
+                dm.DeleteNoNotify(nd);
             });
         }
     }

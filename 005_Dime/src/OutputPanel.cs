@@ -14,6 +14,7 @@ namespace Dime
             // The grid exists only after InitializeComponent, so UpdateView has to come after it.
             InitializeComponent();
             UpdateView();
+            dataGridView.VisibleChanged += delegate { UpdateView(); };
         }
 
         public void UpdateView()
@@ -45,7 +46,10 @@ namespace Dime
 
             dataGridView.AutoSizeRowsMode = DataGridViewAutoSizeRowsMode.AllCells;
 
-            dataGridView.DataSource = bsDevices;
+            // Mono's grid throws when a new line moves its position while it shows no rows (the
+            // panel hidden), and the device's log update stops there: it is bound only while shown.
+            if (dataGridView.Visible)
+                dataGridView.DataSource = bsDevices;
             if (dataGridView.Rows.Count > 0)
             {
                 // The newest log is first, so this scrolls to it.
