@@ -36,7 +36,8 @@ namespace DimeTests
                     TalnoRex.Log.SetCompanyAndProduct(Application.CompanyName, Application.ProductName);
                     application = new DimeApplication();
                     application.Create().Show();
-                    Pump(() => false, 200);
+                    // Until the start's discovery is over, so that its end logs no line to a test's devices.
+                    Pump(() => false, Dime.Properties.Settings.Default.DiscoverTimeout + 200);
                 }
                 return application;
             }

@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Windows.Forms;
+using WeifenLuo.WinFormsUI.Docking;
 using Dime;
 using Xunit;
 
@@ -17,6 +19,22 @@ namespace DimeTests
                 string[] panels = app.MainWindow.GetDockPanel().Contents.Select(c => c.GetType().Name).ToArray();
                 foreach (string name in new[] { "DeviceTree", "DevicePane", "PropertyPanel", "OutputPanel", "LogDime", "BootpPanel", "TftpPanel", "FirmwarePanel", "DimeSyslog", "BootpPane" })
                     Assert.Contains(name, panels);
+            });
+        }
+
+        [Fact]
+        public void PanelsClosedWithTheirCaptionsXComeBackFromTheViewMenu()
+        {
+            App.OnUi(() =>
+            {
+                ToolStripMenuItem view = (ToolStripMenuItem)App.Started.MainWindow.MainMenuStrip.Items[1];
+                foreach (DockContent panel in App.Started.MainWindow.GetDockPanel().Contents.OfType<DockContent>().Where(c => c.CloseButton && !(c is TracePanel)).ToArray())
+                {
+                    panel.Activate();
+                    panel.Pane.CloseActiveContent();
+                    view.DropDownItems.Cast<ToolStripItem>().Single(item => item.Text == panel.TabText).PerformClick();
+                    Assert.False(panel.IsDisposed || panel.IsHidden, panel.TabText);
+                }
             });
         }
     }

@@ -165,6 +165,8 @@ namespace Dime
             propertyPanel.SetDeviceManager(dm);
             deviceTree.SetNewTabEventH(OnNewTabName);
             bootpPane.SetDeleteEventH(OnDeviceRemoved);
+            // Closed with its caption's X, a panel is hidden, so the View menu can show it again.
+            propertyPanel.HideOnClose = firmwarePanel.HideOnClose = dimeSyslog.HideOnClose = true;
 
             dockPanel.Dock = DockStyle.Fill;
             dockPanel.DocumentStyle = DocumentStyle.DockingWindow;
