@@ -15,7 +15,7 @@ namespace DimeTests
         /// <summary>
         /// A BOOTP request from the MAC; the reply, or null when none comes.
         /// </summary>
-        private static byte[] Request(int port, byte last)
+        internal static byte[] Request(int port, byte last)
         {
             byte[] request = new byte[300];
             request[0] = 1;

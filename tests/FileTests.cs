@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Dime;
 using DeviceManagement;
 using Xunit;
@@ -31,7 +32,13 @@ namespace DimeTests
                 Add(saved, "10.2.0.3", "F3", "Bolt");
                 UINetworkDevice withBootp = saved.DevicesAll.Single(nd => nd.SerialNumber == "F3");
                 saved.SetPingCmpDev("Acme", false);
-                withBootp.Device.BootpDeviceObjectExtention = new BootpDeviceObject { Mac = "00:a0:f9:00:02:03", IpAddress = "10.2.0.3", BootFile = "f3.cf" };
+                withBootp.Device.BootpDeviceObjectExtention = new BootpDeviceObject { Mac = "00:a0:f9:00:03:03", IpAddress = "10.2.0.3", BootFile = "f3.cf" };
+                // Two entries made from unknown MACs, which have no serial number or IP address.
+                foreach (string last in new[] { "04", "05" })
+                {
+                    saved.AddBootpDevice("00-A0-F9-00-03-" + last);
+                    saved.DevicesAll.Last().Device.BootpDeviceObjectExtention.IpAddress = "10.2.0." + last.TrimStart('0');
+                }
                 string folder = Path.Combine(Path.GetTempPath(), "dimefiles");
                 Directory.CreateDirectory(folder);
 
@@ -45,18 +52,37 @@ namespace DimeTests
 
                     DeviceManager loaded = new DeviceManager();
                     loaded.Load(xml);
-                    Assert.Equal(new[] { "F1", "F2", "F3" }, loaded.DevicesAll.Select(nd => nd.SerialNumber).OrderBy(s => s));
+                    Assert.Equal(new[] { "", "", "F1", "F2", "F3" }, loaded.DevicesAll.Select(nd => nd.SerialNumber).OrderBy(s => s));
                     UINetworkDevice f2 = loaded.DevicesAll.Single(nd => nd.SerialNumber == "F2");
                     Assert.Equal(new[] { "10.2.0.2", "Device F2", "pwF2", "Acme" }, new[] { f2.IPAddress, f2.DeviceName, f2.Password, f2.CompanyName });
                     Assert.False(f2.PingDevice || loaded.GetCompanyInfoWithName("Acme").pingCmp);
                     Assert.True(loaded.DevicesAll.Single(nd => nd.SerialNumber == "F3").PingDevice);
                     Assert.Equal(2, loaded.GetCompanyInfoWithName("Acme").GetCountNDev());
                     Assert.Equal(1, loaded.GetCompanyInfoWithName("Bolt").GetCountNDev());
-                    UINetworkDevice f3 = Assert.Single(loaded.DevicesFilteredListBootp);
-                    Assert.Equal("f3.cf", f3.Device.BootpDeviceObjectExtention.BootFile);
+                    Assert.Equal(3, loaded.DevicesFilteredListBootp.Count);
+                    Assert.Equal("f3.cf", loaded.DevicesFilteredListBootp.Single(nd => nd.SerialNumber == "F3").Device.BootpDeviceObjectExtention.BootFile);
                 }
 
                 Assert.Null(MainForm.LoadDeviceListXml(Path.Combine(folder, "devices11.xml"), () => "wrong"));
+
+                // File > Load of the plain file: the program's BOOTP server answers the loaded entries.
+                Dime.Properties.Settings.Default.LastLoadFileName = Path.Combine(folder, "devices0.xml");
+                Timer accept = new Timer { Interval = 300, Enabled = true };
+                accept.Tick += delegate
+                {
+                    foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(form => form.AcceptButton != null).ToArray())
+                        dialog.AcceptButton.PerformClick();
+                };
+                ((ToolStripMenuItem)App.Started.MainWindow.MainMenuStrip.Items[0]).DropDownItems[0].PerformClick();
+                accept.Dispose();
+                foreach (byte last in new byte[] { 3, 4, 5 })
+                {
+                    byte[] reply = BootpTests.Request(Dime.Properties.Settings.Default.BootpPort, last);
+                    Assert.NotNull(reply);
+                    Assert.Equal("10.2.0." + last, new System.Net.IPAddress(reply.Skip(16).Take(4).ToArray()).ToString());
+                }
+                foreach (UINetworkDevice nd in App.Started.DeviceManager.DevicesAll.ToArray())
+                    App.Started.DeviceManager.DeleteNoNotify(nd);
             });
         }
     }

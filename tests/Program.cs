@@ -34,6 +34,7 @@ namespace DimeTests
                     foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "xml")))
                         File.Copy(file, Path.Combine(xml, Path.GetFileName(file)), true);
                     TalnoRex.Log.SetCompanyAndProduct(Application.CompanyName, Application.ProductName);
+                    Dime.Properties.Settings.Default.BootpPort = StandIn.FreePort();
                     application = new DimeApplication();
                     application.Create().Show();
                     // Until the start's discovery is over, so that its end logs no line to a test's devices.

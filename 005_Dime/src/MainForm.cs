@@ -216,6 +216,7 @@ namespace Dime
                 return;
             }
             dm.Load(xml);
+            DeleteCliBootp(dm);
             filePassword = password;
             savedXml = dm.DeviceListXml;
             Properties.Settings.Default.LastLoadFileName = open.FileName;
@@ -529,7 +530,8 @@ namespace Dime
         }
 
         /// <summary>
-        /// After entries were deleted the BOOTP server keeps exactly the manager's entries.
+        /// After entries were deleted or a list was loaded, the BOOTP server keeps exactly the
+        /// manager's entries.
         /// </summary>
         public static void DeleteCliBootp(DeviceManager dm)
         {

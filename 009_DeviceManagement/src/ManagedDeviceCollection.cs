@@ -485,7 +485,11 @@ namespace DeviceManagement
                 if (networkDevice.ManagedDeviceObjectExtention == null && networkDevice.BootpDeviceObjectExtention == null)
                     networkDevice.ManagedDeviceObjectExtention = new ManagedDeviceObject();
 
-                Add(networkDevice);
+                // BOOTP-only entries have no serial number or IP address to tell them apart.
+                if (networkDevice.ManagedDeviceObjectExtention == null)
+                    AddBootp(networkDevice);
+                else
+                    Add(networkDevice);
             }
 
             // Read Company Informations
