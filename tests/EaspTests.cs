@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Windows.Forms;
 using Dime;
 using DeviceManagement;
 using EaspControl;
@@ -63,6 +64,41 @@ namespace DimeTests
                     nd.WriteData(old);
                     Assert.True(App.Pump(() => nd.State == "RequestFailed", 20000), "refused: " + nd.State);
                     Assert.Equal("127.0.0.52", standIn.State(0, "ip"));
+                    App.Started.DeviceManager.DeleteNoNotify(nd);
+                }
+            });
+        }
+
+        /// <summary>
+        /// IP setup of a device that could not log in: its password, Verify, then OK. The reads
+        /// that follow reuse Verify's session.
+        /// </summary>
+        [Fact]
+        public void VerifiedPasswordKeepsTheLoginAfterOk()
+        {
+            App.OnUi(() =>
+            {
+                int port = StandIn.FreePort();
+                using (StandIn standIn = new StandIn(Device("127.0.0.55", port, "S55")))
+                {
+                    UINetworkDevice nd = Add("127.0.0.55", port, "wrong");
+                    Assert.True(App.Pump(() => nd.EaspError == EaspErrors.EaspErrorLoginFailed, 20000), "wrong password: " + nd.EaspError);
+                    // The name and mask discovery would have given it.
+                    nd.DeviceName = "Branch";
+                    nd.SubnetMask = "255.0.0.0";
+                    using (IPSetupForm form = new IPSetupForm(nd, App.Started.DeviceManager))
+                    {
+                        form.Show();
+                        Control password = form.Controls.Find("Password", true).Single();
+                        password.Text = "secret";
+                        password.DataBindings["Text"].WriteValue();
+                        ((Button)form.Controls.Find("btnVerify", true).Single()).PerformClick();
+                        Assert.True(App.Pump(() => nd.LoginState), "verify: " + nd.EaspError);
+                        ((Button)form.Controls.Find("btnOK", true).Single()).PerformClick();
+                    }
+                    nd.Easp.UpdateEaspData();
+                    Assert.True(App.Pump(() => nd.SerialNumber == "S55", 20000), "read: " + nd.EaspError);
+                    Assert.True(nd.LoginState && nd.HttpSetIpPossible, "after ok: " + nd.LoginState + " " + nd.EaspError);
                     App.Started.DeviceManager.DeleteNoNotify(nd);
                 }
             });

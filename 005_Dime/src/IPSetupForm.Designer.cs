@@ -17,6 +17,8 @@ namespace Dime
         private bool isFirstCall = true;
         private bool UsePasswordChar = true;
         private bool CurrentHttpsPortChanged = false;
+        // the password and HTTPS port that Verify last logged in with
+        private string verifiedLogin;
         
         #region CurrentPasswordChanged
         public bool CurrentPasswordChanged { get; private set; } 
@@ -255,7 +257,10 @@ namespace Dime
                 }
             }
 
-            if (CurrentPasswordChanged)
+            // A password and port that Verify has just logged in with keep the login: the next
+            // requests reuse its session and log no new login.
+            bool verified = data.Password + ":" + data.HttpsPort == verifiedLogin;
+            if (CurrentPasswordChanged && !verified)
             {
                 no.LoginState = false;
             }
@@ -274,9 +279,9 @@ namespace Dime
 
             if (CurrentHttpsPortChanged)
             {
-                // if Webserverports are changed set all actual values to false
+                // if Webserverports are changed set all actual values to false, but for a verified login
                 no.PingState = false;
-                no.LoginState = false;
+                no.LoginState = verified;
                 no.DiscoveredState = false;
             }
 
@@ -323,6 +328,7 @@ namespace Dime
             if (data.VerifyConnection())
             {
                 errorProvider.SetError(btnVerify, "");
+                verifiedLogin = data.Password + ":" + data.HttpsPort;
                 btnVerify.Image = ImageResource.GetBitmap("Images/check_h.png");
             }
             else
