@@ -9,6 +9,9 @@ namespace Dime
             if (disposing && (components != null))
             {
                 components.Dispose();
+                // Mono's ContextMenuStrip(IContainer) leaves the menu out of the container; its
+                // text box would be finalized after the display connection has closed.
+                configDeviceProp.Dispose();
             }
             base.Dispose(disposing);
         }
