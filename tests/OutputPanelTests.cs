@@ -37,8 +37,7 @@ namespace DimeTests
                 DeviceManager dm = App.Started.DeviceManager;
                 OutputPanel panel = Panel;
                 DataGridView grid = panel.Controls.OfType<DataGridView>().Single();
-                ToolStripMenuItem view = (ToolStripMenuItem)App.Started.MainWindow.MainMenuStrip.Items[1];
-                view.DropDownItems.Cast<ToolStripItem>().Single(item => item.Text == panel.TabText).PerformClick();
+                App.ShowWithViewMenu(panel);
                 UINetworkDevice a = App.AddDevice(dm, ndo => ndo.IPAddress = "10.9.8.1");
                 UINetworkDevice b = App.AddDevice(dm, ndo => ndo.IPAddress = "10.9.8.2");
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.IO;
+using System.Linq;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
@@ -88,6 +89,15 @@ namespace DimeTests
             UINetworkDevice nd = new UINetworkDevice(dm, ndo);
             dm.AddDevice(nd);
             return nd;
+        }
+
+        /// <summary>
+        /// Shows the panel with its item in the main window's View menu, as a user does.
+        /// </summary>
+        public static void ShowWithViewMenu(WeifenLuo.WinFormsUI.Docking.DockContent panel)
+        {
+            ToolStripMenuItem view = (ToolStripMenuItem)Started.MainWindow.MainMenuStrip.Items[1];
+            view.DropDownItems.Cast<ToolStripItem>().Single(item => item.Text == panel.TabText).PerformClick();
         }
 
         /// <summary>

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
 using Dime;
 using Xunit;
@@ -27,12 +26,11 @@ namespace DimeTests
         {
             App.OnUi(() =>
             {
-                ToolStripMenuItem view = (ToolStripMenuItem)App.Started.MainWindow.MainMenuStrip.Items[1];
                 foreach (DockContent panel in App.Started.MainWindow.GetDockPanel().Contents.OfType<DockContent>().Where(c => c.CloseButton && !(c is TracePanel)).ToArray())
                 {
                     panel.Activate();
                     panel.Pane.CloseActiveContent();
-                    view.DropDownItems.Cast<ToolStripItem>().Single(item => item.Text == panel.TabText).PerformClick();
+                    App.ShowWithViewMenu(panel);
                     Assert.False(panel.IsDisposed || panel.IsHidden, panel.TabText);
                 }
             });
