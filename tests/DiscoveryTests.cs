@@ -47,6 +47,7 @@ namespace DimeTests
                     Assert.Same(north, Device(dm, "S21"));
                     dm.DeleteNoNotify(north);
                     dm.DeleteNoNotify(Device(dm, "S22"));
+                    App.WaitOutDiscovery();
                 }
             });
         }
@@ -76,6 +77,7 @@ namespace DimeTests
                     Assert.True(App.Pump(() => south.State == "RequestFailed"), "unanswered: " + south.State + " " + south.Action);
                     Assert.Equal("127.0.0.32", standIn.State(0, "ip"));
                     dm.DeleteNoNotify(south);
+                    App.WaitOutDiscovery();
                 }
             });
         }

@@ -38,8 +38,7 @@ namespace DimeTests
                     Dime.Properties.Settings.Default.BootpPort = StandIn.FreePort();
                     application = new DimeApplication();
                     application.Create().Show();
-                    // Until the start's discovery is over, so that its end logs no line to a test's devices.
-                    Pump(() => false, Dime.Properties.Settings.Default.DiscoverTimeout + 200);
+                    WaitOutDiscovery();
                 }
                 return application;
             }
@@ -89,6 +88,15 @@ namespace DimeTests
             UINetworkDevice nd = new UINetworkDevice(dm, ndo);
             dm.AddDevice(nd);
             return nd;
+        }
+
+        /// <summary>
+        /// Runs the window's messages until a discovery sent now is over, so that its end logs no
+        /// line to another test's devices.
+        /// </summary>
+        public static void WaitOutDiscovery()
+        {
+            Pump(() => false, Dime.Properties.Settings.Default.DiscoverTimeout + 200);
         }
 
         /// <summary>
