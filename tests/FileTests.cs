@@ -30,6 +30,7 @@ namespace DimeTests
                 Add(saved, "10.2.0.1", "F1", "Acme");
                 Add(saved, "10.2.0.2", "F2", "Acme");
                 Add(saved, "10.2.0.3", "F3", "Bolt");
+                Add(saved, "10.2.0.6", "F6", "");
                 UINetworkDevice withBootp = saved.DevicesAll.Single(nd => nd.SerialNumber == "F3");
                 saved.SetPingCmpDev("Acme", false);
                 withBootp.Device.BootpDeviceObjectExtention = new BootpDeviceObject { Mac = "00:a0:f9:00:03:03", IpAddress = "10.2.0.3", BootFile = "f3.cf" };
@@ -52,13 +53,14 @@ namespace DimeTests
 
                     DeviceManager loaded = new DeviceManager();
                     loaded.Load(xml);
-                    Assert.Equal(new[] { "", "", "F1", "F2", "F3" }, loaded.DevicesAll.Select(nd => nd.SerialNumber).OrderBy(s => s));
+                    Assert.Equal(new[] { "", "", "F1", "F2", "F3", "F6" }, loaded.DevicesAll.Select(nd => nd.SerialNumber).OrderBy(s => s));
                     UINetworkDevice f2 = loaded.DevicesAll.Single(nd => nd.SerialNumber == "F2");
                     Assert.Equal(new[] { "10.2.0.2", "Device F2", "pwF2", "Acme" }, new[] { f2.IPAddress, f2.DeviceName, f2.Password, f2.CompanyName });
                     Assert.False(f2.PingDevice || loaded.GetCompanyInfoWithName("Acme").pingCmp);
                     Assert.True(loaded.DevicesAll.Single(nd => nd.SerialNumber == "F3").PingDevice);
                     Assert.Equal(2, loaded.GetCompanyInfoWithName("Acme").GetCountNDev());
                     Assert.Equal(1, loaded.GetCompanyInfoWithName("Bolt").GetCountNDev());
+                    Assert.Equal(1, loaded.GetCompanyInfoWithName("_Company_Unknown").GetCountNDev());
                     Assert.Equal(3, loaded.DevicesFilteredListBootp.Count);
                     Assert.Equal("f3.cf", loaded.DevicesFilteredListBootp.Single(nd => nd.SerialNumber == "F3").Device.BootpDeviceObjectExtention.BootFile);
                 }

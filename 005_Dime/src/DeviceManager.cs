@@ -291,7 +291,9 @@ namespace Dime
             {
                 UINetworkDevice nd = new UINetworkDevice(this, ndo);
                 devices.Add(nd);
-                collection.AddCmpToCmpInf(nd.CompanyName, ndo, ndo.EaspRequest, ndo.PingDevice);
+                // A BOOTP-only entry joins no company, as one made by AddBootpDevice.
+                if (ndo.ManagedDeviceObjectExtention != null)
+                    collection.AddCmpToCmpInf(nd.CompanyName, ndo, ndo.EaspRequest, ndo.PingDevice);
             }
             RefreshLists();
         }
