@@ -69,6 +69,7 @@ namespace DimeTests
                     south.WriteData(old);
                     Assert.True(App.Pump(() => south.State == "RequestSuccess"), "set: " + south.State);
                     Assert.Equal("127.0.0.32", standIn.State(0, "ip"));
+                    Assert.Equal("127.0.0.32", south.IPAddress);
 
                     // A device that does not answer: the set ends as a failure.
                     south.MacAddress = "00:a0:f9:00:00:99";
@@ -76,6 +77,7 @@ namespace DimeTests
                     south.WriteData(new UINetworkDevice(south));
                     Assert.True(App.Pump(() => south.State == "RequestFailed"), "unanswered: " + south.State + " " + south.Action);
                     Assert.Equal("127.0.0.32", standIn.State(0, "ip"));
+                    Assert.Equal("127.0.0.32", south.IPAddress);
                     dm.DeleteNoNotify(south);
                     App.WaitOutDiscovery();
                 }

@@ -138,6 +138,12 @@ namespace Dime
                 }
                 else 
                 {
+                    // A static address is the device's address at once, as in the HTTPS path.
+                    if (device.TargetIP != device.IPAddress)
+                    {
+                        device.IPAddress = device.TargetIP;
+                        device.TargetIP = "";
+                    }
                     fsm.tevent(IPSettingsFSM.Evt.END);
                 }
                     
