@@ -48,6 +48,11 @@ namespace DimeTests
                     Assert.Equal("ISDN S0", nd.getTraceIfs().Single().ifDesciption);
                     Assert.True(App.Pump(() => nd.LoginState && nd.HttpSetIpPossible));
                     Assert.True(nd.VerifyConnection());
+                    // The device's own certificate is accepted on its requests only: another
+                    // connection to it refuses the certificate.
+                    System.Net.HttpWebRequest other = System.Net.WebRequest.CreateHttp("https://127.0.0.51:" + port + "/");
+                    other.ConnectionGroupName = "other";
+                    Assert.Throws<System.Net.WebException>(() => other.GetResponse());
 
                     UINetworkDevice old = new UINetworkDevice(nd);
                     nd.DeviceName = "Branch-2";

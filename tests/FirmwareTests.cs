@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Dime;
 using DeviceManagement;
 using Xunit;
@@ -20,7 +21,8 @@ namespace DimeTests
                     Assert.True(App.Pump(() => nd.LoginState && nd.ProductName == "R1200", 20000));
 
                     string file = Path.Combine(standIn.Folder, "image.r1c");
-                    File.WriteAllBytes(file, new byte[50000]);
+                    // An image that ends in a line break arrives whole.
+                    File.WriteAllBytes(file, new byte[49998].Concat(new byte[] { 13, 10 }).ToArray());
                     Assert.True(DimeApplication.fwrFile.IsMatchingDevice(nd.ProductName, file));
                     Assert.False(DimeApplication.fwrFile.IsMatchingDevice(nd.ProductName, "image.r3d"));
                     nd.Easp.UploadFirmware(file);

@@ -158,8 +158,6 @@ namespace Dime
         public static void ExecuteWebConfig(object obj)
         {
             UINetworkDevice[] devices = obj as UINetworkDevice[];
-            // The devices' certificates are accepted as EaspControl accepts them.
-            ServicePointManager.ServerCertificateValidationCallback = delegate { return true; };
 
             if (devices != null && devices.Length > 0)
             {
@@ -180,7 +178,9 @@ namespace Dime
                     if (!String.IsNullOrEmpty(IP) && device.PingState)
                     {
                         string jumpTo = "";
-                        WebClient client = new WebClient();
+                        // The devices' certificates are accepted on these requests, as EaspControl
+                        // accepts them; WebClient's own timeout stays.
+                        WebClient client = new EaspControl.TimeoutWebClient { TimeOut = 100000 };
                         client.Encoding = UTF8Encoding.UTF8;
                         try
                         {

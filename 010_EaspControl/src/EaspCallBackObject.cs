@@ -102,14 +102,17 @@ namespace EaspControl
             {
                 return;
             }
-            result.Add(item);
-            DeviceManagement.TalnoRex.Log.DoLog(DeviceManagement.LogSource.Easp, DeviceManagement.LogType.DoLog, "EaspResp", string.Format("Result: {0}", item.Error.ToString("G")), DeviceManagement.LogKey.KeyID(item.Id));
-            received++;
-            if (received == expected )
+            lock (this)
             {
-				EaspRequestEventArgs e = new EaspRequestEventArgs(result);
-				EasReqCompletedg tmp = reqCompleteDelegate;
-				tmp(this, e);
+                result.Add(item);
+                DeviceManagement.TalnoRex.Log.DoLog(DeviceManagement.LogSource.Easp, DeviceManagement.LogType.DoLog, "EaspResp", string.Format("Result: {0}", item.Error.ToString("G")), DeviceManagement.LogKey.KeyID(item.Id));
+                received++;
+                if (received == expected )
+                {
+                    EaspRequestEventArgs e = new EaspRequestEventArgs(result);
+                    EasReqCompletedg tmp = reqCompleteDelegate;
+                    tmp(this, e);
+                }
             }
 		}
 	}

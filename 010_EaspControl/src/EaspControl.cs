@@ -180,16 +180,19 @@ namespace EaspControl
 
 		/// <summary>
 		/// Only the device entry is removed, not a worker thread; requests still queued for this id
-		/// are then discarded by DequeueRequest.
+		/// are then answered with EaspErrorDeviceInfoForIdNotFound by DequeueRequest.
 		/// </summary>
 		public static bool DeleteFromThreadList(string id)
 		{
-			if (!httpsDeviceList.ContainsKey(id))
+			lock (requests)
 			{
-				return false;
+				if (!httpsDeviceList.ContainsKey(id))
+				{
+					return false;
+				}
+				httpsDeviceList.Remove(id);
+				return true;
 			}
-			httpsDeviceList.Remove(id);
-			return true;
 		}
 
 
@@ -202,13 +205,16 @@ namespace EaspControl
 		{
 
 			// Keys run "1" to MaxThreads; the pool only grows, so after the first request every
-			// further call only signals the event.
-			while (threadList.Count < MaxThreads)
+			// further call only signals the event. Callers on several threads fill it one at a time.
+			lock (threadList)
 			{
+				while (threadList.Count < MaxThreads)
+				{
 
-				int key = threadList.Count + 1;
-				EaspThread thread = new EaspThread(key.ToString(), new EaspThread.DequeueRequestDelegate(DequeueRequest));
-				threadList.Add(key.ToString(), thread);
+					int key = threadList.Count + 1;
+					EaspThread thread = new EaspThread(key.ToString(), new EaspThread.DequeueRequestDelegate(DequeueRequest));
+					threadList.Add(key.ToString(), thread);
+				}
 			}
 			// AutoResetEvent releases one waiting worker per Set, so each enqueue wakes at most
 			// one thread.
@@ -226,16 +232,17 @@ namespace EaspControl
 
 				DeviceRequest request = null;
 				HttpsDevice httpsDev = null;
+				List<DeviceRequest> dropped = new List<DeviceRequest>();
 				try
 				{
-					// Requests whose id has been removed from httpsDeviceList are dropped here
-					// without a callback, so a blocking caller waiting on that request would never
-					// be released.
+					// Requests whose id has been removed from httpsDeviceList are dropped here and
+					// answered below, outside the lock, so a blocking caller is released.
 					while (request == null && requests.Count > 0)
 					{
 						request = requests.Dequeue();
 						if (!httpsDeviceList.ContainsKey(request.Id))
 						{
+							dropped.Add(request);
 							request = null;
 							continue;
 						}
@@ -254,6 +261,10 @@ namespace EaspControl
 				{
 				}
 				Monitor.Exit(requests);
+				foreach (DeviceRequest gone in dropped)
+				{
+					gone.AddResponseData("", EaspErrors.EaspErrorDeviceInfoForIdNotFound);
+				}
 
 				// With nothing to hand out, the worker sleeps until some later enqueue or
 				// StopThreads signals the event.
@@ -276,14 +287,14 @@ namespace EaspControl
 		private static bool EnqueueRequest(DeviceRequest request)
 		{
 			// The device entry is created on first use and shared by all later requests with the
-			// same id; this check runs outside the queue lock.
+			// same id; this check runs inside the queue lock, as the workers read the entries.
+			Monitor.Enter(requests);
 			if (!httpsDeviceList.ContainsKey(request.Id))
 			{
 				httpsDeviceList.Add(request.Id, new HttpsDevice());
 			}
 			request.SetHttpsDevice(httpsDeviceList[request.Id]);
 
-			Monitor.Enter(requests);
 			try
 			{
 				requests.Enqueue(request);

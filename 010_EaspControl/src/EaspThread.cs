@@ -28,7 +28,6 @@ namespace EaspControl
             id = _id;
             thread = new Thread(new ThreadStart(executeRequests));
             thread.Priority = ThreadPriority.BelowNormal;
-            ServicePointManager.ServerCertificateValidationCallback = delegate(Object c, X509Certificate d, X509Chain e, SslPolicyErrors f)  { return true; };
             thread.Start();
         }
 

@@ -190,10 +190,11 @@ namespace EaspControl
         {
             if (!String.IsNullOrEmpty(DeviceAddr))
             {
+                Socket conn = null;
                 try
                 {
                     IPEndPoint remoteEndPoint = new IPEndPoint(IPAddress.Parse(DeviceAddr), port);
-                    Socket conn = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                    conn = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                     conn.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.SendTimeout, 100);
                     conn.Connect(remoteEndPoint);
                     DeviceManagement.TalnoRex.Log.DoLog(DeviceManagement.LogSource.Easp, DeviceManagement.LogType.DoLog, "PingReq", "(HTTPS)", DeviceManagement.LogKey.KeyIP(request.Id));
@@ -211,6 +212,10 @@ namespace EaspControl
                 }
                 catch (Exception )
                 {
+                    if (conn != null)
+                    {
+                        conn.Close();
+                    }
                     DeviceManagement.TalnoRex.Log.DoLog(DeviceManagement.LogSource.Easp, DeviceManagement.LogType.DoLog, "PingRespFailed", "(HTTPS)"+string.Format("Result: {0}", EaspErrors.EaspErrorDeviceNotResponding), DeviceManagement.LogKey.KeyIP(request.Id));
                     return false;
                 }
@@ -300,6 +305,7 @@ namespace EaspControl
                 req.Accept = "text/xml";
                 req.Method = "POST";
                 req.Timeout = 4000;
+                req.ServerCertificateValidationCallback = TimeoutWebClient.AcceptDeviceCertificate;
             }
             catch
             {
@@ -374,6 +380,10 @@ namespace EaspControl
                     infoStr += "KeepAliveFailure";
                     httpStatus = HttpStatusCode.Forbidden;
                 }
+                if (wexp.Response != null)
+                {
+                    wexp.Response.Close();
+                }
 
                 DeviceManagement.TalnoRex.Log.DoLog(DeviceManagement.LogSource.Easp, DeviceManagement.LogType.DoLog, "ReceiveHttpRequestFailed", string.Format("Exception: {0} "+infoStr, wexp.Message), DeviceManagement.LogKey.KeyIP(request.Id));
                 success = false;
@@ -387,6 +397,10 @@ namespace EaspControl
                 if (resultStream != null)
                 {
                     resultStream.Dispose();
+                }
+                if (res != null)
+                {
+                    res.Close();
                 }
 
             }
@@ -530,7 +544,7 @@ namespace EaspControl
 
             if (maintRequest.deviceCmd == null || maintRequest.deviceCmd.Keys.Count == 0)
             {
-                WebClient client = new WebClient { Headers = { { "Content-Type", "application/x-www-form-urlencoded" } } };
+                WebClient client = new TimeoutWebClient { TimeOut = 100000, Headers = { { "Content-Type", "application/x-www-form-urlencoded" } } };
                 result = client.UploadString(url, "");
             }
             else
@@ -539,7 +553,8 @@ namespace EaspControl
                 string formItem = "--" + formDataBoundary + "\r\nContent-Disposition: form-data; name=\"{0}\";\r\n\r\n{1}\r\n";
 
                 byte[] boundaryNewLine = System.Text.Encoding.ASCII.GetBytes("--" + formDataBoundary + "\r\n");
-                byte[] boundaryFinal = System.Text.Encoding.ASCII.GetBytes("--");
+                byte[] boundaryFinal = System.Text.Encoding.ASCII.GetBytes("--" + formDataBoundary + "--\r\n");
+                byte[] lineEnd = System.Text.Encoding.ASCII.GetBytes("\r\n");
 
                 HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(url);
                 request.ProtocolVersion = HttpVersion.Version11;
@@ -555,6 +570,7 @@ namespace EaspControl
                 request.AllowWriteStreamBuffering = true;
                 request.Credentials = CredentialCache.DefaultCredentials;
                 request.ServicePoint.Expect100Continue = false;
+                request.ServerCertificateValidationCallback = TimeoutWebClient.AcceptDeviceCertificate;
 
                 MemoryStream mStream = new MemoryStream();
                 // write strings to be posted first
@@ -568,26 +584,26 @@ namespace EaspControl
 
                         mStream.Write(item, 0, item.Length);
                     }
-                    mStream.Write(boundaryNewLine, 0, boundaryNewLine.Length);
                 }
 
                 if ( !string.IsNullOrEmpty(maintRequest.fileName) && System.IO.File.Exists(maintRequest.fileName) )
                 {
-                    string formItemFilename = string.Format("Content-Disposition: form-data; name=\"{0}\" filename=\"{1}\"\r\nContent-Type: application/octet-stream\r\n\r\n", "file", Path.GetFileName(maintRequest.fileName));
+                    mStream.Write(boundaryNewLine, 0, boundaryNewLine.Length);
+                    string formItemFilename = string.Format("Content-Disposition: form-data; name=\"{0}\"; filename=\"{1}\"\r\nContent-Type: application/octet-stream\r\n\r\n", "file", Path.GetFileName(maintRequest.fileName));
                     byte[] headerFile = System.Text.Encoding.UTF8.GetBytes(formItemFilename);
                     mStream.Write(headerFile, 0, headerFile.Length);
 
                     // open file and write file content into request stream
-                    System.IO.FileStream fs = new FileStream(maintRequest.fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
-
-                    byte[] buffer = new Byte[4096];
-                    int bytesRead = 0;
-                    while ((bytesRead = fs.Read(buffer, 0, buffer.Length)) != 0)
+                    using (System.IO.FileStream fs = new FileStream(maintRequest.fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read))
                     {
-                        mStream.Write(buffer, 0, bytesRead);
+                        byte[] buffer = new Byte[4096];
+                        int bytesRead = 0;
+                        while ((bytesRead = fs.Read(buffer, 0, buffer.Length)) != 0)
+                        {
+                            mStream.Write(buffer, 0, bytesRead);
+                        }
                     }
-                    fs.Close();
-                    mStream.Write(boundaryNewLine, 0, boundaryNewLine.Length);
+                    mStream.Write(lineEnd, 0, lineEnd.Length);
                 }
 
                 // add trailer
@@ -595,55 +611,66 @@ namespace EaspControl
                 request.ContentLength = mStream.Length;
 
                 Stream postStream = request.GetRequestStream();
-                mStream.Position = 0;
-                byte[] postBuffer = new byte[mStream.Length];
-                mStream.Read(postBuffer, 0, postBuffer.Length);
-                mStream.Close();
-                // send data via post
-                maintRequest.DeviceEvent(new DeviceManagement.DeviceEventProgress(0));
-                maintRequest.notifyProgress = 1;
-
-                if (maintRequest.notifyProgress > 0 && postBuffer.Length > 2048)
+                try
                 {
-                    int chunckSize = postBuffer.Length / (100 / maintRequest.notifyProgress);
-                    int progress = 0;
-                    int written = 0;
+                    mStream.Position = 0;
+                    byte[] postBuffer = new byte[mStream.Length];
+                    mStream.Read(postBuffer, 0, postBuffer.Length);
+                    mStream.Close();
+                    // send data via post
+                    maintRequest.DeviceEvent(new DeviceManagement.DeviceEventProgress(0));
+                    maintRequest.notifyProgress = 1;
 
-                    while (written < postBuffer.Length)
+                    if (maintRequest.notifyProgress > 0 && postBuffer.Length > 2048)
                     {
-                        int w = Math.Min( postBuffer.Length-written, chunckSize);
-                        postStream.Write(postBuffer, written, w);
-                        written += w;
-                        progress += maintRequest.notifyProgress;
-                        maintRequest.DeviceEvent(new DeviceManagement.DeviceEventProgress(progress));
-                        System.Threading.Thread.Sleep(10);
+                        int chunckSize = postBuffer.Length / (100 / maintRequest.notifyProgress);
+                        int progress = 0;
+                        int written = 0;
+
+                        while (written < postBuffer.Length)
+                        {
+                            int w = Math.Min( postBuffer.Length-written, chunckSize);
+                            postStream.Write(postBuffer, written, w);
+                            written += w;
+                            progress += maintRequest.notifyProgress;
+                            maintRequest.DeviceEvent(new DeviceManagement.DeviceEventProgress(progress));
+                            System.Threading.Thread.Sleep(10);
+                        }
                     }
+                    else
+                    {
+                        postStream.Write(postBuffer, 0, postBuffer.Length);
+                    }
+
+                    maintRequest.DeviceEvent(new DeviceManagement.DeviceEventProgress(100));
+
+                    postStream.Flush();
                 }
-                else
+                finally
                 {
-                    postStream.Write(postBuffer, 0, postBuffer.Length);
+                    postStream.Close();
                 }
-
-                maintRequest.DeviceEvent(new DeviceManagement.DeviceEventProgress(100));
-
-                postStream.Flush();
-                postStream.Close();
 
                 System.Net.WebResponse response = request.GetResponse();
-                Stream responseStream = response.GetResponseStream();
-
-                byte[] responseData = new byte[1024];
-                int read = 0;
-
-                while ((read = responseStream.Read(responseData, 0, responseData.Length)) > 0)
+                try
                 {
-                    maintRequest.AddResponseDataBytes(responseData, read);
+                    Stream responseStream = response.GetResponseStream();
+
+                    byte[] responseData = new byte[1024];
+                    int read = 0;
+
+                    while ((read = responseStream.Read(responseData, 0, responseData.Length)) > 0)
+                    {
+                        maintRequest.AddResponseDataBytes(responseData, read);
+                    }
+
+                    StreamReader _Answer = new StreamReader(responseStream);
+                    result = _Answer.ReadToEnd();
                 }
-
-                StreamReader _Answer = new StreamReader(responseStream);
-                result = _Answer.ReadToEnd();
-
-                response.Close();
+                finally
+                {
+                    response.Close();
+                }
 
                 request = null;
                 response = null;
