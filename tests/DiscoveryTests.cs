@@ -30,9 +30,14 @@ namespace DimeTests
             {
                 DeviceManager dm = App.Started.DeviceManager;
                 using (StandIn standIn = new StandIn(North, South))
+                using (BelvaFen.Managed_Listener listener = new BelvaFen.Managed_Listener())
                 {
+                    // A listener made without arguments hears the answers too.
+                    string heard = null;
+                    listener.SetNdcEventHandler(delegate (object sender, BelvaFen.NdcEventArgs args) { heard = args._serialNumber; });
                     Discover(standIn);
                     Assert.True(App.Pump(() => Device(dm, "S21") != null && Device(dm, "S22") != null));
+                    Assert.NotNull(heard);
                     UINetworkDevice north = Device(dm, "S21");
                     Assert.Equal(new[] { "North", "127.0.0.21", "255.0.0.0", "127.0.0.1", "00:a0:f9:00:00:21", "R1200", "10.1.5" },
                         new[] { north.DeviceName, north.IPAddress, north.SubnetMask, north.Gateway, north.MacAddress, north.ProductName, north.SoftwareVersion });

@@ -9,13 +9,8 @@ namespace BelvaFen
 
         bool snmpDiscovery;
 
-        public Managed_Listener()
+        public Managed_Listener() : this(true)
         {
-            // Builds and disposes a second instance through the bool constructor; this instance
-            // itself sets none of its own fields.
-            using(Managed_Listener Managed_Listener_0 = new Managed_Listener(true))
-            {
-            }
         }
 
         private void DisposeManaged()
