@@ -98,6 +98,14 @@ namespace DimeTests
                 view.SelectedNode = company.Nodes["Business routers"].Nodes["RNY"];
                 Assert.Contains(large, dm.DevicesFilteredList);
                 Assert.DoesNotContain(small, dm.DevicesFilteredList);
+
+                // A right or left click below the items keeps the selection and shows no menu.
+                Assert.Null(view.HitTest(5, view.ClientSize.Height - 2).Node);
+                System.Reflection.MethodInfo click = typeof(Control).GetMethod("OnMouseClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                foreach (MouseButtons button in new[] { MouseButtons.Right, MouseButtons.Left })
+                    click.Invoke(view, new object[] { new MouseEventArgs(button, 1, 5, view.ClientSize.Height - 2, 0) });
+                Assert.Equal("RNY", view.SelectedNode.Name);
+                Assert.Empty(tree.ContextMenuStrip.Items);
                 Assert.True(DimeApplication.fwrFile.IsMatchingDevice("R230a", "image.sx7"));
                 Assert.False(DimeApplication.fwrFile.IsMatchingDevice("R1200", "image.sx7"));
 

@@ -41,7 +41,26 @@ namespace DimeTests
                 int port = StandIn.FreePort();
                 using (StandIn standIn = new StandIn(Device("127.0.0.51", port, "S51")))
                 {
-                    UINetworkDevice nd = Add("127.0.0.51", port, "secret");
+                    // The Add device dialog: a host name that a blank password keeps open, then
+                    // the device's plain address, which leaves no host name.
+                    DeviceManager dm = App.Started.DeviceManager;
+                    NetworkDeviceObject ndo = new NetworkDeviceObject();
+                    ndo.ManagedDeviceObjectExtention = new ManagedDeviceObject();
+                    UINetworkDevice nd = new UINetworkDevice(dm, ndo);
+                    using (AddDevice dialog = new AddDevice(nd, dm))
+                    {
+                        dialog.Show();
+                        dialog.urlbox.Text = "localhost";
+                        ((Button)dialog.Controls.Find("btnOK", true).Single()).PerformClick();
+                        Assert.Equal(DialogResult.None, dialog.DialogResult);
+                        dialog.urlbox.Text = "127.0.0.51";
+                        dialog.Password.Text = "secret";
+                        dialog.Controls.Find("tbHttpsPort", true).Single().Text = port.ToString();
+                        ((Button)dialog.Controls.Find("btnOK", true).Single()).PerformClick();
+                        Assert.Equal(DialogResult.OK, dialog.DialogResult);
+                    }
+                    Assert.Equal("", nd.UrlAddress);
+                    dm.AddDevice(nd);
                     Assert.True(App.Pump(() => nd.SerialNumber == "S51", 20000), "read: " + nd.EaspError);
                     Assert.Equal(new[] { "Branch", "Floor 2", "R1200", "10.3.1", "00:A0:F9:00:01:51" }, new[] { nd.DeviceName, nd.Location, nd.ProductName, nd.SoftwareVersion, nd.MacAddress.ToUpper() });
                     Assert.Equal("10.3.1", nd.Files["boot.bin"].FileVersion);

@@ -36,6 +36,33 @@ namespace DimeTests
             });
         }
 
+        /// <summary>
+        /// The group-spec file of the data folder gives the firmware extensions also when the
+        /// program's own copy is not beside the working folder.
+        /// </summary>
+        [Fact]
+        public void SavedGroupSpecIsReadWithoutTheProgramsCopy()
+        {
+            string folder = (string)typeof(FwrFile).GetField("GroupspecFilePath", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(DimeApplication.fwrFile ?? new FwrFile());
+            string saved = Path.Combine(folder, "group-spec.xml"), workingFolder = Directory.GetCurrentDirectory();
+            string before = File.Exists(saved) ? File.ReadAllText(saved) : null;
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(saved, "<groups version=\"9.0.0.0\"><group name=\"Test\"><product name=\"TBX\"><box sysdesc=\"T100\" blupExt=\".t1x\"/></product></group></groups>");
+            try
+            {
+                Directory.SetCurrentDirectory("/");
+                Assert.True(new FwrFile().IsMatchingDevice("T100", "image.t1x"));
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(workingFolder);
+                if (before == null)
+                    File.Delete(saved);
+                else
+                    File.WriteAllText(saved, before);
+            }
+        }
+
         [Fact]
         public void MaintAnswersErrorAndBootloaderTextAreRead()
         {

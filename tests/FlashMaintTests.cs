@@ -36,6 +36,10 @@ namespace DimeTests
                     int handlerThread = -1;
                     request.RaiseMaintEvent += delegate { handlerThread = Thread.CurrentThread.ManagedThreadId; };
                     ((Button)dialog.Controls.Find("btnCheck", true).Single()).PerformClick();
+                    // A second check shows its values in the CRC column, in place of the first's.
+                    ((Button)dialog.Controls.Find("btnCheck", true).Single()).PerformClick();
+                    Assert.Equal(files.Columns.Count, files.Items[0].SubItems.Count);
+                    Assert.Equal("---", files.Items[2].SubItems[files.Columns["CRC"].Index].Text);
                     files.Items[2].Selected = true;
                     ((Button)dialog.Controls.Find("btnDelete", true).Single()).PerformClick();
                     Assert.True(App.Pump(() => files.Items.Count == 2, 20000));

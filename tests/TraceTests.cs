@@ -74,6 +74,35 @@ namespace DimeTests
             });
         }
 
+        /// <summary>
+        /// The CAPI trace dialog with a trace file of limited size: a size above 10240 KB keeps
+        /// it open, one within closes it with that size.
+        /// </summary>
+        [Fact]
+        public void CapiTraceDialogTakesASizeWithinItsLimit()
+        {
+            App.OnUi(() =>
+            {
+                UINetworkDevice nd = new UINetworkDevice(App.Started.DeviceManager, new NetworkDeviceObject { IPAddress = "127.0.0.93" });
+                using (Dime.Dialogs.CapiLogCf dialog = new Dime.Dialogs.CapiLogCf(nd))
+                {
+                    dialog.Show();
+                    typeof(Dime.Dialogs.CapiLogCf).GetField("capiTraceFile", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(dialog, "capi.txt");
+                    ((System.Windows.Forms.RadioButton)dialog.Controls.Find("rbTraceFile", true).Single()).Checked = true;
+                    ((System.Windows.Forms.CheckBox)dialog.Controls.Find("cbTraceUpTo", true).Single()).Checked = true;
+                    System.Windows.Forms.Control size = dialog.Controls.Find("tbSizeCapiTrace", true).Single();
+                    System.Windows.Forms.Button ok = (System.Windows.Forms.Button)dialog.Controls.Find("btnOk", true).Single();
+                    size.Text = "20000";
+                    ok.PerformClick();
+                    Assert.Equal(System.Windows.Forms.DialogResult.None, dialog.DialogResult);
+                    size.Text = "2000";
+                    ok.PerformClick();
+                    Assert.Equal(System.Windows.Forms.DialogResult.OK, dialog.DialogResult);
+                    Assert.Equal(2000, dialog.CapiTraceSize);
+                }
+            });
+        }
+
         [Fact]
         public void AtMostTenTracesAreOpen()
         {
@@ -88,8 +117,14 @@ namespace DimeTests
                     TraceWindowHdl.SetTraceForId(id, new trace());
                     TraceWindowHdl.StopTraceService(id);
                 }
-                Assert.NotEqual("", TraceWindowHdl.AddTraceWindow(new TracePanel(nd), nd));
+                string last = TraceWindowHdl.AddTraceWindow(new TracePanel(nd), nd);
+                Assert.NotEqual("", last);
                 Assert.True(opened <= 10);
+
+                // Closing all traces, as at exit, leaves none to reopen.
+                TraceWindowHdl.SetTraceForId(last, new trace());
+                TraceWindowHdl.CloseAllServices();
+                Assert.Equal("", TraceWindowHdl.ReopenAllTraces(App.Started.MainWindow));
             });
         }
     }

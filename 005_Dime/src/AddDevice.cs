@@ -297,10 +297,11 @@ namespace Dime
             
             // Every check must pass before the dialog closes. btnOK has no DialogResult, so an
             // early return keeps the dialog open. An empty host box skips resolution and keeps the
-            // device's current IP. Only UrlAddress and HttpPort are written before the last check;
-            // the rest is written at the end.
+            // device's current IP and host name; a plain IP clears the host name. Only HttpPort is
+            // written before the last check; the rest is written at the end.
             Match match = null;
             IPHostEntry hostInfo = null;
+            string urlAddress = device.UrlAddress;
 
             //Process Hostname/IP
             if (urlbox.Text.Length > 0)
@@ -317,11 +318,12 @@ namespace Dime
                         // The first resolved address is taken. An empty address list throws and,
                         // like any lookup failure, ends in the host-not-found error.
                         IPAddress = hostInfo.AddressList[0].ToString();
-                        device.UrlAddress = hostInfo.HostName;
+                        urlAddress = hostInfo.HostName;
                     }
                     else
                     {
                         IPAddress = urlbox.Text;
+                        urlAddress = "";
                     }
                     this.UseWaitCursor = false;
                 }
@@ -367,6 +369,7 @@ namespace Dime
             device.HttpsPort = _port;
             device.Password = Password.Text;
             device.IPAddress = IPAddress;
+            device.UrlAddress = urlAddress;
             device.Easp.UpdateEaspData();
 
             DialogResult = DialogResult.OK;

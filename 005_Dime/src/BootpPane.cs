@@ -55,10 +55,10 @@ namespace Dime
             // columns of their own.
             this.dataGridViewBootp.AutoGenerateColumns = false;
 
-            // This narrowest column holds the state text. Clicking the icon column's header sorts
+            // This hidden column holds the state text. Clicking the icon column's header sorts
             // on it, because images cannot be sorted.
             int index = this.dataGridViewBootp.Columns.Add("", "");
-            this.dataGridViewBootp.Columns[index].Visible = true;
+            this.dataGridViewBootp.Columns[index].Visible = false;
             this.dataGridViewBootp.Columns[index].Resizable = DataGridViewTriState.False;
             this.dataGridViewBootp.Columns[index].DataPropertyName = "OverallState_str";
             this.dataGridViewBootp.Columns[index].Width = this.dataGridViewBootp.Columns[index].MinimumWidth;
@@ -226,6 +226,7 @@ namespace Dime
                 dataGridViewBootp.Invalidate();
                 MainForm.UpdateCliBootp(selectedDevice.Device.BootpDeviceObjectExtention, false);
             }
+            bootp.Dispose();
             MainForm.IsBootpDlgOpen = false;
         }
 

@@ -78,7 +78,8 @@ namespace Dime
 			{
 				// The bar is inset 2 pixels on each side; at 50% in a 104-pixel cell its width is
 				// 52 - 4 = 48.
-				g.FillRectangle(new SolidBrush(System.Drawing.Color.FromArgb(163, 189, 242)),
+				using (SolidBrush barBrush = new SolidBrush(System.Drawing.Color.FromArgb(163, 189, 242)))
+					g.FillRectangle(barBrush,
 					  cellBounds.X + 2, cellBounds.Y + 2,
 					  Convert.ToInt32((((float)completePercent *
 					  cellBounds.Width) - 4)), cellBounds.Height - 4);
@@ -91,8 +92,9 @@ namespace Dime
 				// colour.
 				if (this.DataGridView.CurrentRow != null && this.DataGridView.CurrentRow.Index == rowIndex)
 				{
-					g.DrawString(displayText, cellStyle.Font,
-						new SolidBrush(cellStyle.SelectionForeColor),
+					using (SolidBrush selectionBrush = new SolidBrush(cellStyle.SelectionForeColor))
+						g.DrawString(displayText, cellStyle.Font,
+						selectionBrush,
 						cellBounds.X + 6, cellBounds.Y + 2);
 				}
 				else
@@ -101,6 +103,8 @@ namespace Dime
 						  cellBounds.X + 6, cellBounds.Y + 2);
 				}
 			}
+			backBrush.Dispose();
+			foreBrush.Dispose();
 		}
 		private System.Drawing.Color getColorForAction(UINetworkDevice device)
 		{

@@ -122,7 +122,7 @@ namespace Dime
                 List<string> list = new List<string>();
 
                 string s = msgInfo;
-                while (s.Contains("Result:"))
+                while (s.Contains("Result: "))
                 {
                     int i = s.IndexOf("Result: ");
 
@@ -227,8 +227,9 @@ namespace Dime
             logmsg.Msg.MsgInfo = controler.translateMsgInfo(_msg.MsgInfo);
 
             // The oldest entry is at the end. With MaxDisplayed 30, the 31st message drops the
-            // entry at index 29 before the new one goes in at index 0.
-            if (list.Count >= MaxDisplayed)
+            // entry at index 29 before the new one goes in at index 0; a lowered MaxDisplayed
+            // drops all entries beyond it.
+            while (list.Count > 0 && list.Count >= MaxDisplayed)
                 list.RemoveAt(list.Count - 1);
 
             list.Insert(0, logmsg);

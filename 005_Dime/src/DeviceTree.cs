@@ -85,9 +85,12 @@ namespace Dime
                 {
                     TreeView tview = (TreeView)sender;
                     // The right clicked node becomes the selection before the menu is chosen, so
-                    // edit and delete act on the clicked node and not on the earlier one.
-                    treeView1.SelectedNode = tview.HitTest(e.X, e.Y).Node;
-                    if (treeView1.SelectedNode.Name != "_All_Devices_")
+                    // edit and delete act on the clicked node and not on the earlier one. A click
+                    // below the items keeps the selection and gets no menu.
+                    TreeNode hitNode = tview.HitTest(e.X, e.Y).Node;
+                    if (hitNode != null)
+                        treeView1.SelectedNode = hitNode;
+                    if (hitNode != null && treeView1.SelectedNode.Name != "_All_Devices_")
                     {
                         TreeNode nodeToEdit = this.treeView1.SelectedNode;
 
@@ -115,10 +118,11 @@ namespace Dime
                 this.ContextMenuStrip = new ContextMenuStrip();
             }
             
-            // HitTest can return no node when the click lands on empty space below the items. The
+            // HitTest returns no node when the click lands on empty space below the items. The
             // tab name is only sent when the clicked node is the selected one.
-            string nodeName = ((TreeView)sender).HitTest(e.X, e.Y).Node.Name;
-            if (ntneEvent != null && this.treeView1.SelectedNode.Name == nodeName)
+            TreeNode clickedNode = ((TreeView)sender).HitTest(e.X, e.Y).Node;
+            string nodeName = clickedNode == null ? null : clickedNode.Name;
+            if (ntneEvent != null && nodeName != null && this.treeView1.SelectedNode.Name == nodeName)
             {
                 ntneEvent.Invoke(translateTab(nodeName));
             }

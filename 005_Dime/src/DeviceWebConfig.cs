@@ -125,10 +125,10 @@ namespace Dime
                             // redirect to the native system directory
                             try
                             {
-                                filename = Environment.GetEnvironmentVariable("windir") + @"\Sysnative\" + filename;
+                                string nativeFilename = Environment.GetEnvironmentVariable("windir") + @"\Sysnative\" + filename;
 
                                 ConfigProcess.StartInfo.Arguments = parameters + " " + device.IPAddress;
-                                ConfigProcess.StartInfo.FileName = filename;
+                                ConfigProcess.StartInfo.FileName = nativeFilename;
                                 ConfigProcess.StartInfo.Verb = "open";
                                 ConfigProcess.StartInfo.UseShellExecute = true;
                                 ConfigProcess.StartInfo.CreateNoWindow = false;
@@ -145,6 +145,7 @@ namespace Dime
                             Log.DoLog(LogSource.DIME, LogType.Error, e.Message);
                         }
                     }
+                    ConfigProcess.Dispose();
                 }
             }
         }
@@ -240,6 +241,7 @@ namespace Dime
                         {
                             Trace.WriteLine(ex.ToString());
                         }
+                        client.Dispose();
 
                         // open the browser
                         Process config = new Process();
@@ -270,7 +272,7 @@ namespace Dime
                         catch (System.ComponentModel.Win32Exception wx)
                         {
                             // Win32 codes 2 and 5 are file not found and access denied. Other
-                            // codes are silently dropped.
+                            // codes are traced with their message.
                             if (wx.NativeErrorCode == 2)
                             {
                                 Trace.WriteLine(wx.Message + ". Check the path.");
@@ -280,7 +282,12 @@ namespace Dime
                                 {
                                     Trace.WriteLine(wx.Message + ". Access Denied.");
                                 }
+                                else
+                                {
+                                    Trace.WriteLine(wx.Message);
+                                }
                         }
+                        config.Dispose();
                     }
                 }
             }

@@ -271,6 +271,7 @@ namespace Dime
 
             if (e.Index == -1)
             {
+                graphics.Dispose();
                 return;
             }
 
@@ -317,6 +318,7 @@ namespace Dime
                 rtbSyslog.HorizontalExtent = biggest;
 
             } // end if length > 0
+            graphics.Dispose();
 
         }
 

@@ -68,6 +68,7 @@ namespace Dime
       {
         tbFilename.Text = localSFD.FileName;
       }
+      localSFD.Dispose();
     }
 
     private void bnOk_Click(object sender, EventArgs e)

@@ -242,8 +242,8 @@ namespace Dime
         }
 
         /// <summary>
-        /// Builds the whole folder tree eagerly and recursively. A folder that cannot be read makes
-        /// GetDirectories throw out of the rebuild.
+        /// Builds the whole folder tree eagerly and recursively. A folder that cannot be read is
+        /// shown without subfolders.
         /// </summary>
         private void GetDirectories(DirectoryInfo[] subDirs,
         TreeNode nodeToAddTo)
@@ -253,7 +253,14 @@ namespace Dime
                 TreeNode aNode = new TreeNode(subDir.Name, 0, 0);
                 aNode.Tag = subDir;
                 aNode.ImageKey = "folder";
-                var subSubDirs = subDir.GetDirectories();
+                DirectoryInfo[] subSubDirs = new DirectoryInfo[0];
+                try
+                {
+                    subSubDirs = subDir.GetDirectories();
+                }
+                catch (UnauthorizedAccessException)
+                {
+                }
                 if (subSubDirs.Length != 0)
                 {
                     GetDirectories(subSubDirs, aNode);
@@ -435,6 +442,7 @@ namespace Dime
                     Trace.WriteLine(excep.Message + ". Access Denied.");
                 }
             }
+            on.Dispose();
         }
 
     }

@@ -223,12 +223,16 @@ namespace Dime
             // try to load from the working dir local
             try
             {
-                // Without the local file the method fails even when the external copy loaded.
+                // Without the local file the external copy is used alone; without both the
+                // method fails.
                 staticColl.Load(localGroupspecFile);
             }
             catch (Exception)
             {
-                return false;
+                if (useStaticDefColl)
+                {
+                    return false;
+                }
             }
 
             // check which collection should be taken
@@ -337,7 +341,11 @@ namespace Dime
             }
 
             Version OldVersion = new Version(GroupSpecVersion);
-            Version newGroupspecVersion = new Version(newVersion);
+            Version newGroupspecVersion;
+            if (!Version.TryParse(newVersion, out newGroupspecVersion))
+            {
+                return;
+            }
 
 
             if (newGroupspecVersion > OldVersion)

@@ -72,6 +72,12 @@ namespace Dime
 
         private void OnDiscoveryTimerUI(ElapsedEventArgs e)
         {
+            // A discovery answer handled before this call has ended the wait already.
+            if (fsm.CurrentState != IPSettingsFSM.State.EASP_RESP_FAILED &&
+                fsm.CurrentState != IPSettingsFSM.State.UPDATE_DATA)
+            {
+                return;
+            }
             device.UpdateIpSetState(device.IPSetState,ActionState.RequestFailed);
             fsm.tevent(IPSettingsFSM.Evt.TIMEOUT);
         }

@@ -309,7 +309,7 @@ namespace Dime
             {
                 DeviceManagement.TalnoRex.Log.DoLog(DeviceManagement.LogSource.DEVICE,
                     DeviceManagement.LogType.INFO, "SetCurrentPassword", 
-                    strIpSetRequest, DeviceManagement.LogKey.KeyID(no.Device.Id));
+                    strCurrPasswordChanged, DeviceManagement.LogKey.KeyID(no.Device.Id));
             }
 
             DialogResult = DialogResult.OK;

@@ -31,7 +31,7 @@ namespace Dime
         {
             UnmanagedMemoryStream ums = (UnmanagedMemoryStream)set.GetObject(name, true);
             // Picks the icon image closest to the requested size.
-            return new Icon(ums, new Size(17, 16));
+            return new Icon(ums, new Size(16, 16));
         }
 
         public static Bitmap GetBitmap(string name)

@@ -263,9 +263,10 @@ namespace Dime
                 if (lbDebugLog.ItemHeight > 0)
                 {
                     // Shows one row fewer than fits, e.g. a 300 px list with 15 px items gives 20
-                    // - 1 = 19 entries. The 50 applies only when ItemHeight is 0.
+                    // - 1 = 19 entries, and none below one row. The 50 applies only when
+                    // ItemHeight is 0.
                     count = lbDebugLog.Size.Height / lbDebugLog.ItemHeight;
-                    count--;
+                    count = Math.Max(0, count - 1);
                 }
                 lbDebugLog.Items.AddRange(buffer.GetFromHead((uint)count));
                 lbDebugLog.TopIndex = lbDebugLog.Items.Count - 1;

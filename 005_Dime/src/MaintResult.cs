@@ -115,9 +115,8 @@ namespace Dime
             {
                 //bootloader mentions "configuration file"
                 int i = MaintResponse.IndexOf("configuration file");
-                // The test is "> 0", not ">= 0", so text that starts with "configuration file"
-                // counts as an error.
-                if (i > 0)
+                // Text that starts with "configuration file" counts too.
+                if (i >= 0)
                 {
                     Info = MaintResponse;
                     State = MaintState.Ok;

@@ -76,8 +76,8 @@ namespace Dime
                 // Needs _trace set for every entry, or this throws.
                 traceWdData[kvp.Key]._trace.CloseRequest();
             }
-            // Entries stay in the dictionary and only the count is reset. Later calls can
-            // therefore register ten more alongside them.
+            // The closed traces leave the registry with their count.
+            traceWdData.Clear();
             TraceIdMan.CurrentCount = 0;
         }
 

@@ -126,34 +126,35 @@ namespace Dime
 
         private void bFileName_Click(object sender, EventArgs e)
         {
-            OpenFileDialog openFileDialog1 = new OpenFileDialog();
-
-            openFileDialog1.Filter = "Cf files (*.cf)|*.cf|All files (*.*)|*.*";
-            openFileDialog1.FilterIndex = 1;
-            openFileDialog1.InitialDirectory = Settings.Default.TftpDirectory;
-
-            if (openFileDialog1.ShowDialog() == DialogResult.OK)
+            using (OpenFileDialog openFileDialog1 = new OpenFileDialog())
             {
-                string path = "";
-                string filename = "";
-                SetFileNameAndPath(openFileDialog1.FileName, ref path, ref filename);
+                openFileDialog1.Filter = "Cf files (*.cf)|*.cf|All files (*.*)|*.*";
+                openFileDialog1.FilterIndex = 1;
+                openFileDialog1.InitialDirectory = Settings.Default.TftpDirectory;
 
-                // Exact string comparison, so a trailing separator or other casing also triggers
-                // this notice. It only informs and does not stop the selection.
-                if (path != Settings.Default.TftpDirectory)
-                    MessageBox.Show(StringTable.GetString("BootpFilePath"), StringTable.GetString("Information"), MessageBoxButtons.OK);
-
-                // validate the config file
-                if (!ValidateConfigFile(openFileDialog1.FileName, false, filename))
+                if (openFileDialog1.ShowDialog() == DialogResult.OK)
                 {
-                   // The previous file name is kept when the chosen file is not a valid config
-                   // file.
-                   MessageBox.Show(StringTable.GetString("NoValidConfigFile"), StringTable.GetString("Information"), MessageBoxButtons.OK);
-                   return;
-                }
+                    string path = "";
+                    string filename = "";
+                    SetFileNameAndPath(openFileDialog1.FileName, ref path, ref filename);
 
-                tbFilename.Text = openFileDialog1.FileName;
-            } 
+                    // Exact string comparison, so a trailing separator or other casing also triggers
+                    // this notice. It only informs and does not stop the selection.
+                    if (path != Settings.Default.TftpDirectory)
+                        MessageBox.Show(StringTable.GetString("BootpFilePath"), StringTable.GetString("Information"), MessageBoxButtons.OK);
+
+                    // validate the config file
+                    if (!ValidateConfigFile(openFileDialog1.FileName, false, filename))
+                    {
+                       // The previous file name is kept when the chosen file is not a valid config
+                       // file.
+                       MessageBox.Show(StringTable.GetString("NoValidConfigFile"), StringTable.GetString("Information"), MessageBoxButtons.OK);
+                       return;
+                    }
+
+                    tbFilename.Text = openFileDialog1.FileName;
+                }
+            }
         }
 
         // check text ip address oder dns-namen -> return ip address

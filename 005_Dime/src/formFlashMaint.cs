@@ -213,6 +213,9 @@ namespace Dime
                         var l = lvFlashFiles.Items.Find(inf[0], false);
                         if (l.Length > 0)
                         {
+                            // A check before this one left its value in the CRC column.
+                            if (l[0].SubItems.Count > lvFlashFiles.Columns["CRC"].Index)
+                                l[0].SubItems.RemoveAt(lvFlashFiles.Columns["CRC"].Index);
                             inf[1] = inf[1].Trim();
                             // For the file acctstor, a "bad  CRC" result is shown as "---" instead
                             // of the raw text.

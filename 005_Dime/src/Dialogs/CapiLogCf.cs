@@ -25,6 +25,7 @@ namespace Dime.Dialogs
         private int capiTraceSize;
         private ErrorProvider errorP = new ErrorProvider();
         private ResourceManager rm;
+        private ToolTip capiFileName = new ToolTip();
 
         public CapiLogCf(UINetworkDevice device)
         {
@@ -121,7 +122,7 @@ namespace Dime.Dialogs
         /// </summary>
         private void btnSelectFile_Click(object sender, EventArgs e)
         {
-            ofdCapiTaceFile.InitialDirectory = Environment.SpecialFolder.Personal.ToString();
+            ofdCapiTaceFile.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
             DialogResult result = ofdCapiTaceFile.ShowDialog();
 
             if (result == DialogResult.OK)
@@ -166,8 +167,8 @@ namespace Dime.Dialogs
             newValue = 0;
             result = false;
             result = Int32.TryParse(tbSizeCapiTrace.Text, out newValue);
-            // Accepted sizes are 1..10240. A size of 0 or one that does not parse falls through to
-            // the file checks below.
+            // Accepted sizes are 1..10240. Any other size, or one that does not parse, falls
+            // through to the file checks below.
             if (result == true && newValue > 0 & newValue < 10241)
             {
                 capiTraceSize = newValue;
@@ -190,9 +191,9 @@ namespace Dime.Dialogs
                     }
                     else
                     {
-                        // TryParse leaves 0 both for an empty or non-numeric box and for a literal
-                        // "0". Either way a size-limited trace file is refused.
-                        if (newValue == 0)
+                        // A size outside 1..10240 reaches this point: TryParse leaves 0 for an
+                        // empty or non-numeric box. A size-limited trace file is refused then.
+                        if (newValue < 1 || newValue > 10240)
                         {
                             errorP.SetError(this.tbSizeCapiTrace, rm.GetString("CapiTraceSizewrong"));
                             tbSizeCapiTrace.Text = "0";
@@ -275,7 +276,6 @@ namespace Dime.Dialogs
 
         private void rbTraceFile_MouseHover(object sender, EventArgs e)
         {
-          ToolTip capiFileName = new ToolTip();
           capiFileName.SetToolTip(this.rbTraceFile, this.capiTraceFile);
         }
 
