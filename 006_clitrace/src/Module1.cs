@@ -1603,12 +1603,11 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// True whenever the compare result is non-zero, so a caller testing for equality needs to
-    /// check what CompareStringHandle returns for a match.
+    /// True when the strings match: CompareStringHandle returns 0 for a match.
     /// </summary>
     internal static unsafe bool IsStringEqual(NativeLayouts.SlotRef* str1, sbyte* psz2)
     {
-        return CompareStringHandle(str1, psz2) != 0;
+        return CompareStringHandle(str1, psz2) == 0;
     }
 
     internal static unsafe fq* AssignFq(fq* p, fq* cp)
