@@ -112,6 +112,25 @@ namespace DimeTests
                 view.SelectedNode = view.Nodes[0];
                 dm.DeleteNoNotify(small);
                 dm.DeleteNoNotify(large);
+
+                // A spec file that names a group, its product and a box alike is read; the name
+                // filters as the group.
+                string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "spec-" + System.Guid.NewGuid().ToString("N")), workingFolder = System.IO.Directory.GetCurrentDirectory();
+                System.IO.Directory.CreateDirectory(System.IO.Path.Combine(folder, "work"));
+                System.IO.Directory.CreateDirectory(System.IO.Path.Combine(folder, "xml"));
+                System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "xml", "group-spec.xml"), "<groups><group name=\"R9\"><product name=\"R9\"><box sysdesc=\"R9\"/><box sysdesc=\"R9w\"/></product></group></groups>");
+                try
+                {
+                    System.IO.Directory.SetCurrentDirectory(System.IO.Path.Combine(folder, "work"));
+                    GroupInfo.Init();
+                    Assert.Equal(new[] { "R9", "R9w" }, GroupInfo.GetFilterInfo("R9"));
+                }
+                finally
+                {
+                    System.IO.Directory.SetCurrentDirectory(workingFolder);
+                    GroupInfo.Init();
+                    System.IO.Directory.Delete(folder, true);
+                }
             });
         }
     }

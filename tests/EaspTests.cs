@@ -84,6 +84,7 @@ namespace DimeTests
 
                     // A write the device refuses ends as a failure and changes nothing.
                     old = new UINetworkDevice(nd);
+                    Assert.Equal("RequestSuccess", old.State);
                     nd.TargetIP = "127.0.0.999";
                     nd.WriteData(old);
                     Assert.True(App.Pump(() => nd.State == "RequestFailed", 20000), "refused: " + nd.State);

@@ -39,8 +39,7 @@ namespace DeviceManagement
 		}
 
 		/// <summary>
-		/// Throws if the spec file failed to load, because the "Unknown" list only exists after
-		/// collectFilterInfo.
+		/// The "Unknown" list exists also when the spec file failed to load.
 		/// </summary>
 		public static void AddUnknown(String productName) {
 			treeInfoFilter["Unknown"].Add(productName);
@@ -63,8 +62,8 @@ namespace DeviceManagement
 		}
 
 		/// <summary>
-		/// If neither file loads, all tables stay empty; a box missing sysdesc or a group missing
-		/// name throws from the static constructor.
+		/// If neither file loads, the tables stay empty but for the "Unknown" list; a box missing
+		/// sysdesc or a group missing name throws from the static constructor.
 		/// </summary>
 		private static void ReadInXML()
 		{
@@ -95,6 +94,7 @@ namespace DeviceManagement
 				}
 				catch (Exception)
 				{
+					treeInfoFilter.Add("Unknown", new List<String>());
 					return;
 				}
 			}
@@ -175,8 +175,8 @@ namespace DeviceManagement
 
 
 		/// <summary>
-		/// Groups, products and boxes share one dictionary, so a name reused across levels throws
-		/// on Add.
+		/// Groups, products and boxes share one dictionary; a name reused across levels keeps the
+		/// list of its first, wider level.
 		/// </summary>
 		private static void collectFilterInfo(XmlDocument xmlDoc)
 		{  
@@ -207,7 +207,8 @@ namespace DeviceManagement
 				XmlNodeList devNodes = node.SelectNodes("box");
 
                 collectFilterInfoBoxes(devNodes, nodeInfo);
-                treeInfoFilter.Add(productName, nodeInfo);
+                if (!treeInfoFilter.ContainsKey(productName))
+                    treeInfoFilter.Add(productName, nodeInfo);
             }
 
 
@@ -217,7 +218,8 @@ namespace DeviceManagement
                 List<String> nodeInfo = new List<String>();
                 String filterName = node.Attributes["sysdesc"].Value;
                 nodeInfo.Add(filterName);
-                treeInfoFilter.Add(filterName, nodeInfo);
+                if (!treeInfoFilter.ContainsKey(filterName))
+                    treeInfoFilter.Add(filterName, nodeInfo);
                
             }
         }

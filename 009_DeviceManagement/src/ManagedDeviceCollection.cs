@@ -276,6 +276,7 @@ namespace DeviceManagement
                 {
                     // No Company for this device, create a new one. all Rules are true.
                     _NDevice.oldCompanyName = _NDevice.CompanyName;
+                    _NDevice.CompanyName = newCmp;
                     AddCmpToCmpInf(newCmp, _NDevice, true, true);
                     return true;
                 }
@@ -418,7 +419,8 @@ namespace DeviceManagement
 
             foreach (NetworkDeviceObject ndo3 in _objects)
             {
-                if (ndo3.SerialNumber == "" && ndo3.IPAddress == networkDevice.IPAddress)
+                // A BOOTP-only entry of another MAC address is another device.
+                if (ndo3.SerialNumber == "" && ndo3.ManagedDeviceObjectExtention != null && ndo3.IPAddress == networkDevice.IPAddress)
                 {
                     Trace.TraceInformation("AddOrUpdate: update " + ndo3.IPAddress + "sn: " + ndo3.Id + "type: " + ndo3.ManagedDeviceObjectExtention.ProductName + "mac: " + ndo3.MacAddress);
                     ndo3.Update(networkDevice);
@@ -462,11 +464,11 @@ namespace DeviceManagement
 
             try
             {
-                // Clear the CompanyCollection
+                xmlData.LoadXml(filecontent);
+
+                // Clear the CompanyCollection, once the file is read
                 if (addDevices == false)
                     cmpInf.Clear();
-
-                xmlData.LoadXml(filecontent);
             }
             catch (Exception )
             {

@@ -44,14 +44,19 @@ namespace DeviceManagement
         /// </param>
         public ManagedDeviceObject(ManagedDeviceObject objectToCopy)
         {
-            // Only these six fields are copied, and the remaining fields keep their defaults in
-            // the copy.
             _ProductName = objectToCopy.ProductName;
             _LastUserActionPerformed = objectToCopy.LastUserActionPerformed;
             _TimestampOfLastAction = objectToCopy.TimestampOfLastAction;
             _TimestampOfLastDiscovery = objectToCopy.TimestampOfLastDiscovery;
             _SoftwareVersion = objectToCopy.SoftwareVersion;
             _SerialNumber = objectToCopy.SerialNumber;
+            _Action = objectToCopy.Action;
+            _State = objectToCopy.State;
+            _UrlAddress = objectToCopy.UrlAddress;
+            _CompanyName = objectToCopy.CompanyName;
+            _Location = objectToCopy.Location;
+            _PingDevice = objectToCopy.PingDevice;
+            _EaspRequest = objectToCopy.EaspRequest;
         }
 
         /// <summary>
@@ -335,8 +340,6 @@ namespace DeviceManagement
                                     else
                                         if (node.Name == "UrlAddress")
                                         {
-                                            // UrlAddress is read here but not written by
-                                            // WriteDataToXML, so it does not round-trip.
                                             UrlAddress = node.InnerText;
                                         }
             }
@@ -356,6 +359,7 @@ namespace DeviceManagement
             AddXmlNode(parent, xmlDoc, "TimestampOfLastDiscovery", TimestampOfLastDiscovery);
             AddXmlNode(parent, xmlDoc, "SoftwareVersion", SoftwareVersion);
             AddXmlNode(parent, xmlDoc, "SerialNumber", SerialNumber);
+            AddXmlNode(parent, xmlDoc, "UrlAddress", UrlAddress);
         }
 
         /// <summary>
@@ -365,9 +369,8 @@ namespace DeviceManagement
         /// <returns>True if the objects are same, else returns false</returns>
         public bool IsSameDevice(ManagedDeviceObject managedObject)
         {
-            // Identity rests on serial number alone, so two devices with empty serials count as
-            // the same.
-            if (SerialNumber == managedObject.SerialNumber)
+            // Identity rests on serial number alone; two devices without one are not the same.
+            if (SerialNumber.Length > 0 && SerialNumber == managedObject.SerialNumber)
                 return true;
             else return false;
         }

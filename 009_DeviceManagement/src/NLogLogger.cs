@@ -181,12 +181,12 @@ namespace DeviceManagement
 
             if (loggerEvents == null) return;
 
-            // Time of day is taken when the queued call runs, not when DoLog was called, and uses
-            // the 12-hour "hh" clock, so 14:05 prints as 02:05.
+            // Time of day is taken when the queued call runs, not when DoLog was called, on the
+            // 24-hour clock.
             string key = _key.KeyToFile;
            
             string time = DateTime.Now.ToString();
-            String timeStr = DateTime.Now.ToString("hh:mm:ss.fff");
+            String timeStr = DateTime.Now.ToString("HH:mm:ss.fff");
 
             string formattedMessage = timeStr + "|" + key + "|" + msgId;
 

@@ -139,6 +139,7 @@ namespace DeviceManagement
 			_IpAddressMode = objectToCopy.IPAddressMode;
 			_MacAddress = objectToCopy.MacAddress;
 			_password = objectToCopy.Password;
+			passwordState = objectToCopy.passwordState;
 			
             userName = objectToCopy.UserName;
             TargetIP = objectToCopy.TargetIP;

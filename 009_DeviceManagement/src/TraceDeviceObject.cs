@@ -15,7 +15,7 @@ namespace DeviceManagement
         /// Port defaults to 7000, which passes the Port &gt; 100 check.
         /// </summary>
         private uint _port = 7000; //default value
-        private string _file;
+        private string _file = "";
         private string _chantypeName;
         public static readonly string TRACE_DEVICE = "TRACE_DEVICE";
 
@@ -34,11 +34,12 @@ namespace DeviceManagement
         /// </param>
         public TraceDeviceObject(TraceDeviceObject objectToCopy)
         {
-            // Only port, file and channel type name are copied, so TraceLength, Version and
-            // InterfaceType start at zero.
             _port = objectToCopy.Port;
             _file = objectToCopy.File;
             _chantypeName = objectToCopy.ChannelTypeName;
+            TraceLength = objectToCopy.TraceLength;
+            Version = objectToCopy.Version;
+            InterfaceType = objectToCopy.InterfaceType;
         }
 
         /// <summary>
