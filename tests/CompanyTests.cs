@@ -1,4 +1,6 @@
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using Dime;
 using DeviceManagement;
 using System.Windows.Forms;
@@ -101,7 +103,7 @@ namespace DimeTests
 
                 // A right or left click below the items keeps the selection and shows no menu.
                 Assert.Null(view.HitTest(5, view.ClientSize.Height - 2).Node);
-                System.Reflection.MethodInfo click = typeof(Control).GetMethod("OnMouseClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                MethodInfo click = typeof(Control).GetMethod("OnMouseClick", BindingFlags.NonPublic | BindingFlags.Instance);
                 foreach (MouseButtons button in new[] { MouseButtons.Right, MouseButtons.Left })
                     click.Invoke(view, new object[] { new MouseEventArgs(button, 1, 5, view.ClientSize.Height - 2, 0) });
                 Assert.Equal("RNY", view.SelectedNode.Name);
@@ -115,21 +117,21 @@ namespace DimeTests
 
                 // A spec file that names a group, its product and a box alike is read; the name
                 // filters as the group.
-                string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "spec-" + System.Guid.NewGuid().ToString("N")), workingFolder = System.IO.Directory.GetCurrentDirectory();
-                System.IO.Directory.CreateDirectory(System.IO.Path.Combine(folder, "work"));
-                System.IO.Directory.CreateDirectory(System.IO.Path.Combine(folder, "xml"));
-                System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "xml", "group-spec.xml"), "<groups><group name=\"R9\"><product name=\"R9\"><box sysdesc=\"R9\"/><box sysdesc=\"R9w\"/></product></group></groups>");
+                string folder = Path.Combine(Path.GetTempPath(), "spec-" + System.Guid.NewGuid().ToString("N")), workingFolder = Directory.GetCurrentDirectory();
+                Directory.CreateDirectory(Path.Combine(folder, "work"));
+                Directory.CreateDirectory(Path.Combine(folder, "xml"));
+                File.WriteAllText(Path.Combine(folder, "xml", "group-spec.xml"), "<groups><group name=\"R9\"><product name=\"R9\"><box sysdesc=\"R9\"/><box sysdesc=\"R9w\"/></product></group></groups>");
                 try
                 {
-                    System.IO.Directory.SetCurrentDirectory(System.IO.Path.Combine(folder, "work"));
+                    Directory.SetCurrentDirectory(Path.Combine(folder, "work"));
                     GroupInfo.Init();
                     Assert.Equal(new[] { "R9", "R9w" }, GroupInfo.GetFilterInfo("R9"));
                 }
                 finally
                 {
-                    System.IO.Directory.SetCurrentDirectory(workingFolder);
+                    Directory.SetCurrentDirectory(workingFolder);
                     GroupInfo.Init();
-                    System.IO.Directory.Delete(folder, true);
+                    Directory.Delete(folder, true);
                 }
             });
         }
