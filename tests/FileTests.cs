@@ -67,15 +67,23 @@ namespace DimeTests
 
                 Assert.Null(MainForm.LoadDeviceListXml(Path.Combine(folder, "devices11.xml"), () => "wrong"));
 
-                // File > Load of the plain file: the program's BOOTP server answers the loaded entries.
-                Dime.Properties.Settings.Default.LastLoadFileName = Path.Combine(folder, "devices0.xml");
                 Timer accept = new Timer { Interval = 300, Enabled = true };
                 accept.Tick += delegate
                 {
                     foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(form => form.AcceptButton != null).ToArray())
                         dialog.AcceptButton.PerformClick();
                 };
-                ((ToolStripMenuItem)App.Started.MainWindow.MainMenuStrip.Items[0]).DropDownItems[0].PerformClick();
+                ToolStripItem load = ((ToolStripMenuItem)App.Started.MainWindow.MainMenuStrip.Items[0]).DropDownItems[0];
+                // File > Load of a file that does not parse: a message, and the list stays.
+                int count = App.Started.DeviceManager.DevicesAll.Count();
+                Dime.Properties.Settings.Default.LastLoadFileName = Path.Combine(folder, "broken.xml");
+                File.WriteAllText(Dime.Properties.Settings.Default.LastLoadFileName, "<ManagedDeviceCollection><NetworkDeviceInfo>");
+                load.PerformClick();
+                Assert.Equal(count, App.Started.DeviceManager.DevicesAll.Count());
+
+                // File > Load of the plain file: the program's BOOTP server answers the loaded entries.
+                Dime.Properties.Settings.Default.LastLoadFileName = Path.Combine(folder, "devices0.xml");
+                load.PerformClick();
                 accept.Dispose();
                 foreach (byte last in new byte[] { 3, 4, 5 })
                 {

@@ -209,7 +209,17 @@ namespace Dime
             if (open.ShowDialog(this) != DialogResult.OK)
                 return;
             string password = "";
-            string xml = LoadDeviceListXml(open.FileName, delegate { return password = AskPassword(); });
+            string xml;
+            try
+            {
+                xml = LoadDeviceListXml(open.FileName, delegate { return password = AskPassword(); });
+            }
+            catch (System.Xml.XmlException ex)
+            {
+                // A file that does not parse loads nothing.
+                MessageBox.Show(this, ex.Message, Translations.StringTable.GetString("Information"));
+                return;
+            }
             if (xml == null)
             {
                 MessageBox.Show(this, Translations.StringTable.GetString("PwdWrong"), Translations.StringTable.GetString("Information"));
