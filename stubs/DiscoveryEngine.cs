@@ -1,4 +1,4 @@
-// Stand-in for the native discovery engine behind 001 BelvaFen (not in the tree: the connector,
+// Stand-in for the native discovery engine behind BelvaFen (not in the tree: the connector,
 // DiscServiceListener, AmDevice, AmAdmin, AmData, AmDiscoverData, Amarrs.Mem and SnmpHandler).
 // It sends the discovery request over UDP to AmConnector.Target, raises one event per device
 // that answers, and sends a multicast IP set to a device and waits for its answer.

@@ -15,12 +15,12 @@ namespace BelvaFen
 
         private void DisposeManaged()
         {
-            this.CloseListerData();
+            this.CloseListenerData();
         }
 
         private void DisposeNative()
         {
-            this.CloseListerData();
+            this.CloseListenerData();
         }
 
         protected virtual void Dispose(bool disposing)
@@ -80,7 +80,6 @@ namespace BelvaFen
 
         unsafe public void SendDiscoveryRequest(string adapter)
         {
-            bool AmConnector_result = true;
             bool adaptorNameValid = false;
             sbyte* pString = null;
             
@@ -107,7 +106,7 @@ namespace BelvaFen
                 } else {
                     DeviceManagement.TalnoRex.Log.DoLog( DeviceManagement.LogSource.Discovery , DeviceManagement.LogType.Debug , "SendDiscoveryRequest (snmp) with create" );
                 }
-            } else if (AmConnector_result == Managed_Connector.Initialize(false, 0)) {
+            } else if (Managed_Connector.Initialize(false, 0)) {
                 if (adaptorNameValid)
                 {
                     Managed_Connector.pInner->ChangeAdapterByName(pString);

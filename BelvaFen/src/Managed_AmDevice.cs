@@ -36,28 +36,22 @@ namespace BelvaFen
         /// </summary>
         public virtual unsafe Int32 Update(AmData* amData)
         {
-            Int32 Status = 0;
-
-            return Status;
+            return 0;
         }
 
         unsafe public Int32 SetPassword(string sPassword)
         {
             Int32 nReturn;
 
-            sbyte* pString;
-
             // StringToHGlobalAnsi copies the password into unmanaged memory as ANSI; it must be
             // freed below once the native call has returned.
             IntPtr iptr = Marshal.StringToHGlobalAnsi(sPassword);
 
-            pString = (sbyte*)iptr.ToPointer();
-            nReturn = AmDevice.SetPassword(pInner, pString);
+            nReturn = AmDevice.SetPassword(pInner, (sbyte*)iptr.ToPointer());
 
-            IntPtr iPtr = new IntPtr(pString);
             // Freed only after SetPassword returns, so the native side must not keep the pointer.
             // An exception from the native call would skip this free.
-            Marshal.FreeHGlobal(iPtr);
+            Marshal.FreeHGlobal(iptr);
 
             return nReturn;
         }
@@ -71,34 +65,26 @@ namespace BelvaFen
 
         public unsafe Int32 ErrorGetCode()
         {
-            Int32 nReturn;
-
-            nReturn = AmDevice.ErrorGetCode(pInner);
-
-            return nReturn;
+            return AmDevice.ErrorGetCode(pInner);
         }
 
         public string NameGet()
         {
-            string retName = this.nodeName;
-            return retName;
+            return this.nodeName;
         }
 
         public UInt32 IpGet()
         {
-            UInt32 ip = this.ipAddr;
-            return ip;
+            return this.ipAddr;
         }
         public UInt32 GwGet()
         {
-            UInt32 gw = this.gwAddr;
-            return gw;
+            return this.gwAddr;
         }
 
         public UInt32 MaskGet()
         {
-            UInt32 mask = this.subnetMask;
-            return mask;
+            return this.subnetMask;
         }
 		
 		

@@ -8,19 +8,17 @@ namespace BelvaFen
 
         unsafe public Managed_AmAdmin()
         {
-            AmAdmin* gw;
             // Allocates 4 bytes for the native object; if allocation fails, pInner stays null and
             // callers must check it before use.
             AmAdmin* p = (AmAdmin*)Amarrs.Mem.Alloc(4U);
             if (p != null)
             {
-                gw = AmAdmin.Create(p);
+                this.pInner = AmAdmin.Create(p);
             }
             else
             {
-                gw = null;
+                this.pInner = null;
             }
-            this.pInner = gw;
         }
 
         private void DisposeManaged()

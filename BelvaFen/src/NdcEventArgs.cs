@@ -13,7 +13,7 @@ namespace BelvaFen
         public string _productName;
         public string _versionString;
         public string _serialNumber;
-        public string _ndcProtocl;
+        public string _ndcProtocol;
         public byte[] _defpwd;
         public byte[] _ipv6;
 
@@ -35,7 +35,7 @@ namespace BelvaFen
 
         /// <summary>
         /// Builds the event from already decoded values with no native pointer; _defpwd, _ipv6 and
-        /// _ndcProtocl stay null.
+        /// _ndcProtocol stay null.
         /// </summary>
         public NdcEventArgs( Int32 _type, string macStr, UInt32 ip, UInt32 gw, UInt32 mask, string nameStr, string productStr, string versionStr, string serialStr, Int32 connSta)
         {
