@@ -139,7 +139,7 @@ namespace cli_bootp
     }
 
     // definition of the boot-p event call-back function
-    public delegate void bootpEventHandler(object sender, bootpEventArgs tfptEvents);
+    public delegate void bootpEventHandler(object sender, bootpEventArgs bootpEvents);
 
     public partial class bootp : IDisposable
     {
@@ -155,16 +155,11 @@ namespace cli_bootp
         /* retrieve the pointer to the boot-p socket class */
         public unsafe CBootPSocket* GetSocket()
         {
-            CBootPSocket* bootpSocket;
-
             // Callers get an exception rather than a null pointer when no socket is held.
-            if (m_pSocket != null)
-            {
-                bootpSocket = m_pSocket;
-            }
-            else throw new InvalidOperationException("SocketPtr not set");
+            if (m_pSocket == null)
+                throw new InvalidOperationException("SocketPtr not set");
 
-            return bootpSocket;
+            return m_pSocket;
         }
 
         /* convert an IP address string to uint in host order format */
@@ -203,9 +198,9 @@ namespace cli_bootp
 						}
 						// A part above 255 is not rejected; it spills into the neighbouring byte,
 						// and more than four parts push the first ones out past 32 bits.
-						result = (uint)((result << 8) + cp);
+						result = (result << 8) + cp;
 					} else {
-						result = (uint)(result << 8);
+						result = result << 8;
 					}
 				}
 			}
