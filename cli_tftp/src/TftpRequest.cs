@@ -51,7 +51,7 @@ namespace cli_tftp
         public readonly List<TftpTransfer> Transfers = new List<TftpTransfer>();
     }
 
-    internal static class Module1
+    internal static class TftpEngine
     {
         public static int Timeout = 1000;
         public const int MaxRetries = 5;
@@ -65,7 +65,7 @@ namespace cli_tftp
         /// The timer's step: a block not acknowledged in time is sent again, and a transfer that
         /// stays unanswered ends with a timeout.
         /// </summary>
-        public static unsafe void aef(TftpData* data)
+        public static unsafe void ResendOverdueBlocks(TftpData* data)
         {
             TftpServerState state = State(data);
             lock (state.Transfers)
@@ -99,7 +99,7 @@ namespace cli_tftp
 
         public unsafe Tftp(string directory, int port)
         {
-            TftpServerState state = new TftpServerState { Directory = directory, Raise = e => raise_TftpEvent(this, e) };
+            TftpServerState state = new TftpServerState { Directory = directory, Raise = e => RaiseTftpEvent(this, e) };
             requests = new UdpClient(new IPEndPoint(IPAddress.Any, port));
             m_tftpData = (TftpData*)Marshal.AllocHGlobal(sizeof(TftpData));
             m_tftpData->server = GCHandle.ToIntPtr(GCHandle.Alloc(state));
@@ -114,8 +114,8 @@ namespace cli_tftp
         /// </summary>
         public unsafe string Directory
         {
-            get { return Module1.State(m_tftpData).Directory; }
-            set { Module1.State(m_tftpData).Directory = value; }
+            get { return TftpEngine.State(m_tftpData).Directory; }
+            set { TftpEngine.State(m_tftpData).Directory = value; }
         }
 
         internal static string Now
@@ -279,7 +279,7 @@ namespace cli_tftp
             }
             if (m_tftpData != null)
             {
-                TftpServerState state = Module1.State(m_tftpData);
+                TftpServerState state = TftpEngine.State(m_tftpData);
                 lock (state.Transfers)
                     foreach (TftpTransfer t in state.Transfers)
                         t.Socket.Close();

@@ -21,7 +21,7 @@ namespace cli_tftp
     /// Listeners read tftpType first to know which fields are set; the other string fields stay
     /// null.
     /// </summary>
-    public delegate void TftpEventHandler(object sender, TFTPEventArgs tfptEvents);
+    public delegate void TftpEventHandler(object sender, TFTPEventArgs tftpEvents);
     public class TFTPEventArgs : EventArgs
     {
         /// <summary>

@@ -2,7 +2,6 @@ namespace cli_tftp
 {
     using System;
     using System.Runtime.CompilerServices;
-    using System.Runtime.InteropServices;
     using System.Threading;
 
     public partial class Tftp : IDisposable
@@ -28,16 +27,14 @@ namespace cli_tftp
             }
         }
 
-        [SpecialName]
-        protected void raise_TftpEvent(object value0, TFTPEventArgs value1)
+        protected void RaiseTftpEvent(object sender, TFTPEventArgs e)
         {
-            TftpEventHandler handler = null;
             // Copy the delegate to a local so that an unsubscribe on another thread between the
             // null check and the call cannot leave a null to invoke.
-            handler = this.tftpEventHandler;
+            TftpEventHandler handler = this.tftpEventHandler;
             if (handler != null)
             {
-                handler(value0, value1);
+                handler(sender, e);
             }
         }
 
@@ -46,7 +43,7 @@ namespace cli_tftp
             // While the native data pointer is null, a timer tick does nothing.
             if (this.m_tftpData != null)
             {
-                Module1.aef(this.m_tftpData);
+                TftpEngine.ResendOverdueBlocks(this.m_tftpData);
             }
         }
 
@@ -63,9 +60,9 @@ namespace cli_tftp
         /// <summary>
         /// Either path closes the open transfer request.
         /// </summary>
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool p)
+        protected virtual void Dispose(bool disposing)
         {
-            if (p)
+            if (disposing)
             {
                 this.ReleaseManaged();
             }
