@@ -2,7 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 
 // The native helper of this assembly that Crypto.B64_Enc calls, written on the BCL.
-internal static class Module1
+internal static class Base64Native
 {
 	// Encodes length bytes at input as base64 (with line breaks when linebreaks is not 0) into a
 	// zero-terminated ANSI string in unmanaged memory.

@@ -9,15 +9,12 @@ namespace SSLCrypto
 		public unsafe string B64_Enc(string input, int linebreaks)
 		{
 
-			string retString = null;
 			// Copies the text into unmanaged ANSI memory, which FreeHGlobal releases below.
 			IntPtr InputPointer = Marshal.StringToHGlobalAnsi(input);
-			sbyte* pInput = (sbyte*)InputPointer.ToPointer();
-			sbyte* pOutput = Module1.b64_enc((byte*)pInput, (uint)input.Length, linebreaks);
+			sbyte* pOutput = Base64Native.b64_enc((byte*)InputPointer.ToPointer(), (uint)input.Length, linebreaks);
 			// Reads the native result up to its terminating zero byte.
-			retString = new string(pOutput);
-			IntPtr p2 = new IntPtr(pInput);
-			Marshal.FreeHGlobal(p2);
+			string retString = new string(pOutput);
+			Marshal.FreeHGlobal(InputPointer);
 			return retString;
 		}
 
