@@ -228,8 +228,7 @@ namespace Dime
             {
                 return;
             }
-            string name;
-            name = e.Property.NameOrg;
+            string name = e.Property.NameOrg;
            
             switch (name)
             {

@@ -1114,9 +1114,7 @@ namespace Dime
         {
             get
             {
-                bool res = _isAmbiguousIP;
-
-                return res;
+                return _isAmbiguousIP;
             }
             set
             {
