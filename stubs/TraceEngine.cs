@@ -1,5 +1,5 @@
-// Stand-in for the native trace engine of clitrace (not in the tree: TraceData, CapiData,
-// TraceSocketWin, TraceObserverCli, chantype_descr_s and the Module1 functions trace.cs calls).
+// Stand-in for the native trace engine of cli_trace (not in the tree: TraceData, CapiData,
+// TraceSocketWin, TraceObserverCli, chantype_descr_s and the TraceEngine functions trace.cs calls).
 // It keeps the trace request, connects over TCP to the device's trace port, sends the request
 // and hands each received frame on as one text line (hex and printable characters, no protocol
 // decoder), writing the trace file and the pcap file or pipe when asked.
@@ -206,7 +206,7 @@ public class TraceSession
     }
 }
 
-public static unsafe class Module1
+public static unsafe class TraceEngine
 {
     private static chantype_descr_s* chanTypes;
 

@@ -2,18 +2,18 @@ using System;
 
 namespace cli_trace
 {
-    // The halves of trace and CapiTrace that create the native request data, pass the device's
+    // The parts of trace and CapiTrace that create the native request data, pass the device's
     // address and login, the output files, and start the trace.
     unsafe public partial class trace
     {
         public trace()
         {
-            pData = Module1.NewTraceData(false);
+            pData = TraceEngine.NewTraceData(false);
         }
 
         public override void SetBasicData(string host, string pwd, int port)
         {
-            TraceSession s = Module1.Session(pData);
+            TraceSession s = TraceEngine.Session(pData);
             s.Host = host;
             s.Password = pwd;
             s.Port = port;
@@ -24,8 +24,8 @@ namespace cli_trace
         /// </summary>
         public void SetTraceFile(string file, int limitBytes)
         {
-            Module1.Session(pData).TraceFile = file;
-            Module1.Session(pData).TraceFileLimit = limitBytes;
+            TraceEngine.Session(pData).TraceFile = file;
+            TraceEngine.Session(pData).TraceFileLimit = limitBytes;
         }
 
         /// <summary>
@@ -33,13 +33,13 @@ namespace cli_trace
         /// </summary>
         public void SetPcapFile(string file, int linkType)
         {
-            Module1.Session(pData).PcapFile = file;
-            Module1.Session(pData).LinkType = linkType;
+            TraceEngine.Session(pData).PcapFile = file;
+            TraceEngine.Session(pData).LinkType = linkType;
         }
 
         public override void Trace()
         {
-            Module1.Session(pData).Start(line => raise_traceEvent(this, line));
+            TraceEngine.Session(pData).Start(line => RaiseTraceEvent(this, line));
         }
     }
 
@@ -47,12 +47,12 @@ namespace cli_trace
     {
         public CapiTrace()
         {
-            pCData = (CapiData*)Module1.NewTraceData(true);
+            pCData = (CapiData*)TraceEngine.NewTraceData(true);
         }
 
         public override void SetBasicData(string host, string pwd, int port)
         {
-            TraceSession s = Module1.Session(pCData);
+            TraceSession s = TraceEngine.Session(pCData);
             s.Host = host;
             s.Password = pwd;
             s.Port = port;
@@ -60,13 +60,13 @@ namespace cli_trace
 
         public void SetTraceFile(string file, int limitBytes)
         {
-            Module1.Session(pCData).TraceFile = file;
-            Module1.Session(pCData).TraceFileLimit = limitBytes;
+            TraceEngine.Session(pCData).TraceFile = file;
+            TraceEngine.Session(pCData).TraceFileLimit = limitBytes;
         }
 
         public override void Trace()
         {
-            Module1.Session(pCData).Start(line => raise_traceEventCapi(this, line));
+            TraceEngine.Session(pCData).Start(line => RaiseTraceEventCapi(this, line));
         }
     }
 }

@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 using System.Security;
 using System.Threading;
 
-internal partial class Module1
+internal partial class TraceEngine
 {
     [FixedAddressValueType]
     internal static int ExitGuard;

@@ -65,15 +65,13 @@ namespace cli_trace
         // Event raise events from controller class
         public event traceEventHandler traceEvent;
 
-        protected void raise_traceEvent(Object value0, String value1)
+        protected void RaiseTraceEvent(Object sender, String message)
         {
-
             // The null check keeps raising the event from throwing when no listener is attached.
-            if ((traceEvent != null))
+            if (traceEvent != null)
             {
-                traceEvent(value0,value1);
+                traceEvent(sender, message);
             }
-            return;
         }
 
         public override void InfoEventIf(string p)
@@ -82,22 +80,20 @@ namespace cli_trace
             // dropped.
             if (readIfList)
             {
-                raise_traceEvent(this, p);
+                RaiseTraceEvent(this, p);
             }
-            return;
         }
 
         public override void CloseRequest()
         {
             if (pData != null)
             {
-                Module1.DeleteTraceData(pData, 1);
+                TraceEngine.DeleteTraceData(pData, 1);
             }
 
             // Clearing the pointer after the delete lets CloseRequest run more than once without
             // deleting the same native data twice.
             pData = null;
-            return;
         }
 
         /// <summary>
@@ -106,49 +102,45 @@ namespace cli_trace
         /// </summary>
         public void SetIfData(int _if, UInt32 flags)
         {
-            Module1.SetTraceTime(pData, _if, flags);
+            TraceEngine.SetTraceTime(pData, _if, flags);
         }
 
         public void SetDumpData(uint tei, uint callref)
         {
-            Module1.set_tei_callref(pData, tei, callref);
+            TraceEngine.set_tei_callref(pData, tei, callref);
         }
 
         public void SetTraceLength(int p)
         {
-            Module1.SetTraceLevel(pData, p);
+            TraceEngine.SetTraceLevel(pData, p);
         }
 
         public void SetPcapLength(int p)
         {
-            Module1.SetTraceLength(pData, p);
+            TraceEngine.SetTraceLength(pData, p);
         }
 
         public void SetFilter(string p)
         {
-            sbyte* filter;
-            
             // The native filter call takes an ANSI char pointer, so the string is copied to
             // unmanaged memory and freed right after the call. The native side must not keep the
             // pointer past this call.
             IntPtr intPtr = Marshal.StringToHGlobalAnsi(p);
-            filter = (sbyte*)intPtr.ToPointer();
             // 66 is passed through unchanged with the filter; its meaning is defined by the native
             // engine.
-            Module1.AddTraceFilter(pData, filter, 66);
+            TraceEngine.AddTraceFilter(pData, (sbyte*)intPtr.ToPointer(), 66);
 
-            IntPtr pnt = new IntPtr(filter);
-            Marshal.FreeHGlobal(pnt);
+            Marshal.FreeHGlobal(intPtr);
         }
 
         public void SetChannelInfo(int type)
         {
-            Module1.AddTraceChannel(pData, type);
+            TraceEngine.AddTraceChannel(pData, type);
         }
 
         public void SetWireSharkOn()
         {
-            Module1.set_for_wireshark_on(pData);
+            TraceEngine.set_for_wireshark_on(pData);
         }
 
         public void getLinkTypeList(List<LinkInterface> ltData)
@@ -160,7 +152,7 @@ namespace cli_trace
             // Walks a native table of records: a string pointer, a short channel type and an int
             // pcap type. The walk stops at the first record whose channel type is -1, and that
             // record is not added.
-            for (p = Module1.get_available_chan_types();
+            for (p = TraceEngine.get_available_chan_types();
                 p->chantype != -1;
                 p++)
             {
@@ -173,10 +165,6 @@ namespace cli_trace
 
                 ltData.Add(wData);
             }
-
-
-            return;
-
         }
 
         private void final()
@@ -193,9 +181,9 @@ namespace cli_trace
         /// Both branches end in CloseRequest, so the native trace data is released whether the call
         /// comes from Dispose or from a finalizer path.
         /// </summary>
-        protected virtual void Dispose(bool p)
+        protected virtual void Dispose(bool disposing)
         {
-            if (p)
+            if (disposing)
             {
                 //  free managed objects
                 final();
@@ -229,14 +217,12 @@ namespace cli_trace
         // Event raise events from controller class
         public event traceEventHandlerCapi traceEventCapi;
 
-        protected void raise_traceEventCapi(Object value0, String value1)
+        protected void RaiseTraceEventCapi(Object sender, String message)
         {
-
-            if ((traceEventCapi != null))
+            if (traceEventCapi != null)
             {
-                traceEventCapi(value0, value1);
+                traceEventCapi(sender, message);
             }
-            return;
         }
 
         private void final()
@@ -249,19 +235,17 @@ namespace cli_trace
             
             if (pCData != null)
             {
-                Module1.DeleteCapiData(pCData, 1);
+                TraceEngine.DeleteCapiData(pCData, 1);
             }
 
             // Clearing the pointer makes a second CloseRequest, such as Dispose after an explicit
             // close, a no-op.
             pCData = null;
-
-            return;
         }
 
         public void SetTraceLength(int p)
         {
-            Module1.SetCapiLength(pCData, p);
+            TraceEngine.SetCapiLength(pCData, p);
         }
 
         public void ReadIfList()
@@ -271,16 +255,16 @@ namespace cli_trace
 
         public override void InfoEventIf(string p)
         {
-            raise_traceEventCapi(this, p);
+            RaiseTraceEventCapi(this, p);
         }
 
         /// <summary>
         /// Native data is released only when disposing is true; this class has no finalizer path
         /// that frees it.
         /// </summary>
-        protected virtual void Dispose(bool p)
+        protected virtual void Dispose(bool disposing)
         {
-            if (p)
+            if (disposing)
             {
                 final();
             }
