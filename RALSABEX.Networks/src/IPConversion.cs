@@ -19,9 +19,9 @@ namespace RALSABEX.Networks
             IPAddress ip;
             if (IPAddress.TryParse(CleanString(ipAddress), out ip))
                 return ((long)ip.GetAddressBytes()[0] <<24) |
-                    (((long)ip.GetAddressBytes()[1] << 16) & 4294967295) | 
-                    (((long)ip.GetAddressBytes()[2] << 8) & 4294967295) |
-                    (((long)ip.GetAddressBytes()[3]) & 4294967295);
+                    (((long)ip.GetAddressBytes()[1] << 16) & uint.MaxValue) | 
+                    (((long)ip.GetAddressBytes()[2] << 8) & uint.MaxValue) |
+                    (((long)ip.GetAddressBytes()[3]) & uint.MaxValue);
             else
                 return 0;
         }
@@ -34,9 +34,9 @@ namespace RALSABEX.Networks
         public static long IPToLong(IPAddress ip)
         {
             return ((long)ip.GetAddressBytes()[0] <<24) |
-                   (((long)ip.GetAddressBytes()[1] << 16) & 4294967295) | 
-                   (((long)ip.GetAddressBytes()[2] << 8) & 4294967295) |
-                   (((long)ip.GetAddressBytes()[3]) & 4294967295);
+                   (((long)ip.GetAddressBytes()[1] << 16) & uint.MaxValue) | 
+                   (((long)ip.GetAddressBytes()[2] << 8) & uint.MaxValue) |
+                   (((long)ip.GetAddressBytes()[3]) & uint.MaxValue);
         }
 		
         /// <summary>
@@ -54,7 +54,7 @@ namespace RALSABEX.Networks
                     // bytes end up in the high half; shifting right by 32 brings them back down in
                     // network order for the IPAddress constructor.
                     newip=newip>>32;
-                    newip = newip & 4294967295;
+                    newip = newip & uint.MaxValue;
                     IPAddress newIP = new IPAddress(newip);
                     return newIP.ToString();
                 }
