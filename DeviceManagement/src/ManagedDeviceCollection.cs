@@ -453,8 +453,7 @@ namespace DeviceManagement
         }
         public bool AddDeviceInfo(int id, DeviceObject item)
         {
-            bool result = true;
-            return result;
+            return true;
         }
 
         public void ReadDataFromXML(String filecontent, bool addDevices)
