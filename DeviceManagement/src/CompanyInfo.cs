@@ -18,7 +18,7 @@ namespace DeviceManagement
         }
         public CompanyInfo(String Name, bool _easpRequest, bool _pingCmp)
         {
-            if (!(Name.ToString() != ""))
+            if (Name.ToString() == "")
                 Name = "_Company_Unknown";
 
             cmpName = Name;
